@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class GlobalObserver : IEventObserver
+{
+    void Start()
+    {
+        // The handler is attached only when Start runs.
+        this.SubscribeEvent((int)CmdEvent.EVENT.SYSTEM_ERROR, new EventCallback(this.OnSystemError));
+    }
+
+    /// <summary>
+    /// Returns true for every system error event.
+    /// </summary>
+    protected bool OnSystemError(IEvent evt)
+    {
+        var e = evt.Args as CmdEvent.ErrorEventArgs;
+        return true;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset holding tutorial lines as a plain string array.
+/// </summary>
+public class StringHolder : ScriptableObject
+{
+     public string[] content;
+        
+}

@@ -1,0 +1,345 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using hawk;
+
+/// <summary>
+/// Level-complete screen: shows the note count, flies an effect to a crown for each newly unlocked
+/// level item, adds the perfect-completion note bonus, then triggers the next-music animation.
+/// </summary>
+public class UIGameFinish : IUIWidget {
+	private const float SHOW_EXTRA_REWARD_TIME = 1f;
+
+	private const float SHOW_LEVEL_ITEM_EFFECT_DT = 0.5f;
+
+	private const float SHOW_LEVEL_ITEM_EFFECT_WAIT_TIME = 1.5f;
+
+	private const float FLY_TO_TARGET_TIME = 1.5f;
+
+	private AnimateEvent animEvent;
+
+	private LevelInfo levelInfo;
+
+	private int totalNote;
+
+	private int getNote;
+
+	private ShowLevelItem uiLevelItem;
+
+	private List<bool> itemUnlockInfos;
+
+	private List<LevelInfo> levels;
+
+	private bool isPerfectComplete;
+
+	private GameObject lightUI;
+
+	private List<PickUpRewardAction> PickUpList = new List<PickUpRewardAction>();
+
+	private void Awake()
+	{
+		// Install must run before any Show or GetChildComponent call, since those look children up
+		// by these enum names.
+		Install(typeof(TAG_LIST));
+		Install(typeof(TAG_LEVEL_ITEM));
+		Install(typeof(TAG_CROWN_LIGTH));
+		Install(typeof(TAG_ITEM_GET_EFFECT));
+		base.Anim = GetComponent<Animator>();
+		animEvent = GetComponent<AnimateEvent>();
+		Show(TAG_LIST.ItemGetEffect.ToString(), false);
+		Show(TAG_LIST.ExtraRewardEffect.ToString(), false);
+		Show(TAG_LIST.perfactCrown.ToString(), false);
+		// Three slots are assumed throughout; the crown and effect enums each hold exactly three
+		// names, and casting an index of 3 or more would yield a name with no child.
+		for (int i = 0; i < 3; i++)
+		{
+			Show(((TAG_ITEM_GET_EFFECT)i).ToString(), false);
+			Show(((TAG_CROWN_LIGTH)i).ToString(), false);
+		}
+		lightUI = GameUIUtil.setPrefebOnParent("UI/UILight", MonoBehaviourSingleton<UISystem>.GetSingleton().transform, true);
+		Light componentInChildren = GameUtil.GetComponentInChildren<Light>(lightUI.transform);
+		// The light affects only the UIModel layer, so it lights the 3D item models without
+		// touching the game scene.
+		componentInChildren.cullingMask = 1 << LayerMask.NameToLayer(ResourceDef.Layer_ENUM.UIModel.ToString());
+		levels = MonoBehaviourSingleton<LevelManager>.GetSingleton().Levels;
+	}
+
+	private void OnDestroy()
+	{
+		// The level item widget and the light are loaded under the UISystem rather than under this
+		// screen, so they must be closed here or they would outlive it.
+		if (uiLevelItem != null)
+		{
+			uiLevelItem.CloseSelf();
+		}
+		if (lightUI != null)
+		{
+			Object.Destroy(lightUI);
+		}
+	}
+
+	/// <summary>
+	/// Runs after the showItem animation: each unlocked item in turn flies to its crown 0.5 s
+	/// apart, then after a 1.5 s wait the perfect crown and note bonus show, then the item group
+	/// fades out.
+	/// </summary>
+	public IEnumerator ShowLevelItem()
+	{
+		bool isAnimOver = false;
+		base.Anim.SetTrigger(AnimParam.showItem.ToString());
+		// Without an AnimateEvent nothing would ever set isAnimOver, so the sequence stops here
+		// instead of waiting forever.
+		if (!(animEvent != null))
+		{
+			yield break;
+		}
+		animEvent.onAnimateFinish = delegate
+		{
+			isAnimOver = true;
+		};
+		yield return new WaitUntil(() => isAnimOver);
+		Show(TAG_LIST.ItemGetEffect.ToString(), true);
+		for (int i = 0; i < 3; i++)
+		{
+			Transform levelItem = uiLevelItem.GetLevelItem(i);
+			Show(levelItem.gameObject, true);
+			// itemUnlockInfos must hold at least three entries, or this index throws.
+			bool itemUnlockInfo = itemUnlockInfos[i];
+			if (itemUnlockInfo)
+			{
+				StartCoroutine(ShowItemEffect(i, i));
+				// Only unlocked items add the delay, so with two unlocked items the crowns start 0
+				// s and 0.5 s in.
+				yield return new WaitForSeconds(0.5f);
+			}
+		}
+		yield return new WaitForSeconds(1.5f);
+		if (isPerfectComplete)
+		{
+			Show(TAG_LIST.perfactCrown.ToString(), true);
+			UIFadeEffect uIFadeEffect = AddChildComponent<UIFadeEffect>(TAG_LIST.perfactCrown.ToString());
+			uIFadeEffect.PlayAnim(true, 2f);
+			yield return StartCoroutine(ShowExtraRewardEffect());
+		}
+		UIFadeEffect uIFadeEffect2 = uiLevelItem.gameObject.AddComponent<UIFadeEffect>();
+		uIFadeEffect2.PlayAnim(false, 0.5f);
+		base.Anim.SetTrigger(AnimParam.nextmusic.ToString());
+	}
+
+	/// <summary>
+	/// Item index and crown index choose the effect and target names separately, though
+	/// ShowLevelItem passes the same value for both.
+	/// </summary>
+	public IEnumerator ShowItemEffect(int itemIndex, int crownIndex)
+	{
+		Transform flyObj = GetChildComponent<Transform>(((TAG_ITEM_GET_EFFECT)itemIndex).ToString());
+		Transform targetItem = GetChildComponent<Transform>(((TAG_CROWN_LIGTH)crownIndex).ToString());
+		return ShowItemEffect(flyObj, targetItem, 1.5f);
+	}
+
+	public IEnumerator MoveItemToTarget(Transform flyObj, Transform targetItem, float time)
+	{
+		// Path to the target in three legs: two randomly offset waypoints at one third and two
+		// thirds of the vertical distance, then the target itself. Example: from y 0 to y 300 the
+		// waypoints sit near y 100 and y 200, each within ±50.
+		float num = targetItem.position.y - flyObj.position.y;
+		List<Vector3> pathObjs = new List<Vector3>();
+		pathObjs.Add(new Vector3(flyObj.position.x + (float)Random.Range(-100, 100), flyObj.position.y + num / 3f + (float)Random.Range(-50, 50), flyObj.position.z));
+		pathObjs.Add(new Vector3(flyObj.position.x + (float)Random.Range(-200, 200), flyObj.position.y + num * 2f / 3f + (float)Random.Range(-50, 50), flyObj.position.z));
+		// The flying object keeps its own z so it stays on its canvas depth.
+		pathObjs.Add(new Vector3(targetItem.position.x, targetItem.position.y, flyObj.position.z));
+		List<Vector3> path = pathObjs;
+		iTween.MoveTo(flyObj.gameObject, time, path.ToArray(), iTween.EaseType.linear);
+		// The wait matches the tween length, so callers can yield on this coroutine to know when
+		// the object has arrived.
+		yield return new WaitForSeconds(time);
+	}
+
+	public IEnumerator ShowExtraRewardEffect()
+	{
+		Transform flyObj = GetChildComponent<Transform>(TAG_LIST.ExtraRewardEffect.ToString());
+		Transform targetItem = GetChildComponent<Transform>(TAG_LIST.image_NoteBg.ToString());
+		Show(TAG_LIST.ExtraRewardEffect.ToString(), true);
+		yield return StartCoroutine(ShowItemEffect(flyObj, targetItem, 1.5f));
+		// Counts the note text up from getNote to getNote plus every note reward of the level over
+		// 1 s. Example: 40 collected with a 10-note reward shows 40 up to 50.
+		int fromValue = getNote;
+		int extraReward = 0;
+		levelInfo.rewards.ForEach(delegate(GameConfigReward rw)
+		{
+			if (rw.typeId == GameConfig.getConfig().constants.TYPE_NOTE)
+			{
+				extraReward += rw.value;
+			}
+		});
+		int finishValue = getNote + extraReward;
+		float curValue = fromValue;
+		float totalTime = 1f;
+		float time = 0f;
+		while (time <= totalTime)
+		{
+			curValue = Mathf.Lerp(fromValue, finishValue, time / totalTime);
+			time += Time.deltaTime;
+			SetText(TAG_LIST.Text_Note.ToString(), $"{(int)curValue}/{totalNote}");
+			yield return null;
+		}
+		// The loop can stop just short of time equal to 1, so the final value is written exactly
+		// once afterwards.
+		SetText(TAG_LIST.Text_Note.ToString(), $"{finishValue}/{totalNote}");
+	}
+
+	public IEnumerator ShowItemEffect(Transform flyObj, Transform targetItem, float time)
+	{
+		Show(flyObj.gameObject, true);
+		Transform effNormal = GameUIUtil.GetChild(flyObj, "normal");
+		Transform effExplode = GameUIUtil.GetChild(flyObj, "explode");
+		// The explode child stays hidden during the flight and only plays on arrival.
+		Show(effExplode.gameObject, false);
+		yield return StartCoroutine(MoveItemToTarget(flyObj, targetItem, time));
+		Show(effExplode.gameObject, true);
+		AnimateEvent animEvent = effExplode.GetComponent<AnimateEvent>();
+		// With no AnimateEvent on the explode effect there is nothing to wait for, so the target
+		// is revealed at once.
+		if ((bool)animEvent)
+		{
+			bool isAnimOver = false;
+			animEvent.onAnimateFinish = delegate
+			{
+				isAnimOver = true;
+			};
+			yield return new WaitUntil(() => isAnimOver);
+		}
+		Show(effNormal.gameObject, false);
+		Show(flyObj.gameObject, false);
+		Show(targetItem.gameObject, true);
+		yield return null;
+	}
+
+	/// <summary>
+	/// Must run after Awake, since it relies on animEvent, Anim and levels being set there.
+	/// </summary>
+	public void Init(GameFinishArg gameOverArg)
+	{
+		levelInfo = gameOverArg.info;
+		itemUnlockInfos = gameOverArg.LevelItemUnlockinfo.Values.ToList();
+		// Perfect means the number of true unlock flags equals the number of level items.
+		isPerfectComplete = itemUnlockInfos.Count((bool c) => c) == levelInfo.LevelItems.Count;
+		getNote = 0;
+		foreach (GameConfigReward currencyGet in gameOverArg.CurrencyGetList)
+		{
+			if (currencyGet.typeId == GameConfig.getConfig().constants.TYPE_NOTE)
+			{
+				getNote += currencyGet.value;
+			}
+		}
+		totalNote = gameOverArg.totalNote;
+		SetText(TAG_LIST.Text_Title.ToString(), levelInfo.title);
+		SetText(TAG_LIST.Text_Note.ToString(), $"{getNote}/{totalNote}");
+		GameObject gameObject = Object.Instantiate(GameUIUtil.getPrefeb<GameObject>(levelInfo.coverImgPath), Child[TAG_LIST.ImgCover.ToString()].transform);
+		gameObject.transform.localPosition = Vector3.zero;
+		gameObject.transform.localScale = Vector3.one;
+		gameObject.GetComponentInChildren<Text>().text = levelInfo.title;
+		// The intro animation first fires onAnimateFinish, which starts cdmove; that animation
+		// then fires onAnimateSpecial, which removes the cover and either plays the item sequence
+		// or goes straight to nextmusic.
+		if ((bool)animEvent)
+		{
+			animEvent.onAnimateFinish = delegate
+			{
+				base.Anim.SetTrigger(AnimParam.cdmove.ToString());
+			};
+			animEvent.onAnimateSpecial = delegate
+			{
+				Destroy(gameObject);
+				// Items already perfected or with no unlock info skip the fly-in; the crowns are
+				// then lit only when the level was already perfect.
+				if (!gameOverArg.AlreadyPerfectCompleteLevel && gameOverArg.LevelItemUnlockinfo.Count > 0)
+				{
+					StartCoroutine(ShowLevelItem());
+				}
+				else
+				{
+					for (int i = 0; i < 3; i++)
+					{
+						Show(((TAG_CROWN_LIGTH)i).ToString(), gameOverArg.AlreadyPerfectCompleteLevel);
+					}
+					base.Anim.SetTrigger(AnimParam.nextmusic.ToString());
+				}
+			};
+		}
+		AddButtonOnClick(TAG_LIST.BtnReturnMain.ToString(), delegate
+		{
+			new SceneLoadArg("Main").SendEvent();
+			CloseSelf();
+		});
+		AddButtonOnClick(TAG_LIST.BtnShare.ToString(), delegate
+		{
+		});
+		AddButtonOnClick(TAG_LIST.Button_Next.ToString(), delegate
+		{
+			MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint = null;
+			// Picks the level after this one in the level list; for the last level the index runs
+			// past the end.
+			LevelInfo level = MonoBehaviourSingleton<LevelManager>.GetSingleton().GetLevel(levels[levels.FindIndex((LevelInfo c) => c.TypeId == levelInfo.TypeId) + 1].TypeId);
+			// Any difficulty other than 0 is stored as 1.
+			int selectedDifficultLevel = (((int)levelInfo.curDifficulty != 0) ? 1 : 0);
+			BaseObserver.GetSingleton<GameUser>().SetLastPlayLevel(level.TypeId, selectedDifficultLevel);
+			new SceneLoadArg("Main").SendEvent(0);
+			CloseSelf();
+		});
+		uiLevelItem = MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<ShowLevelItem>("UI/FinishItemGroup", GetChildComponent<Transform>(TAG_LIST.LevelItemGroup.ToString()));
+		uiLevelItem.SetInfo(levelInfo, gameOverArg.LevelItemUnlockinfo);
+		// Items start hidden and are revealed one by one in ShowLevelItem.
+		Show(TAG_LIST.perfactCrown.ToString(), gameOverArg.AlreadyPerfectCompleteLevel);
+		for (int i = 0; i < 3; i++)
+		{
+			Transform levelItem = uiLevelItem.GetLevelItem(i);
+			Show(levelItem.gameObject, false);
+		}
+	}
+
+	private enum AnimParam
+	{
+		cdmove,
+		nextmusic,
+		showItem
+	}
+
+	private enum TAG_CROWN_LIGTH
+	{
+		CrownPoint1,
+		CrownPoint2,
+		CrownPoint3
+	}
+
+	private enum TAG_ITEM_GET_EFFECT
+	{
+		Effect1,
+		Effect2,
+		Effect3
+	}
+
+	private enum TAG_LEVEL_ITEM
+	{
+		LevelItem1,
+		LevelItem2,
+		LevelItem3
+	}
+
+	private enum TAG_LIST
+	{
+		image_NoteBg,
+		Text_Title,
+		ImgCover,
+		Text_Note,
+		Button_Next,
+		BtnReturnMain,
+		BtnShare,
+		LevelItemGroup,
+		ItemGetEffect,
+		ExtraRewardEffect,
+		perfactCrown
+	}
+}

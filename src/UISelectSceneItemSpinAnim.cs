@@ -1,0 +1,164 @@
+using Spine;
+using Spine.Unity;
+
+// Token: 0x0200155C RID: 5468
+public class UISelectSceneItemSpinAnim : IUIScrollRectItem
+{
+	// Token: 0x0600CC4D RID: 52301 RVA: 0x003830A0 File Offset: 0x003812A0
+	private void Awake()
+	{
+		// The first skeleton animation is the entry clip and the second is the loop. With only one
+		// animation the loop is empty, so completion clears the track. With none, the field
+		// defaults stay.
+		this.spinAnim = base.GetComponent<SkeletonGraphic>();
+		ExposedList<Spine.Animation> animations = this.spinAnim.SkeletonData.Animations;
+		bool flag = animations.Items.Length > 0;
+		if (flag)
+		{
+			this.COMMIN_ANIM = animations.Items[0].Name;
+			bool flag2 = animations.Items.Length > 1;
+			if (flag2)
+			{
+				this.LOOP_ANIM = animations.Items[1].Name;
+			}
+			else
+			{
+				this.LOOP_ANIM = string.Empty;
+			}
+		}
+		bool isHideInInitState = this.IsHideInInitState;
+		if (isHideInInitState)
+		{
+			this.AddCanvasGroup();
+		}
+	}
+
+	// Token: 0x0600CC4E RID: 52302 RVA: 0x0038313C File Offset: 0x0038133C
+	public void Update()
+	{
+		// Until the entry clip is triggered, the current track is pinned to time zero every frame,
+		// which holds the first frame. Items flagged to hide start hidden, and this is applied
+		// only once.
+		bool flag = this.spinAnim && !this.isShowAnim;
+		if (flag)
+		{
+			bool flag2 = this.spinAnim.AnimationState.GetCurrent(0) != null;
+			if (flag2)
+			{
+				this.spinAnim.AnimationState.GetCurrent(0).TrackTime = 0f;
+			}
+			bool isHideInInitState = this.IsHideInInitState;
+			if (isHideInInitState)
+			{
+				bool flag3 = this.isVisible;
+				if (flag3)
+				{
+					this.isVisible = false;
+					this.SetVisible(false);
+				}
+			}
+		}
+	}
+
+	// Token: 0x0600CC50 RID: 52304 RVA: 0x003831F8 File Offset: 0x003813F8
+	public override void OnResizeItem(UIScrollRectCenter scrollView, float scaleFactor)
+	{
+		this.isDrag = scrollView.isDraging;
+		// Nothing runs unless scaleFactor changed since the last call.
+		bool flag = this.scaleFactor == scaleFactor;
+		if (!flag)
+		{
+			this.scaleFactor = scaleFactor;
+			// Below 0.25 the entry clip plays once from frame zero and AnimComplete chains the
+			// loop. Removing the handler before adding it keeps exactly one subscription.
+			bool flag2 = scaleFactor < 0.25f;
+			if (flag2)
+			{
+				bool flag3 = !this.isShowAnim;
+				if (flag3)
+				{
+					this.isShowAnim = true;
+					Spine.AnimationState animationState = this.spinAnim.AnimationState;
+					this.isVisible = true;
+					this.SetVisible(true);
+					animationState.ClearTracks();
+					animationState.SetAnimation(0, this.COMMIN_ANIM, false);
+					this.spinAnim.AnimationState.GetCurrent(0).TrackTime = 0f;
+					animationState.Complete -= this.AnimComplete;
+					animationState.Complete += this.AnimComplete;
+				}
+			}
+			else
+			{
+				// Leaving that range rewinds to the entry clip without the completion handler, and
+				// Update then holds it at time zero.
+				bool flag5 = this.isShowAnim;
+				if (flag5)
+				{
+					this.isShowAnim = false;
+					Spine.AnimationState animationState2 = this.spinAnim.AnimationState;
+					animationState2.ClearTracks();
+					animationState2.SetAnimation(0, this.COMMIN_ANIM, false);
+					animationState2.Complete -= this.AnimComplete;
+					this.spinAnim.AnimationState.GetCurrent(0).TrackTime = 0f;
+				}
+			}
+		}
+	}
+
+	// Token: 0x0600CC51 RID: 52305 RVA: 0x003832F8 File Offset: 0x003814F8
+	private void AnimComplete(TrackEntry trackEntry)
+	{
+		bool flag = this.spinAnim;
+		if (flag)
+		{
+			Spine.AnimationState animationState = this.spinAnim.AnimationState;
+			bool flag2 = animationState != null;
+			if (flag2)
+			{
+				// The loop is also stored as startingAnimation, so a reinitialised skeleton starts
+				// on it.
+				this.spinAnim.startingAnimation = this.LOOP_ANIM;
+				bool flag3 = string.IsNullOrEmpty(this.LOOP_ANIM);
+				if (flag3)
+				{
+					// With no loop clip, the track mixes out to empty over 0.1 s.
+					animationState.SetEmptyAnimation(0, 0.1f);
+				}
+				else
+				{
+					animationState.SetAnimation(0, this.LOOP_ANIM, true);
+				}
+			}
+		}
+	}
+
+	// Token: 0x0600CC52 RID: 52306 RVA: 0x000023F4 File Offset: 0x000005F4
+	public override void OnMoveToCenter(UIScrollRectCenter scrollView)
+	{
+	}
+
+	// Token: 0x0400B46A RID: 46186
+	public SkeletonGraphic spinAnim;
+
+	// Token: 0x0400B46B RID: 46187
+	public bool IsHideInInitState = false;
+
+	// Token: 0x0400B46C RID: 46188
+	private bool isVisible = false;
+
+	// Token: 0x0400B46D RID: 46189
+	private float scaleFactor;
+
+	// Token: 0x0400B46E RID: 46190
+	private bool isDrag;
+
+	// Token: 0x0400B46F RID: 46191
+	private bool isShowAnim;
+
+	// Token: 0x0400B470 RID: 46192
+	private string COMMIN_ANIM = "feiru 1";
+
+	// Token: 0x0400B471 RID: 46193
+	private string LOOP_ANIM = "feiru xunhuan";
+}
