@@ -6,7 +6,6 @@ using System;
 using UnityEngine.SceneManagement;
 using hawk;
 using UnityStandardAssets.ImageEffects;
-using UnityEngine.Playables;
 using Cinemachine;
 using DG.Tweening;
 

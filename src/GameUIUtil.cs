@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

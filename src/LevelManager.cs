@@ -1,7 +1,6 @@
 using hawk;
 using System.Collections.Generic;
 using UnityEngine;
-using static EventController;
 using Object = UnityEngine.Object;
 
 public class LevelManager : MonoBehaviourSingleton<LevelManager>

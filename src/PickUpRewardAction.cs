@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// Reward pickup. It grants the reward on contact, then sends effect copies flying out and homing

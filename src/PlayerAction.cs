@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// Base class for road triggers. It tracks the player while inside the trigger, runs ExcuteAction

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.Purchasing;
-using DG.Tweening.Core;
 
 public class UIObserver : IEventObserver {
 

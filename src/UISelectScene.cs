@@ -1,5 +1,3 @@
-using Nightmare;
-using OnePF;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using GarsaBex.Globe;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using D2;
 
 /// <summary>
 /// Shop screen root: instantiates one panel per shop listed by ShopManager into the scroll view's

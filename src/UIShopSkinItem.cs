@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using D2;
 
 /// <summary>
 /// One carousel cell: skin image, name and an equipped, owned or price label.
