@@ -1,0 +1,23 @@
+// Stand-in for uGUI's event data (UnityEngine.EventSystems): BaseEventData, PointerEventData and RaycastResult as plain data.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public Vector2 position { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public InputButton button { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+    }
+}
