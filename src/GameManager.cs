@@ -111,12 +111,13 @@ public class GameManager : MonoBehaviour {
                 }
                 StopMusic();
             } else {
+                float process = GetGameProcess();
                 this.RoleCtrl.ToDie(() => {
                     ResetGravity();
                     if (!AppMain.initFinish) {
                         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
                     } else {
-                        new GameFinishArg(LevelManager.GetSingleton().GetCurStartLevel(), GetGameProcess(), null, false, TotalNote, CurrLevelInfo.isPerfectComplete(), null).SendEvent();
+                        new GameFinishArg(LevelManager.GetSingleton().GetCurStartLevel(), process, null, false, TotalNote, CurrLevelInfo.isPerfectComplete(), null).SendEvent();
                     }
                     StopMusic();
                 });

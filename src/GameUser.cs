@@ -288,8 +288,8 @@ public class GameUser : BaseObserver
 	// Token: 0x0600B51C RID: 46364 RVA: 0x00793234 File Offset: 0x00791434
 	public bool SetDataVersion(int version)
 	{
-		// Returns true and persists only when the version actually changed.
-		bool flag = this.DataVersion != version;
+		// Returns true and persists only when the version is newer.
+		bool flag = this.DataVersion < version;
 		bool result;
 		if (flag)
 		{
@@ -402,6 +402,7 @@ public class GameUser : BaseObserver
 		if (flag3)
 		{
 			this.timer += Time.fixedDeltaTime;
+			if (this.timer >= 1f) { this.timer -= 1f; this.UserInfo.infinityVitalityTime -= 1000L; }
 		}
 	}
 
@@ -445,6 +446,7 @@ public class GameUser : BaseObserver
 	{
 		UserPlayerInfo userData = FileUtils.LoadProtoFile<UserPlayerInfo>(base.name + this.lastLoginId);
 		this.UserInfo = new UserInfo(userData);
+		MonoBehaviourSingleton<LangProxy>.GetSingleton().currentLang = this.UserInfo.setting.language;
 		this.ApplyQualityLevel();
 	}
 

@@ -37,7 +37,7 @@ public class GuideManager : MonoBehaviourSingleton<GuideManager>
                 break;
             case GUIDE_HINT_ID:
                 // The hint guide also requires level 1 to be complete.
-                isStart &= BaseObserver.GetSingleton<GameUser>().isLevelComplete(1);
+                isStart &= BaseObserver.GetSingleton<GameUser>().isLevelComplete(1, (int)LevelInfo.Difficulty.Easy);
                 break;
         }
 

@@ -104,6 +104,8 @@ public class MainMusicController : MonoBehaviour
 				transData.audioClips[0] = DefaultAC;
 				transData.audioSources.Clear ();
 			}
+			// A pending stop or fade of an earlier transition would silence this one.
+			this.StopAllCoroutines ();
 			transData.TransitionTo (duration);
 
 			if (isStopOtherWhenTransformCompleted) 

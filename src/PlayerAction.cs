@@ -133,7 +133,7 @@ public class PlayerAction : MonoBehaviour
             // is already set.
             ActionEnter();
             ExcuteAction();
-            new PlayerActionArg(this).SendEvent((int)PlayerActionArg.ACTION_TYPE.ENTER);
+            new PlayerActionArg(this).SendEvent();
         }
     }
     void OnTriggerExit(Collider other)

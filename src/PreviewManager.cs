@@ -60,7 +60,7 @@ public class PreviewManager : MonoBehaviour
         var list = GameUtil.GetComponentsInChildren<Transform>(transform);
         list.ForEach(tf =>
         {
-            var NewInfo = new PathNodeInfo(tf.position, tf.rotation);
+            var NewInfo = new PathNodeInfo(tf.position, tf.rotation, 0);
             InitInfos.Add(tf, NewInfo);
         });
 

@@ -1,4 +1,3 @@
-using EventDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;

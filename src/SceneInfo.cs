@@ -53,7 +53,7 @@ public class LevelInfo
     
     public int TypeId { get { return config.typeId; } }
 
-    public float musicDelay { get { return infoConfig.musicDelay; } }
+    public float musicDelay { get { return (float)infoConfig.musicDelay; } }
     
     public string menuItemBg { get { return infoConfig.menuItemBg; } }
 

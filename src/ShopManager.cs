@@ -13,6 +13,7 @@ public class ShopManager : BaseObserver
     }
 
     private List<ShopInfo> shops = new List<ShopInfo>();
+    public List<ShopListInfo> ShopListInfos = new List<ShopListInfo>();
     public List<ShopInfo> Shops
     {
         get
@@ -173,7 +174,8 @@ public class ShopManager : BaseObserver
 
     /// <summary>
     /// Shows success and raises BuyGoodsArg before currency is deducted. The purchase is recorded
-    /// last, so the buy-once check in BuyGoods sees it only after this returns.
+    /// last, so the buy-once check in BuyGoods sees it only after this returns; then the profile is
+    /// saved again, since GameUser saved it before the deduction, equip and record.
     /// </summary>
     public void OnBuyResult(GoodsInfo goodsInfo, int priceType, float priceValue)
     {
@@ -198,6 +200,7 @@ public class ShopManager : BaseObserver
         }
 
         userInfo.AddBuyItem(goodsInfo.shopId, goodsInfo.typeId);
+        GetSingleton<GameUser>().SaveData();
     }
 
     public bool IsSkinUnlock(SkinInfo skinInfo)
@@ -392,6 +395,8 @@ public class ShopInfo
             return config.prefabPath;
         }
     }
+    // Price text of the single-card panels (UIShopAD, UIShopGift, ...): the shop's first good.
+    public string price { get { return GoodsList.Count > 0 ? GoodsList[0].GetPriceStr() : string.Empty; } }
     public int beginTime
     {
         get

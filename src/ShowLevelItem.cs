@@ -103,7 +103,7 @@ public class ShowLevelItem : IUIWidget
 			}
 			else
 			{
-				Show(childComponent.gameObject, visible: false);
+				Show(childComponent.gameObject, bVisible: false);
 			}
 		}
 	}
@@ -122,7 +122,7 @@ public class ShowLevelItem : IUIWidget
 		{
 			return;
 		}
-		GameObject gameObject = GameUIUtil.setPrefebOnParent(info.prefab, itemRoot, resetTrans: true);
+		GameObject gameObject = GameUIUtil.setPrefebOnParent(info.prefab, itemRoot, ClearPrefabParam: true);
 		if ((bool)gameObject)
 		{
 			GameUIUtil.SetTransformsLayer(gameObject.transform, ResourceDef.Layer_ENUM.UIModel.ToString());

@@ -31,7 +31,7 @@ public class UILoading : IUIWidget
 	private void Awake()
 	{
 		Install(typeof(TAG_LIST));
-		Show(TAG_LIST.Text.ToString(), visible: false);
+		Show(TAG_LIST.Text.ToString(), bVisible: false);
 	}
 
 	private void Start()
@@ -49,10 +49,11 @@ public class UILoading : IUIWidget
 		yield return new WaitUntil(() => SensitiveWordFilter.isInited);
 		BaseObserver.GetSingleton<GameUser>().Login();
 		MonoBehaviourSingleton<UISystem>.GetSingleton().ReloadAllText();
-		Show(TAG_LIST.Text.ToString(), visible: true);
+		Show(TAG_LIST.Text.ToString(), bVisible: true);
 		yield return 0;
 		MonoBehaviourSingleton<GameConfig>.GetSingleton().InitOthers();
 		yield return new WaitUntil(() => LangProxy.isInited);
+		yield return StartCoroutine(CheckUpdate());
 		// Ad SDK is initialised only for users who still see ads.
 		if (!BaseObserver.GetSingleton<GameUser>().HasNoAd())
 		{
@@ -84,7 +85,7 @@ public class UILoading : IUIWidget
 		bool isNeedUpdate = false;
 		if (!GameUtil.isDebugBuild())
 		{
-			string baseUrl = "http://203.0.113.10:8000/versions/";
+			string baseUrl = Environment.GetEnvironmentVariable("DATA_SERVER") ?? "http://203.0.113.10:8000/versions/";
 			string vnUrl = baseUrl + "/VN.txt";
 			www = new WWW(vnUrl);
 			yield return www;

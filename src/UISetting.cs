@@ -112,7 +112,7 @@ public class UISetting : IUIWidget
 		}
 		if (!flag)
 		{
-			Show(tag2, visible: false);
+			Show(tag2, bVisible: false);
 			return;
 		}
 		switch (tag)

@@ -33,7 +33,7 @@ public class UIShopAD : UIShopBase
 
     #region public
 
-    public override void InitInfo(ShopInfo info)
+    public override void InitInfo(ShopInfo info, bool isFullShow)
     {
         SetText(TAG_LIST.Text_RemoveAD.ToString(), info.description);
         // Price is printed as the raw value followed by "$", so a price of 4.99 shows "4.99$" with

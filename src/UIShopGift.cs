@@ -35,7 +35,7 @@ public class UIShopGift : UIShopBase
 
     #region public
 
-    public override void InitInfo(ShopInfo info)
+    public override void InitInfo(ShopInfo info, bool isFullShow)
     {
         // Same price format as the other cards, so 1.99 renders as "1.99$".
         SetText(TAG_LIST.Text_GiftPrice.ToString(), string.Format("{0}$",info.price));

@@ -32,7 +32,7 @@ public class UIShopNote : UIShopBase
 
     #region public
 
-    public override void InitInfo(ShopInfo info)
+    public override void InitInfo(ShopInfo info, bool isFullShow)
     {
         SetText(TAG_LIST.Text_NoteDes.ToString(), info.description);
         // The price is shown with "$" appended after the number, for example 0.99 becomes "0.99$".

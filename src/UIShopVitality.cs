@@ -34,7 +34,7 @@ public class UIShopVitality : UIShopBase
 
     #region public
 
-    public override void InitInfo(ShopInfo info)
+    public override void InitInfo(ShopInfo info, bool isFullShow)
     {
         SetText(TAG_LIST.Text_VitalityDes.ToString(), info.description);
         // The price is shown with "$" appended, for example 2.99 becomes "2.99$", with no culture

@@ -121,7 +121,7 @@ public class UISystem : MonoBehaviourSingleton<UISystem>
             GameUIUtil.showDialog("LB_EXIT_GAME", "LB_YES", () => {
 
                 Application.Quit();
-            }, "LB_NO");
+            }, "LB_NO", null);
         }
     }
 

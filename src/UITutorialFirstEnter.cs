@@ -54,7 +54,7 @@ public class UITutorialFirstEnter : IUIWidget
 				int num = (int)enumerator.Current;
 				PreviewManager childComponent = GetChildComponent<PreviewManager>(((TAG_PAGE)num).ToString());
 				childComponent.Init();
-				Show(((TAG_PAGE)num).ToString(), visible: false);
+				Show(((TAG_PAGE)num).ToString(), bVisible: false);
 				Transform childComponent2 = GetChildComponent<Transform>(((TAG_HINT_MODEL)num).ToString());
 				// Hint models are detached into world space, so they must be destroyed by hand in
 				// CloseSelf or OnDestroy.

@@ -255,7 +255,7 @@ namespace renrivel
         {
             hash_version = hash;
 			_PLATFORM_NAME = GetPlatformForAssetBundles(Application.platform);
-            _DOWNLOAD_SERVER_PATH = new System.Text.StringBuilder().Append(FILE_SERVER_PATH).Append(PLATFORM_NAME).Append('/').Append(hash_version).Append('/').ToString();
+            _DOWNLOAD_SERVER_PATH = new System.Text.StringBuilder().Append(System.Environment.GetEnvironmentVariable("ASSET_SERVER") ?? FILE_SERVER_PATH).Append(PLATFORM_NAME).Append('/').Append(hash_version).Append('/').ToString();
             _LOCAL_FILE_PATH = Path.Combine(Application.persistentDataPath, FOLDER_ASSET_BUNDLE);
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -292,6 +292,11 @@ namespace renrivel
 
         IEnumerator Initialize()
         {
+            // Brings the local bundles to the version PreprocessData named, when it ran.
+            if (hash_version != null)
+            {
+                yield return StartCoroutine(VersionManager.Merge(hash_version, false, null));
+            }
             yield return StartCoroutine(LoadMainManifest());
         }
 
@@ -378,7 +383,9 @@ namespace renrivel
                 }
             }
 
-            string path = Path.Combine(LOCAL_STREAM_PATH, assetBundleName);
+            // A downloaded or copied bundle is read from its local copy.
+            GameConfigAssetBundle config = VersionManager.GetAssetBundleConfig(assetBundleName);
+            string path = config != null && File.Exists(config.PathInLocalDisk) ? config.PathInLocalDisk : Path.Combine(LOCAL_STREAM_PATH, assetBundleName);
 
             Debug.Log("LoadFromLocalFile:" + assetBundleName + ":" + path);
             var assetBundle = AssetBundle.LoadFromFile(path);

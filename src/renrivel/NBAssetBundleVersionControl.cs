@@ -99,6 +99,12 @@ namespace renrivel
 			{
 				yield return new WaitForFixedUpdate ();
 			}
+			// A failed list keeps the local bundles and version.
+			if (request.error != null) {
+				Debug.LogError ("DownloadAndReadTargetVersionFile : " + request.error);
+				TargetHash = Hash;
+				yield break;
+			}
 				
 			MemoryStream ms = new MemoryStream ( request.bytes ); 
 			StreamReader sr = new StreamReader (ms, Encoding.UTF8);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes and small enums (UnityEngine): markers read only by Instantiate (SerializeField) and AddComponent (RequireComponent).
+// Stand-in for Unity's script attributes and small enums (UnityEngine): markers read only by Instantiate (SerializeField), AddComponent (RequireComponent) and activation (DefaultExecutionOrder).
 using System;
 
 namespace UnityEngine
@@ -21,6 +21,13 @@ namespace UnityEngine
         public RequireComponentAttribute(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponentAttribute(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
         public RequireComponentAttribute(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DefaultExecutionOrder : Attribute
+    {
+        public int order { get; private set; }
+        public DefaultExecutionOrder(int order) { this.order = order; }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

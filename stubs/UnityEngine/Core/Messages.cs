@@ -75,14 +75,29 @@ namespace UnityEngine
             else if (was && !now) Deactivate(go);
         }
 
+        // Scripts with a negative DefaultExecutionOrder wake first among the objects activated together, as in Unity.
         internal static void Activate(GameObject go)
+        {
+            foreach (var c in go.GetComponentsInChildren<Component>().Where(c => Order(c) < 0).OrderBy(Order)) if (!c.destroyed && c.go.activeInHierarchy) Wake(c);
+            Walk(go);
+        }
+
+        static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
+        static int Order(Component c)
+        {
+            var t = c.GetType();
+            if (!orders.TryGetValue(t, out int o)) orders[t] = o = t.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+            return o;
+        }
+
+        static void Walk(GameObject go)
         {
             foreach (var c in go.components.ToArray())
             {
                 if (!go.activeInHierarchy) return;
                 if (!c.destroyed) Wake(c);
             }
-            foreach (var ch in go.transform.children.ToArray()) if (ch.gameObject.active && go.activeInHierarchy) Activate(ch.gameObject);
+            foreach (var ch in go.transform.children.ToArray()) if (ch.gameObject.active && go.activeInHierarchy) Walk(ch.gameObject);
         }
 
         internal static void Deactivate(GameObject go)

@@ -24,7 +24,7 @@ namespace UnityEngine
         void Update()
         {
             if (!isPlaying) return;
-            time += Time.deltaTime * Mathf.Abs(pitch);
+            time += Time.unscaledDeltaTime * Mathf.Abs(pitch); // audio ignores timeScale
             float length = clip ? clip.length : 0f;
             if (length > 0f && time >= length)
             {

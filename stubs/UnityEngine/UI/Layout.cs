@@ -2,8 +2,12 @@
 namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : EventSystems.UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing { get; set; }
+    }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class GridLayoutGroup : LayoutGroup { }
 
     public class ContentSizeFitter : EventSystems.UIBehaviour

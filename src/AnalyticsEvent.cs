@@ -1,0 +1,8 @@
+/// <summary>
+/// Analytics event names, sent by name.
+/// </summary>
+public enum AnalyticsEvent
+{
+    LevelUnlock,
+    ShopBuy
+}

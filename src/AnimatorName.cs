@@ -1,0 +1,16 @@
+/// <summary>
+/// Role Animator state names.
+/// </summary>
+public enum AnimatorName
+{
+    Running,
+    RunStart,
+    JumpStart,
+    Jumping,
+    Landing,
+    Die,
+    TurnLeft,
+    TurnRight,
+    Stop,
+    Stand
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Message box styles; UISystem.Box shows YESNO only.
+/// </summary>
+public enum BoxStyle
+{
+    YESNO,
+}

@@ -1,0 +1,5 @@
+public enum GameMusicTransformDataTag
+{
+    Menu,
+    Level,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// What NotificationCenter hands to each observer's handler.
+/// </summary>
+public class Notification
+{
+    public object data;
+
+    public Notification(object data)
+    {
+        this.data = data;
+    }
+}

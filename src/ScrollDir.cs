@@ -1,0 +1,5 @@
+public enum ScrollDir
+{
+    Horizontal,
+    Vertical,
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// One shared instance of a plain class, made on first use.
+/// </summary>
+public class SimpleSingleton<T> where T : class, new()
+{
+    private static T instance;
+
+    public static T GetSingleton()
+    {
+        if (instance == null)
+        {
+            instance = new T();
+        }
+        return instance;
+    }
+}

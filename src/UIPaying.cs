@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Pay list of one shop type (UI/Shop/UI_Paying): one goods row per good of that shop, each bought through
+/// ShopManager.BuyGoods; Close plays the close trigger it was opened with, then closes.
+/// </summary>
+public class UIPaying : IUIWidget
+{
+    public enum CLOSEANIM_PARAM
+    {
+        closeLeft,
+        closeRight
+    }
+
+    private enum TAG_LIST
+    {
+        Button_Close,
+        Bg,
+        ShopItemNormal,
+    }
+
+    private Transform bgTransform;
+    private Transform itemTemp;
+
+    void Awake()
+    {
+        Install(typeof(TAG_LIST));
+        bgTransform = Child[TAG_LIST.Bg.ToString()].transform;
+        itemTemp = GetChildComponent<Transform>(TAG_LIST.ShopItemNormal.ToString());
+        Show(itemTemp.gameObject, false);
+        Anim = GetComponent<Animator>();
+    }
+
+    public void InitShoppingList(int shopType, CLOSEANIM_PARAM closeAnim)
+    {
+        List<GoodsInfo> goodsList = BaseObserver.GetSingleton<ShopManager>().getGoodsByShopType(shopType);
+        if (goodsList != null)
+        {
+            goodsList.ForEach(goods =>
+            {
+                if (!goods.isFree())
+                {
+                    GameObject item = GameUIUtil.AddObjToParent(itemTemp.gameObject, bgTransform, false);
+                    (item.GetComponent<UIShopNormalItem>() ?? item.AddComponent<UIShopNormalItem>()).InitInfo(goods);
+                }
+            });
+        }
+        AddButtonOnClick(TAG_LIST.Button_Close.ToString(), () => Close(closeAnim));
+    }
+
+    private void Close(CLOSEANIM_PARAM closeAnim)
+    {
+        if (Anim)
+        {
+            Anim.SetTrigger(closeAnim.ToString());
+        }
+        AnimateEvent animEvent = GetComponent<AnimateEvent>();
+        if (animEvent)
+        {
+            animEvent.onAnimateFinish = delegate { CloseSelf(); };
+        }
+        else
+        {
+            CloseSelf();
+        }
+    }
+}

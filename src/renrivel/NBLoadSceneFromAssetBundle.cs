@@ -1,0 +1,9 @@
+namespace renrivel
+{
+    /// <summary>
+    /// A scene load from a bundle.
+    /// </summary>
+    public abstract class NBLoadSceneFromAssetBundle
+    {
+    }
+}

@@ -1,0 +1,253 @@
+// The start, the event engine, notifications and the UI system, as the program joins them.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class FrameworkTests : TestHost
+{
+    public class FirstObserver : BaseObserver
+    {
+        public readonly List<int> received = new List<int>();
+    }
+
+    public class SecondObserver : BaseObserver
+    {
+        public readonly List<int> received = new List<int>();
+    }
+
+    public class GameOverListener : MonoBehaviour
+    {
+        public readonly List<object> received = new List<object>();
+
+        private void GameOver(Notification note)
+        {
+            received.Add(note.data);
+        }
+    }
+
+    public FrameworkTests()
+    {
+        // The engine is a ScriptableObject, which outlives PlayerLoop.Reset: each test gets a new one.
+        Object.DestroyImmediate(ScriptableSingleton<GameEngine>.GetSingleton());
+        // PlayerLoop.Reset destroys the views the prefab cache still holds.
+        PrefabPoolManager.getInstance().CleanPrefabCache();
+    }
+
+    // What the example does: the boot scene, the intro clip's end event, the Splash scene with AppMain.
+    static void Start()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "Splash")
+            {
+                new GameObject("AppMain").AddComponent<AppMain>();
+            }
+        };
+        GameObject intro = new GameObject("StartSplash");
+        intro.AddComponent<AnimateEvent>();
+        intro.AddComponent<StartSplash>();
+        PlayerLoop.Run(30);
+        Assert.NotEqual("Splash", SceneManager.GetActiveScene().name);
+        intro.SendMessage("AnimateFinish");
+        PlayerLoop.Run(3);
+    }
+
+    static void Click(GameObject target)
+    {
+        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
+    }
+
+    static T OpenWidget<T>(string key) where T : IUIWidget
+    {
+        PlayerLoop.Run(3);
+        T widget = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByKey<T>(key);
+        Assert.True(widget != null, key + " is not open");
+        return widget;
+    }
+
+    static string TextOf(IUIWidget widget, string child)
+    {
+        return widget.GetChildComponent<Text>(child).text;
+    }
+
+    [Fact]
+    public void StartGoesFromBootSceneToSplashAndBringsUpTheUI()
+    {
+        Assert.False(AppMain.initFinish);
+        Start();
+
+        Assert.Equal("Splash", SceneManager.GetActiveScene().name);
+        Assert.True(AppMain.initFinish);
+        UISystem ui = Object.FindObjectOfType<UISystem>();
+        Assert.True(ui.camera);
+        Assert.Same(ui.camera, ui.GetComponent<Canvas>().worldCamera);
+        Assert.True(ui.dialogCanvas.canvas.worldCamera);
+        Assert.NotSame(ui.camera, ui.dialogCanvas.canvas.worldCamera);
+        IGlobalPlugin plugin = ScriptableSingleton<GameEngine>.GetSingleton().QueryPlugin<IGlobalPlugin>();
+        Assert.True(plugin.QueryObserver("UIObserver") is UIObserver);
+        Assert.True(plugin.QueryObserver("GlobalObserver") is GlobalObserver);
+        Assert.Contains("[AppMain] init finished", Debug.logLines);
+    }
+
+    [Fact]
+    public void ObserversAreNotMadeBeforeTheStart()
+    {
+        Assert.Null(BaseObserver.GetSingleton<FirstObserver>());
+        Start();
+        Assert.Same(BaseObserver.GetSingleton<FirstObserver>(), BaseObserver.GetSingleton<FirstObserver>());
+    }
+
+    [Fact]
+    public void EventReachesOnlyTheObserversSubscribedToItsId()
+    {
+        Start();
+        FirstObserver first = BaseObserver.GetSingleton<FirstObserver>();
+        SecondObserver second = BaseObserver.GetSingleton<SecondObserver>();
+        first.SubscribeEvent(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL, e => { first.received.Add(e.Id); return true; });
+        second.SubscribeEvent(ActionEventDefine.EVENT_ID_UPDATE_SKININFO, e => { second.received.Add(e.Id); return true; });
+
+        new ActionEventArgs(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL).SendEvent();
+        Assert.Equal(new[] { ActionEventDefine.EVENT_ID_UNLOCK_LEVEL }, first.received);
+        Assert.Empty(second.received);
+
+        // A destroyed observer gets nothing and stops nothing.
+        Object.DestroyImmediate(first.gameObject);
+        new ActionEventArgs(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL).SendEvent();
+        new ActionEventArgs(ActionEventDefine.EVENT_ID_UPDATE_SKININFO).SendEvent();
+        Assert.Single(first.received);
+        Assert.Equal(new[] { ActionEventDefine.EVENT_ID_UPDATE_SKININFO }, second.received);
+    }
+
+    [Fact]
+    public void UnloadWidgetRemovesItsSubscriptions()
+    {
+        Start();
+        UISystem ui = MonoBehaviourSingleton<UISystem>.GetSingleton();
+        IUIWidget widget = ui.LoadWidget<IUIWidget>("UI/UI_LoadingHint");
+        int received = 0;
+        widget.SubscribeEvent(ActionEventDefine.EVENT_ID_UPDATE_SKININFO, e => { received++; return true; });
+        new ActionEventArgs(ActionEventDefine.EVENT_ID_UPDATE_SKININFO).SendEvent();
+        Assert.Equal(1, received);
+
+        ui.UnloadWidget("UI/UI_LoadingHint");
+        new ActionEventArgs(ActionEventDefine.EVENT_ID_UPDATE_SKININFO).SendEvent();
+        Assert.Equal(1, received);
+        PlayerLoop.Step();
+        Assert.False(widget);
+    }
+
+    [Fact]
+    public void PostNotificationCallsTheNamedMethodOnRegisteredLiveComponents()
+    {
+        GameObject go = new GameObject("Listeners");
+        GameOverListener registered = go.AddComponent<GameOverListener>();
+        GameOverListener other = go.AddComponent<GameOverListener>();
+        GameOverListener destroyed = new GameObject("Gone").AddComponent<GameOverListener>();
+        NotificationCenter.DefaultCenter().AddObserver(registered, NotifyEventDefine.EVENT_CB_GAME_OVER);
+        NotificationCenter.DefaultCenter().AddObserver(destroyed, NotifyEventDefine.EVENT_CB_GAME_OVER);
+        Object.DestroyImmediate(destroyed.gameObject);
+
+        NotificationCenter.DefaultCenter().PostNotification(registered, NotifyEventDefine.EVENT_CB_GAME_OVER, true);
+        NotificationCenter.DefaultCenter().PostNotification(registered, NotifyEventDefine.EVENT_CB_ROLE_ACTION_TURN, 90f);
+
+        Assert.Equal(new object[] { true }, registered.received);
+        Assert.Empty(other.received);
+        Assert.Empty(destroyed.received);
+    }
+
+    [Fact]
+    public void OneButtonDialogShowsItsTextAndItsButtonRunsTheActionAndCloses()
+    {
+        Start();
+        bool ran = false;
+        GameUIUtil.showDialog("Saved.", "LB_OK", () => ran = true);
+        UIYesNo box = OpenWidget<UIYesNo>("UI/UIYES");
+        Assert.Equal("Saved.", TextOf(box, UIYesNo.DESC_TEXT));
+        Assert.Equal("LB_OK", TextOf(box, UIYesNo.LEFT_LABEL));
+        Assert.True(box.transform.IsChildOf(MonoBehaviourSingleton<UISystem>.GetSingleton().dialogCanvas.transform));
+
+        Click(box.Child[UIYesNo.LEFT_BTN]);
+        Assert.True(ran);
+        PlayerLoop.Step();
+        Assert.False(box);
+        Assert.False(MonoBehaviourSingleton<UISystem>.GetSingleton().hasDialogShow());
+    }
+
+    [Fact]
+    public void TwoButtonDialogRunsTheClickedButtonsActionOnly()
+    {
+        Start();
+        List<string> ran = new List<string>();
+        GameUIUtil.showDialog("Retry?", "LB_YES", () => ran.Add("yes"), "LB_NO", () => ran.Add("no"));
+        UIYesNo box = OpenWidget<UIYesNo>("UI/UIYesNo");
+        Assert.Equal("Retry?", TextOf(box, UIYesNo.DESC_TEXT));
+        Assert.Equal("LB_NO", TextOf(box, UIYesNo.RIGHT_LABEL));
+        Click(box.Child[UIYesNo.RIGHT_BTN]);
+        PlayerLoop.Step();
+        Assert.Equal(new[] { "no" }, ran);
+        Assert.False(box);
+
+        GameUIUtil.showDialog("Retry?", "LB_YES", () => ran.Add("yes"), "LB_NO", () => ran.Add("no"));
+        box = OpenWidget<UIYesNo>("UI/UIYesNo");
+        Click(box.Child[UIYesNo.LEFT_BTN]);
+        PlayerLoop.Step();
+        Assert.Equal(new[] { "no", "yes" }, ran);
+        Assert.False(box);
+    }
+
+    [Fact]
+    public void EscapeOpensTheExitPromptWhereNoClosesAndYesQuits()
+    {
+        Start();
+        Input.PressKey(KeyCode.Escape);
+        PlayerLoop.Step();
+        Input.ReleaseKey(KeyCode.Escape);
+        UIYesNo box = OpenWidget<UIYesNo>("UI/UIYesNo");
+        Assert.Equal(MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_EXIT_GAME"), TextOf(box, UIYesNo.DESC_TEXT));
+        Click(box.Child[UIYesNo.RIGHT_BTN]);
+        Assert.Equal(3, PlayerLoop.Run(3));
+        Assert.False(box);
+
+        Input.PressKey(KeyCode.Escape);
+        PlayerLoop.Step();
+        Input.ReleaseKey(KeyCode.Escape);
+        box = OpenWidget<UIYesNo>("UI/UIYesNo");
+        Click(box.Child[UIYesNo.LEFT_BTN]);
+        Assert.True(PlayerLoop.quitRequested);
+        Assert.Equal(0, PlayerLoop.Run(3));
+    }
+
+    [Fact]
+    public void FadeRunsTheActionInsideTheFadeAndRemovesTheWidgetAfter()
+    {
+        Start();
+        UISystem ui = MonoBehaviourSingleton<UISystem>.GetSingleton();
+        float alphaDuringAction = -1;
+        int widgetsDuringAction = -1;
+        GameUIUtil.ExcuteActionWithFadeMask(() =>
+        {
+            UIActionWithFade fade = ui.getWidgetByClass<UIActionWithFade>();
+            widgetsDuringAction = ui.getWidgetsByClass<UIActionWithFade>().Count;
+            alphaDuringAction = fade.GetChildComponent<Image>("blackImg").color.a;
+        }, UIActionWithFade.FADE_TYPE.BlackIn, UIActionWithFade.FADE_TYPE.BlackOut, 0.2f, 0.2f);
+        Assert.Equal(-1, widgetsDuringAction);
+
+        PlayerLoop.Run(60);
+        Assert.Equal(1, widgetsDuringAction);
+        Assert.Equal(1f, alphaDuringAction);
+        Assert.False(ui.hasWidgetByClass<UIActionWithFade>());
+        Assert.Null(Object.FindObjectOfType<UIActionWithFade>());
+    }
+
+    [Fact]
+    public void LoadingAMissingViewThrows()
+    {
+        Start();
+        Assert.Throws<NullReferenceException>(() => MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<IUIWidget>("UI/NoSuchView"));
+    }
+}
