@@ -68,8 +68,8 @@ public class UIGameFinish : IUIWidget {
 
 	private void OnDestroy()
 	{
-		// The level item widget and the light are loaded under the UISystem rather than under this
-		// screen, so they must be closed here or they would outlive it.
+		// The level item widget is kept in the UISystem's widget list and the light sits under the
+		// UISystem, so they must be closed here or they would outlive it.
 		if (uiLevelItem != null)
 		{
 			uiLevelItem.CloseSelf();
@@ -101,11 +101,11 @@ public class UIGameFinish : IUIWidget {
 		};
 		yield return new WaitUntil(() => isAnimOver);
 		Show(TAG_LIST.ItemGetEffect.ToString(), true);
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < 3 && i < itemUnlockInfos.Count; i++)
 		{
 			Transform levelItem = uiLevelItem.GetLevelItem(i);
 			Show(levelItem.gameObject, true);
-			// itemUnlockInfos must hold at least three entries, or this index throws.
+			// Only the level's own slots (at most three) are shown.
 			bool itemUnlockInfo = itemUnlockInfos[i];
 			if (itemUnlockInfo)
 			{
@@ -280,16 +280,15 @@ public class UIGameFinish : IUIWidget {
 		AddButtonOnClick(TAG_LIST.Button_Next.ToString(), delegate
 		{
 			MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint = null;
-			// Picks the level after this one in the level list; for the last level the index runs
-			// past the end.
-			LevelInfo level = MonoBehaviourSingleton<LevelManager>.GetSingleton().GetLevel(levels[levels.FindIndex((LevelInfo c) => c.TypeId == levelInfo.TypeId) + 1].TypeId);
+			// Picks the level after this one in the level list; the last level stays the last played.
+			LevelInfo level = MonoBehaviourSingleton<LevelManager>.GetSingleton().GetLevel(levels[Mathf.Min(levels.FindIndex((LevelInfo c) => c.TypeId == levelInfo.TypeId) + 1, levels.Count - 1)].TypeId);
 			// Any difficulty other than 0 is stored as 1.
 			int selectedDifficultLevel = (((int)levelInfo.curDifficulty != 0) ? 1 : 0);
 			BaseObserver.GetSingleton<GameUser>().SetLastPlayLevel(level.TypeId, selectedDifficultLevel);
 			new SceneLoadArg("Main").SendEvent(0);
 			CloseSelf();
 		});
-		uiLevelItem = MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<ShowLevelItem>("UI/FinishItemGroup", GetChildComponent<Transform>(TAG_LIST.LevelItemGroup.ToString()));
+		uiLevelItem = MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<ShowLevelItem>("UI/FinishItemGroup", GetChildComponent<Transform>(TAG_LIST.LevelItemGroup.ToString()), true);
 		uiLevelItem.SetInfo(levelInfo, gameOverArg.LevelItemUnlockinfo);
 		// Items start hidden and are revealed one by one in ShowLevelItem.
 		Show(TAG_LIST.perfactCrown.ToString(), gameOverArg.AlreadyPerfectCompleteLevel);

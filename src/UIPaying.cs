@@ -22,6 +22,8 @@ public class UIPaying : IUIWidget
 
     private Transform bgTransform;
     private Transform itemTemp;
+    private CLOSEANIM_PARAM closeAnim;
+    private List<GameObject> items = new List<GameObject>();
 
     void Awake()
     {
@@ -30,10 +32,18 @@ public class UIPaying : IUIWidget
         itemTemp = GetChildComponent<Transform>(TAG_LIST.ShopItemNormal.ToString());
         Show(itemTemp.gameObject, false);
         Anim = GetComponent<Animator>();
+        AddButtonOnClick(TAG_LIST.Button_Close.ToString(), Close);
     }
 
+    /// <summary>
+    /// A second call, for a pay list opened from this one (too few notes), replaces the rows and
+    /// the close trigger, as the widget is kept open under one key.
+    /// </summary>
     public void InitShoppingList(int shopType, CLOSEANIM_PARAM closeAnim)
     {
+        this.closeAnim = closeAnim;
+        items.ForEach(item => Destroy(item));
+        items.Clear();
         List<GoodsInfo> goodsList = BaseObserver.GetSingleton<ShopManager>().getGoodsByShopType(shopType);
         if (goodsList != null)
         {
@@ -43,13 +53,13 @@ public class UIPaying : IUIWidget
                 {
                     GameObject item = GameUIUtil.AddObjToParent(itemTemp.gameObject, bgTransform, false);
                     (item.GetComponent<UIShopNormalItem>() ?? item.AddComponent<UIShopNormalItem>()).InitInfo(goods);
+                    items.Add(item);
                 }
             });
         }
-        AddButtonOnClick(TAG_LIST.Button_Close.ToString(), () => Close(closeAnim));
     }
 
-    private void Close(CLOSEANIM_PARAM closeAnim)
+    private void Close()
     {
         if (Anim)
         {

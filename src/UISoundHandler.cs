@@ -31,6 +31,8 @@ public class UISoundHandler : MonoBehaviourSingleton<UISoundHandler> {
 			if (config != null) {
 				string SoundPath = GameUtil.generateSoundPath (config);
 				MusicClip = GameUIUtil.getPrefeb<AudioClip> (SoundPath);
+				if (MusicClip != null)
+					MusicCache [key] = MusicClip;
 			}
 		}
 	}
@@ -45,6 +47,9 @@ public class UISoundHandler : MonoBehaviourSingleton<UISoundHandler> {
 	public void StopMusic(bool ClearData = false)
 	{
 		if (MusicSource) {
+			// A fade-in still running would hold the volume up against the fade-out.
+			if (FadeInCoroutine != null)
+				StopCoroutine (FadeInCoroutine);
 			if (FadeOutCoroutine != null)
 				StopCoroutine (FadeOutCoroutine);
 			FadeOutCoroutine = StartCoroutine(MusicFadeOut (MusicSource, 0.5f, ClearData));

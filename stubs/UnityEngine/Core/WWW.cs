@@ -23,15 +23,16 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
 
-        void Fetch(string url)
+        // Awaits rather than blocks, so a pool thread is not held while the response comes.
+        async Task Fetch(string url)
         {
             try
             {
                 if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsFile) data = File.ReadAllBytes(uri.LocalPath);
                 else
                 {
-                    using var response = client.GetAsync(url).Result;
-                    data = response.Content.ReadAsByteArrayAsync().Result;
+                    using var response = await client.GetAsync(url);
+                    data = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) err = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }

@@ -1,0 +1,288 @@
+// Asset-bundle versions and data updates from the local replacement of the servers, as the program joins them:
+// NBAssetBundleManager's start merges the version PreprocessData names; the loading screen checks the data version.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using hawk;
+using renrivel;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class BundleUpdateTests : TestHost
+{
+    readonly string localBundles;
+
+    public BundleUpdateTests()
+    {
+        Object.DestroyImmediate(ScriptableSingleton<GameEngine>.GetSingleton());
+        // The prefab pool outlives PlayerLoop.Reset with its cache and loading list: each test gets a new one.
+        typeof(SimpleSingleton<PrefabPoolManager>).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        SensitiveWordFilter.isInited = false;
+        Debug.SetDebugBuild(false);
+        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets"));
+        localBundles = Path.Combine(PersistentPath, "assetbundle");
+        Directory.CreateDirectory(localBundles);
+    }
+
+    // A bundle: a zip of entries named as in Assets/Resources.
+    static byte[] Bundle(params (string entry, string text)[] entries)
+    {
+        MemoryStream ms = new MemoryStream();
+        using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+        {
+            foreach (var (entry, text) in entries)
+            {
+                using (Stream s = zip.CreateEntry(entry).Open())
+                {
+                    s.Write(Encoding.UTF8.GetBytes(text));
+                }
+            }
+        }
+        return ms.ToArray();
+    }
+
+    static byte[] Bundle(params (string entry, byte[] data)[] entries)
+    {
+        MemoryStream ms = new MemoryStream();
+        using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+        {
+            foreach (var (entry, data) in entries)
+            {
+                using (Stream s = zip.CreateEntry(entry).Open())
+                {
+                    s.Write(data);
+                }
+            }
+        }
+        return ms.ToArray();
+    }
+
+    // The local version file in the game's own format, with a file for each bundle.
+    void WriteLocalVersion(string hash, params string[] lines)
+    {
+        using (BinaryWriter bw = new BinaryWriter(File.Create(Path.Combine(localBundles, "assetbundleversion.abv"))))
+        {
+            bw.Write(hash);
+            bw.Write(lines.Length);
+            foreach (string line in lines)
+            {
+                GameConfigAssetBundle config = new GameConfigAssetBundle(line);
+                config.WriteTo(bw);
+                File.WriteAllBytes(Path.Combine(localBundles, config.name), Bundle(("Local.txt", line)));
+            }
+        }
+    }
+
+    (string hash, List<string> bundles) ReadLocalVersion()
+    {
+        using (BinaryReader br = new BinaryReader(File.OpenRead(Path.Combine(localBundles, "assetbundleversion.abv"))))
+        {
+            string hash = br.ReadString();
+            int count = br.ReadInt32();
+            List<string> bundles = new List<string>();
+            for (int i = 0; i < count; i++)
+            {
+                bundles.Add(new GameConfigAssetBundle(br).ToString());
+            }
+            return (hash, bundles);
+        }
+    }
+
+    // Frames until the condition holds; downloads run on worker threads and get real time between frames.
+    static bool RunUntil(Func<bool> condition, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            PlayerLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return condition();
+    }
+
+    static NBAssetBundleManager StartBundles(string hash)
+    {
+        NBAssetBundleManager manager = NBAssetBundleManager.GetSingleton();
+        manager.PreprocessData(hash);
+        return manager;
+    }
+
+    [Fact]
+    public void MergeDownloadsNewAndChangedBundlesDeletesDroppedOnesCopiesStreamOnesAndWritesTheVersion()
+    {
+        using LocalServer server = new LocalServer();
+        WriteLocalVersion("A", "ui,1", "roadutil,1");
+        server.Write("MR_Version/Android/B/B.txt", "ui,2\neffects,1\ndata,1,StreamPath\n");
+        server.Write("MR_Version/Android/B/ui", Bundle(("UI/Title.txt", "new title")));
+        byte[] effects = Bundle(("Effects/Spark.txt", "spark"));
+        server.Write("MR_Version/Android/B/effects", effects);
+
+        NBAssetBundleManager manager = StartBundles("B");
+        var sw = System.Diagnostics.Stopwatch.StartNew(); bool ok = RunUntil(() => manager.VersionManager.Hash == "B", 6000); Debug.Log("TOOK " + sw.ElapsedMilliseconds + " " + Time.frameCount);
+        File.WriteAllLines("/tmp/bu_log1.txt", Debug.logLines);
+        Assert.True(ok);
+
+        Assert.False(File.Exists(Path.Combine(localBundles, "roadutil")));
+        Assert.Equal(effects, File.ReadAllBytes(Path.Combine(localBundles, "effects")));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(RepoRoot, "Assets", "StreamingAssets", "Android", "data")), File.ReadAllBytes(Path.Combine(localBundles, "data")));
+        (string hash, List<string> bundles) = ReadLocalVersion();
+        Assert.Equal("B", hash);
+        Assert.Equal(new[] { "data,1,StreamPath", "effects,1,FilePath", "ui,2,FilePath" }, bundles.OrderBy(b => b));
+        // The downloaded bundle is the one loaded.
+        Assert.True(RunUntil(() => manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 300));
+        Assert.Equal("new title", GameUIUtil.getPrefeb<TextAsset>("UI/Title").text);
+    }
+
+    [Fact]
+    public void UnchangedHashRequestsNoListAndKeepsTheLocalBundles()
+    {
+        using LocalServer server = new LocalServer();
+        WriteLocalVersion("B", "ui,1");
+        server.Write("MR_Version/Android/B/B.txt", "effects,1\n");
+
+        NBAssetBundleManager manager = StartBundles("B");
+        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("/Android/B/Android")), 600));
+
+        Assert.DoesNotContain(server.Requests, r => r.Contains("B.txt"));
+        Assert.True(File.Exists(Path.Combine(localBundles, "ui")));
+        Assert.False(File.Exists(Path.Combine(localBundles, "effects")));
+        Assert.Equal(new[] { "ui,1,FilePath" }, ReadLocalVersion().bundles);
+    }
+
+    [Fact]
+    public void FailedListDownloadLeavesTheLocalBundlesAndVersion()
+    {
+        using LocalServer server = new LocalServer();
+        WriteLocalVersion("A", "ui,1");
+
+        NBAssetBundleManager manager = StartBundles("B");
+        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("B.txt")) && manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 600));
+
+        Assert.True(File.Exists(Path.Combine(localBundles, "ui")));
+        Assert.Equal("A", manager.VersionManager.Hash);
+        Assert.Equal("A", ReadLocalVersion().hash);
+        Assert.Equal(new[] { "ui,1,FilePath" }, ReadLocalVersion().bundles);
+    }
+
+    [Fact]
+    public void AssetMissingFromResourcesLoadsFromItsBundleAlsoAsynchronously()
+    {
+        StartBundles("1");
+        Assert.Null(Resources.Load<TextAsset>("Data/keyWords"));
+
+        Assert.Contains("赌博", GameUIUtil.getPrefeb<TextAsset>("Data/keyWords").text);
+        NBLoadAssetFromAssetBundle request = GameUIUtil.getPrefebAsync("Data/keyWords");
+        Assert.True(RunUntil(request.IsDone, 600));
+        Assert.Contains("赌博", request.GetAsset<TextAsset>().text);
+    }
+
+    [Fact]
+    public void ManifestFromTheServerLoadsABundlesDependenciesFirst()
+    {
+        using LocalServer server = new LocalServer();
+        WriteLocalVersion("1", "effects,1");
+        File.WriteAllBytes(Path.Combine(localBundles, "effects"), Bundle(("Effects/Spark.txt", "spark")));
+        server.Write("MR_Version/Android/1/Android", Bundle(("AssetBundleManifest.txt", "effects: data\ndata:\n")));
+
+        NBAssetBundleManager manager = StartBundles("1");
+        Assert.True(RunUntil(() => manager.AssetBundleManifestObject != null, 600));
+
+        Assert.Equal("spark", GameUIUtil.getPrefeb<TextAsset>("Effects/Spark").text);
+        Assert.Contains("LoadDependence:data", Debug.logLines);
+        Assert.NotNull(manager.GetLoadedAssetBundle("data"));
+    }
+
+    // The Splash scene's content, as the example builds it; AppMain opens the loading screen.
+    static void StartSplash()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "Splash")
+            {
+                new GameObject("AppMain").AddComponent<AppMain>();
+            }
+        };
+        SceneManager.LoadScene("Splash");
+    }
+
+    static bool LoadingWentOn()
+    {
+        return MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIMain>() != null;
+    }
+
+    static GameConfigActorSound UpdatedSound()
+    {
+        return MonoBehaviourSingleton<GameConfig>.GetSingleton().getActorSound("updated");
+    }
+
+    // A data bundle for version 3: the shipped config with one more row, a language table and a word list.
+    static void ServeDataVersion3(LocalServer server)
+    {
+        server.Write("versions/VN.txt", "3");
+        GameConfigAll config;
+        using (FileStream fs = File.OpenRead(Path.Combine(RepoRoot, "Assets", "Resources", "GameConfig.bytes")))
+        {
+            config = ProtoBuf.Serializer.Deserialize<GameConfigAll>(fs);
+        }
+        config.actorSounds.Add(new GameConfigActorSound { key = "updated", file = "updated" });
+        MemoryStream ms = new MemoryStream();
+        ProtoBuf.Serializer.Serialize(ms, config);
+        string lang = File.ReadAllText(Path.Combine(RepoRoot, "Assets", "Resources", "Lang.txt")).Replace("\tOK\t", "\tUpdated OK\t");
+        server.Write("versions/3/data", Bundle(("GameConfig.bytes", ms.ToArray()), ("Lang.txt", Encoding.UTF8.GetBytes(lang)), ("keyWords.txt", Encoding.UTF8.GetBytes("newword\n"))));
+    }
+
+    [Fact]
+    public void NewerDataVersionReplacesConfigLanguageAndWordList()
+    {
+        using LocalServer server = new LocalServer();
+        ServeDataVersion3(server);
+
+        StartSplash();
+        bool ok = RunUntil(() => UpdatedSound() != null, 1200);
+        File.WriteAllLines("/tmp/bu_log.txt", Debug.logLines);
+        Assert.True(ok);
+
+        Assert.Equal("Updated OK", MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_YES"));
+        SensitiveWordFilter filter = MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton();
+        Assert.True(filter.ContainSenstiveWord("a newword here"));
+        Assert.False(filter.ContainSenstiveWord("不要赌博"));
+        Assert.Equal(3, PlayerPrefs.GetInt(GameUser.DATA_VERSION));
+    }
+
+    [Fact]
+    public void OlderDataVersionDownloadsNothingAndKeepsTheStoredOne()
+    {
+        using LocalServer server = new LocalServer();
+        ServeDataVersion3(server);
+        PlayerPrefs.SetInt(GameUser.DATA_VERSION, 5);
+
+        StartSplash();
+        Assert.True(RunUntil(LoadingWentOn, 3000));
+
+        Assert.Contains(server.Requests, r => r.Contains("VN.txt"));
+        Assert.DoesNotContain(server.Requests, r => r.Contains("/3/data"));
+        Assert.Null(UpdatedSound());
+        Assert.Equal(5, PlayerPrefs.GetInt(GameUser.DATA_VERSION));
+    }
+
+    [Fact]
+    public void DataServerErrorShowsItsDialogAndLoadingGoesOn()
+    {
+        using LocalServer server = new LocalServer();
+
+        StartSplash();
+        bool ok = RunUntil(() => MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>() != null, 1200);
+        File.WriteAllLines("/tmp/bu_log2.txt", Debug.logLines.Concat(server.Requests));
+        Assert.True(ok);
+        UIYesNo dialog = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>();
+        Assert.Equal("404 File not found", dialog.GetChildComponent<Text>(UIYesNo.DESC_TEXT).text);
+
+        Assert.True(RunUntil(LoadingWentOn, 3000));
+        Assert.Null(UpdatedSound());
+    }
+}

@@ -1,0 +1,175 @@
+// From the loading screen to the main menu, as the program joins them: AppMain, UILoading, the word filter from
+// the data bundle, ads and purchases as stand-ins, the scene-load event.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class LoadingTests : TestHost
+{
+    // No test reaches the asset server's fixed address: it points at a closed port on this machine.
+    [ModuleInitializer]
+    internal static void PointServersHere()
+    {
+        if (Environment.GetEnvironmentVariable("ASSET_SERVER") == null)
+        {
+            Environment.SetEnvironmentVariable("ASSET_SERVER", "http://127.0.0.1:" + ClosedPort() + "/MR_Version/");
+        }
+    }
+
+    static int ClosedPort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    public LoadingTests()
+    {
+        // A new process has no engine and no prefab cache yet (the cached templates died with the last test).
+        Object.DestroyImmediate(ScriptableSingleton<GameEngine>.GetSingleton());
+        typeof(SimpleSingleton<PrefabPoolManager>).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        SensitiveWordFilter.isInited = false;
+        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets"));
+    }
+
+    // The filter's static flag outlives the test; a new process starts without it.
+    public override void Dispose()
+    {
+        SensitiveWordFilter.isInited = false;
+        base.Dispose();
+    }
+
+    // The Splash scene's content, as the example builds it.
+    static void StartSplash()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "Splash")
+            {
+                new GameObject("AppMain").AddComponent<AppMain>();
+            }
+        };
+        SceneManager.LoadScene("Splash");
+    }
+
+    // Frames until the condition holds; worker threads (downloads, the word list) get real time between frames.
+    static bool RunUntil(Func<bool> condition, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            PlayerLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return condition();
+    }
+
+    static UIMain Menu()
+    {
+        return MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIMain>();
+    }
+
+    [Fact]
+    public void StartReachesTheMainMenuOnTheLevelPageWithTheProfileInTheTopBar()
+    {
+        StartSplash();
+        Assert.True(RunUntil(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
+        Assert.True(RunUntil(() => Menu().GetComponentInChildren<UISelectScene>() != null && Menu().GetComponentsInChildren<UIUserItem>().Length == 2, 120));
+        PlayerLoop.Run(2);
+
+        string log = string.Join("\n", Debug.logLines);
+        Assert.Contains("LoadAsset:TextAsset:data:keyWords", log);
+        Assert.Contains("[AD] ad init", log);
+        Assert.Contains("[IAP] purchase init", log);
+        Assert.Null(Object.FindObjectOfType<UILoading>());
+
+        UserInfo user = BaseObserver.GetSingleton<GameUser>().UserInfo;
+        UIUserItem[] items = Menu().GetComponentsInChildren<UIUserItem>();
+        Assert.Equal(user.vitality + "/" + user.MaxVitality, items.First(i => i.showType == UserInfo.ITEM_TYPE.体力).valueTxt.text);
+        Assert.Equal(user.GetCurrency(GameConfig.getConfig().constants.TYPE_NOTE).ToString(), items.First(i => i.showType == UserInfo.ITEM_TYPE.音符).valueTxt.text);
+    }
+
+    [Fact]
+    public void LoadingWaitsTenSecondsForTheStoreAndShowsTheFailedAd()
+    {
+        StartSplash();
+        Assert.True(RunUntil(() => Menu() != null, 3000));
+
+        Assert.False(BaseObserver.GetSingleton<IAPObserver>().IsInitialized());
+        Assert.True(Time.time > 10f);
+        UIYesNo dialog = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>();
+        Assert.NotNull(dialog);
+        Assert.Equal(MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_AD_PLAY_FAILD"), dialog.GetChildComponent<Text>(UIYesNo.DESC_TEXT).text);
+
+        bool? shown = null;
+        MonoBehaviourSingleton<ADManager>.GetSingleton().ShowADByEnv(AD_ENV.levelTry, ok => shown = ok);
+        Assert.False(shown);
+    }
+
+    [Fact]
+    public void SceneLoadEventLoadsTheSceneThenUIObserverReopensTheMenu()
+    {
+        StartSplash();
+        Assert.True(RunUntil(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
+        MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget(ResourceDef.UI_MAIN);
+        Assert.True(RunUntil(() => Menu() == null, 5));
+        int loads = 0;
+        SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "Main" ? 1 : 0;
+        MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint = new CheckPointInfo();
+
+        new SceneLoadArg("Main").SendEvent();
+        Assert.True(RunUntil(() => Menu() != null, 30));
+
+        Assert.Equal(1, loads);
+        Assert.Null(MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint);
+    }
+
+    [Fact]
+    public void WordFilterFromTheDataBundleMasksListedWordsAndPassesCleanText()
+    {
+        StartSplash();
+        Assert.True(RunUntil(() => SensitiveWordFilter.isInited, 600));
+        SensitiveWordFilter filter = MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton();
+
+        Assert.True(filter.CheckSenstiveWord("you Shit, go", out string masked));
+        Assert.Equal("you ****, go", masked);
+        Assert.True(filter.ContainSenstiveWord("不要赌博"));
+        Assert.False(filter.CheckSenstiveWord("hello runner", out string clean));
+        Assert.Equal("hello runner", clean);
+    }
+
+    [Fact]
+    public void WithoutTheDataBundleTheFilterNeverInitialisesAndLoadingWaits()
+    {
+        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), PersistentPath);
+        StartSplash();
+        Assert.False(RunUntil(() => SensitiveWordFilter.isInited, 300));
+
+        Assert.Contains(Debug.logLines, l => l.Contains("Unable to open archive file"));
+        Assert.Null(BaseObserver.GetSingleton<GameUser>().UserInfo);
+        Assert.NotNull(Object.FindObjectOfType<UILoading>());
+    }
+
+    [Fact]
+    public void ManifestDownloadFailsOnTheClosedPortAndBundlesStillLoadFromDisk()
+    {
+        renrivel.NBAssetBundleManager manager = renrivel.NBAssetBundleManager.GetSingleton();
+        manager.PreprocessData("1");
+        Assert.StartsWith("http://127.0.0.1:", renrivel.NBAssetBundleManager.DOWNLOAD_SERVER_PATH);
+        Assert.True(RunUntil(() => manager.ManagerStatus == renrivel.NBAssetBundleManager.Status.Completed, 600));
+
+        Assert.Null(manager.AssetBundleManifestObject);
+        Assert.Contains("赌博", manager.LoadAsset<TextAsset>("data", "keyWords").text);
+        Assert.Null(manager.LoadAsset<TextAsset>("data", "noSuchAsset"));
+    }
+}
