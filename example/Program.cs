@@ -26,10 +26,14 @@ public static class Program
         string persistent = Path.Combine(Path.GetTempPath(), "game-run");
         Directory.CreateDirectory(persistent);
         Application.SetPaths(persistent, Path.Combine(root, "Assets"), Path.Combine(root, "Assets", "StreamingAssets"));
-        // The asset server is this machine, where nothing listens on that port.
+        // The asset and data servers are this machine, where nothing listens on that port unless a server is started.
         if (Environment.GetEnvironmentVariable("ASSET_SERVER") == null)
         {
             Environment.SetEnvironmentVariable("ASSET_SERVER", "http://127.0.0.1:9/MR_Version/");
+        }
+        if (Environment.GetEnvironmentVariable("DATA_SERVER") == null)
+        {
+            Environment.SetEnvironmentVariable("DATA_SERVER", "http://127.0.0.1:9/versions/");
         }
 
         // Scenes have no content here: the host builds each scene's objects when it loads.
@@ -55,6 +59,11 @@ public static class Program
 
         Console.WriteLine("host: ran " + ran + " frames" + (PlayerLoop.quitRequested ? ", the game quit" : ""));
         Console.WriteLine("host: active scene " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("host: word filter ready = " + SensitiveWordFilter.isInited + ", language ready = " + LangProxy.isInited);
+        foreach (UIUserItem item in UnityEngine.Object.FindObjectsOfType<UIUserItem>())
+        {
+            Console.WriteLine("host: top bar " + item.name + " " + item.curValue);
+        }
         Console.WriteLine("host: " + Debug.logLines.Count + " log lines, AppMain.initFinish = " + AppMain.initFinish);
         UISystem ui = UnityEngine.Object.FindObjectOfType<UISystem>();
         if (ui != null)

@@ -202,6 +202,8 @@ public class AIPlayer : MonoBehaviour
             isChecking = true;
             StopAllCoroutines();
             checkCoroutine = StartCoroutine(CheckOnRoad());
+            // A check that ended at once (a piece with nothing to play) has already cleared its slot.
+            if (!isChecking) checkCoroutine = null;
         }
     }
     /// <summary>

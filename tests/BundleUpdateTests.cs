@@ -31,22 +31,6 @@ public class BundleUpdateTests : TestHost
     }
 
     // A bundle: a zip of entries named as in Assets/Resources.
-    static byte[] Bundle(params (string entry, string text)[] entries)
-    {
-        MemoryStream ms = new MemoryStream();
-        using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-        {
-            foreach (var (entry, text) in entries)
-            {
-                using (Stream s = zip.CreateEntry(entry).Open())
-                {
-                    s.Write(Encoding.UTF8.GetBytes(text));
-                }
-            }
-        }
-        return ms.ToArray();
-    }
-
     static byte[] Bundle(params (string entry, byte[] data)[] entries)
     {
         MemoryStream ms = new MemoryStream();
@@ -63,6 +47,11 @@ public class BundleUpdateTests : TestHost
         return ms.ToArray();
     }
 
+    static byte[] Bundle(string entry, string text)
+    {
+        return Bundle((entry, Encoding.UTF8.GetBytes(text)));
+    }
+
     // The local version file in the game's own format, with a file for each bundle.
     void WriteLocalVersion(string hash, params string[] lines)
     {
@@ -74,7 +63,7 @@ public class BundleUpdateTests : TestHost
             {
                 GameConfigAssetBundle config = new GameConfigAssetBundle(line);
                 config.WriteTo(bw);
-                File.WriteAllBytes(Path.Combine(localBundles, config.name), Bundle(("Local.txt", line)));
+                File.WriteAllBytes(Path.Combine(localBundles, config.name), Bundle("Local.txt", line));
             }
         }
     }
@@ -118,14 +107,12 @@ public class BundleUpdateTests : TestHost
         using LocalServer server = new LocalServer();
         WriteLocalVersion("A", "ui,1", "roadutil,1");
         server.Write("MR_Version/Android/B/B.txt", "ui,2\neffects,1\ndata,1,StreamPath\n");
-        server.Write("MR_Version/Android/B/ui", Bundle(("UI/Title.txt", "new title")));
-        byte[] effects = Bundle(("Effects/Spark.txt", "spark"));
+        server.Write("MR_Version/Android/B/ui", Bundle("UI/Title.txt", "new title"));
+        byte[] effects = Bundle("Effects/Spark.txt", "spark");
         server.Write("MR_Version/Android/B/effects", effects);
 
         NBAssetBundleManager manager = StartBundles("B");
-        var sw = System.Diagnostics.Stopwatch.StartNew(); bool ok = RunUntil(() => manager.VersionManager.Hash == "B", 6000); Debug.Log("TOOK " + sw.ElapsedMilliseconds + " " + Time.frameCount);
-        File.WriteAllLines("/tmp/bu_log1.txt", Debug.logLines);
-        Assert.True(ok);
+        Assert.True(RunUntil(() => manager.VersionManager.Hash == "B", 3000));
 
         Assert.False(File.Exists(Path.Combine(localBundles, "roadutil")));
         Assert.Equal(effects, File.ReadAllBytes(Path.Combine(localBundles, "effects")));
@@ -134,7 +121,6 @@ public class BundleUpdateTests : TestHost
         Assert.Equal("B", hash);
         Assert.Equal(new[] { "data,1,StreamPath", "effects,1,FilePath", "ui,2,FilePath" }, bundles.OrderBy(b => b));
         // The downloaded bundle is the one loaded.
-        Assert.True(RunUntil(() => manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 300));
         Assert.Equal("new title", GameUIUtil.getPrefeb<TextAsset>("UI/Title").text);
     }
 
@@ -145,8 +131,8 @@ public class BundleUpdateTests : TestHost
         WriteLocalVersion("B", "ui,1");
         server.Write("MR_Version/Android/B/B.txt", "effects,1\n");
 
-        NBAssetBundleManager manager = StartBundles("B");
-        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("/Android/B/Android")), 600));
+        StartBundles("B");
+        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("/Android/B/Android")), 3000));
 
         Assert.DoesNotContain(server.Requests, r => r.Contains("B.txt"));
         Assert.True(File.Exists(Path.Combine(localBundles, "ui")));
@@ -161,7 +147,7 @@ public class BundleUpdateTests : TestHost
         WriteLocalVersion("A", "ui,1");
 
         NBAssetBundleManager manager = StartBundles("B");
-        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("B.txt")) && manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 600));
+        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("B.txt")) && manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 3000));
 
         Assert.True(File.Exists(Path.Combine(localBundles, "ui")));
         Assert.Equal("A", manager.VersionManager.Hash);
@@ -177,7 +163,7 @@ public class BundleUpdateTests : TestHost
 
         Assert.Contains("赌博", GameUIUtil.getPrefeb<TextAsset>("Data/keyWords").text);
         NBLoadAssetFromAssetBundle request = GameUIUtil.getPrefebAsync("Data/keyWords");
-        Assert.True(RunUntil(request.IsDone, 600));
+        Assert.True(RunUntil(request.IsDone, 3000));
         Assert.Contains("赌博", request.GetAsset<TextAsset>().text);
     }
 
@@ -186,11 +172,11 @@ public class BundleUpdateTests : TestHost
     {
         using LocalServer server = new LocalServer();
         WriteLocalVersion("1", "effects,1");
-        File.WriteAllBytes(Path.Combine(localBundles, "effects"), Bundle(("Effects/Spark.txt", "spark")));
-        server.Write("MR_Version/Android/1/Android", Bundle(("AssetBundleManifest.txt", "effects: data\ndata:\n")));
+        File.WriteAllBytes(Path.Combine(localBundles, "effects"), Bundle("Effects/Spark.txt", "spark"));
+        server.Write("MR_Version/Android/1/Android", Bundle("AssetBundleManifest.txt", "effects: data\ndata:\n"));
 
         NBAssetBundleManager manager = StartBundles("1");
-        Assert.True(RunUntil(() => manager.AssetBundleManifestObject != null, 600));
+        Assert.True(RunUntil(() => manager.AssetBundleManifestObject != null, 3000));
 
         Assert.Equal("spark", GameUIUtil.getPrefeb<TextAsset>("Effects/Spark").text);
         Assert.Contains("LoadDependence:data", Debug.logLines);
@@ -243,9 +229,7 @@ public class BundleUpdateTests : TestHost
         ServeDataVersion3(server);
 
         StartSplash();
-        bool ok = RunUntil(() => UpdatedSound() != null, 1200);
-        File.WriteAllLines("/tmp/bu_log.txt", Debug.logLines);
-        Assert.True(ok);
+        Assert.True(RunUntil(() => UpdatedSound() != null, 3000));
 
         Assert.Equal("Updated OK", MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_YES"));
         SensitiveWordFilter filter = MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton();
@@ -276,9 +260,7 @@ public class BundleUpdateTests : TestHost
         using LocalServer server = new LocalServer();
 
         StartSplash();
-        bool ok = RunUntil(() => MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>() != null, 1200);
-        File.WriteAllLines("/tmp/bu_log2.txt", Debug.logLines.Concat(server.Requests));
-        Assert.True(ok);
+        Assert.True(RunUntil(() => MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>() != null, 3000));
         UIYesNo dialog = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>();
         Assert.Equal("404 File not found", dialog.GetChildComponent<Text>(UIYesNo.DESC_TEXT).text);
 

@@ -54,6 +54,9 @@ public class LevelBuilder
         return b;
     }
 
+    // Builds the same level again on the next scene load the game starts itself (revive, restart).
+    public void BuildOnNextLoad() { SceneManager.sceneLoaded += Build; }
+
     public static void ClickStart()
     {
         Button start = UI.getWidgetByClass<UIGameStart>().GetChildComponent<Button>("BtnStart");

@@ -105,7 +105,32 @@ public class LevelSelectTests : TestHost
     }
 
     [Fact]
-    public void HardToggleSwitchesTheLevelAndAskForEasyFirstWhenLocked()
+    public void DragPastHalfAnItemSnapsToTheNextLevelAndMakesItLastPlayed()
+    {
+        UISelectScene ui = Open(1);
+        UIScrollRectCenter list = ui.uiScrollRectCenter;
+        var drag = new PointerEventData(EventSystem.current);
+        // 80 pixels up move the content 120 units, past the half-way point to the next item (100 units on).
+        Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        ExecuteEvents.Execute(list.gameObject, drag, ExecuteEvents.beginDragHandler);
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f + i * 8f, 0f));
+            PlayerLoop.Step();
+            ExecuteEvents.Execute(list.gameObject, drag, ExecuteEvents.dragHandler);
+        }
+        ExecuteEvents.Execute(list.gameObject, drag, ExecuteEvents.endDragHandler);
+        PlayerLoop.Run(120);
+
+        Assert.Equal(1, list._curCenterChildIndex);
+        Assert.Equal(list._childrenPos[1], list._content.localPosition.y, 1);
+        Assert.Equal(2, User.GetLastPlayLevel());
+        Assert.True(ui.sceneItems[1].Child["switchToggles"].activeSelf);
+        Assert.False(ui.sceneItems[0].Child["switchToggles"].activeSelf);
+    }
+
+    [Fact]
+    public void HardToggleSwitchesTheLevelAndAsksForEasyFirstWhenLocked()
     {
         Saved(1, 1).process = 70;
         UISelectScene ui = Open(1);

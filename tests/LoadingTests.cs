@@ -89,6 +89,7 @@ public class LoadingTests : TestHost
 
         string log = string.Join("\n", Debug.logLines);
         Assert.Contains("LoadAsset:TextAsset:data:keyWords", log);
+        Assert.Contains("[Analytics] Login", log);
         Assert.Contains("[AD] ad init", log);
         Assert.Contains("[IAP] purchase init", log);
         Assert.Null(Object.FindObjectOfType<UILoading>());
@@ -107,6 +108,8 @@ public class LoadingTests : TestHost
 
         Assert.False(BaseObserver.GetSingleton<IAPObserver>().IsInitialized());
         Assert.True(Time.time > 10f);
+        new SimpleEventArgs("sku").SendEvent(EVENTTYPE.PURCHASE);
+        Assert.Contains("Warning: [IAP] purchase failed, store not initialised: sku", Debug.logLines);
         UIYesNo dialog = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>();
         Assert.NotNull(dialog);
         Assert.Equal(MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_AD_PLAY_FAILD"), dialog.GetChildComponent<Text>(UIYesNo.DESC_TEXT).text);
