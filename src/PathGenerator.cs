@@ -140,6 +140,11 @@ public class PathGenerator : MonoBehaviour
 
     public void StopMove()
     {
+        // A finished road is stopped once: a second stop would add another finish piece.
+        if (IsFinish)
+        {
+            return;
+        }
         if (IsStart)
         {
             // The finish piece must not be stretched by UpdateRoadItemSize on following frames.
@@ -235,9 +240,8 @@ public class PathGenerator : MonoBehaviour
 
     private void Update()
     {
-        // While paused no input is read at all, so the IsPause branch below is never reached from
-        // the V key.
-        if (IsPause)
+        // While paused only the V key is read, so V resumes.
+        if (IsPause && !Input.GetKeyDown(KeyCode.V))
         {
             return;
         }
@@ -741,7 +745,8 @@ public class PathGenerator : MonoBehaviour
             targetItem.gameObject.SetActive(true);
 
             lastItem = targetItem;
-            var info = RoadItemDic[targetItem];
+            // A copy: the stored pose must not move with the cursor.
+            var info = new PathNodeInfo(RoadItemDic[targetItem]);
             if (targetIndex != 0)
             {
                 LastPos = newItem[targetIndex - 1].position;
@@ -811,7 +816,7 @@ public class PathGenerator : MonoBehaviour
                 LastPos = StartPos;
             }
         }
-        var info = RoadItemDic[targetItem];
+        var info = new PathNodeInfo(RoadItemDic[targetItem]);
         if (lastItem != newItem[0])
         {
             info.position = info.position + lastItem.forward * (lastItem.localScale.z * BaseSize.y - 1);

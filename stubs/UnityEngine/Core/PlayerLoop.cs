@@ -116,6 +116,11 @@ namespace UnityEngine
             Resources.Reset();
             PlayerPrefs.Reset();
             Debug.logLines.Clear();
+            Debug.SetDebugBuild(false);
+            Physics.gravity = new Vector3(0f, -9.81f, 0f);
+            Screen.SetResolution(1080, 1920, true);
+            QualitySettings.SetQualityLevel(0);
+            Application.targetFrameRate = -1;
         }
     }
 }
