@@ -3,6 +3,7 @@ using System.Linq;
 using hawk;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 using static LevelBuilder;
@@ -207,20 +208,43 @@ public class ShopTests : TestHost
         Assert.False(User.IsVitalityEmpty());
     }
 
+    // The store stand-in set to initialise, then the init command as the loading screen sends it.
+    static void InitStore()
+    {
+        StandInStore.initialiseSucceeds = true;
+        ScriptableSingleton<GameEngine>.GetSingleton().SendEvent(new IEvent(ActionEventDefine.CMD_INIT_PURCHASE));
+        PlayerLoop.Run(2);
+        Assert.True(BaseObserver.GetSingleton<IAPObserver>().IsInitialized());
+    }
+
     [Fact]
     public void MoneyGoodsAreOnlyRequestedAndNothingIsGranted()
     {
+        InitStore();
         OpenShop();
-        int lines = Debug.logLines.Count;
         Buy(Row(Panel<UIShopNormal>(5), 501));
         Buy(Row(Panel<UIShopNormal>(2), 201));
 
-        Assert.Equal(2, Debug.logLines.Skip(lines).Count(l => l.Contains("purchase failed")));
-        Assert.Contains(Debug.logLines.Skip(lines), l => l.Contains("runner.notes.500"));
+        Assert.Equal(new[] { "runner.notes.500", "runner.noads" }, StandInStore.requested);
         Assert.Equal(100, Info.GetCurrency(NOTE));
         Assert.False(User.HasNoAd());
         Assert.Empty(Dialogs());
         Assert.Null(UI.getWidgetByClass<UIPaying>());
+    }
+
+    [Fact]
+    public void AMoneyGoodTheStoreCompletesIsDeliveredAndSaved()
+    {
+        InitStore();
+        OpenShop();
+        Buy(Row(Panel<UIShopNormal>(5), 501));
+        Assert.Equal(100, Info.GetCurrency(NOTE));
+
+        StandInStore.CompletePurchase("runner.notes.500");
+        PlayerLoop.Run(2);
+        Assert.Equal(600, Info.GetCurrency(NOTE));
+        Assert.Equal(new[] { "Purchase complete" }, Dialogs());
+        Assert.Equal(600, SavedProfile().GetCurrency(NOTE));
     }
 
     [Fact]

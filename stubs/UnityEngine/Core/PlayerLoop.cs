@@ -115,6 +115,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             Resources.Reset();
             PlayerPrefs.Reset();
+            Purchasing.StandInStore.Reset();
             Debug.logLines.Clear();
             Debug.SetDebugBuild(false);
             Physics.gravity = new Vector3(0f, -9.81f, 0f);

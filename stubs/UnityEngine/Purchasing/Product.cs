@@ -1,24 +1,38 @@
-// Stand-in for Unity IAP's products (UnityEngine.Purchasing): the store never initialises here, so no collection holds a product.
+// Stand-in for Unity IAP's products (UnityEngine.Purchasing): ids from the configuration; the store stand-in knows no prices.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+
+    public class ProductDefinition
+    {
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+
+        public string id { get; }
+        public ProductType type { get; }
+    }
+
     public class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; }
+        public string localizedPriceString { get; internal set; } = string.Empty;
     }
 
     public class Product
     {
-        internal string id;
+        internal Product(ProductDefinition definition) { this.definition = definition; }
 
-        public ProductMetadata metadata { get; internal set; }
+        public ProductDefinition definition { get; }
+        public ProductMetadata metadata { get; } = new ProductMetadata();
     }
 
     public class ProductCollection
     {
-        private readonly List<Product> all = new List<Product>();
+        internal ProductCollection(IEnumerable<Product> products) { all = products.ToArray(); }
 
-        public Product WithID(string id) { return all.Find(p => p.id == id); }
+        public Product[] all { get; }
+
+        public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
     }
 }
