@@ -156,9 +156,10 @@ public class LoadingTests : TestHost
     {
         Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), PersistentPath);
         StartSplash();
+        // The bundle is opened once the manifest download has failed, which takes real time.
+        Assert.True(RunUntil(() => Debug.logLines.Any(l => l.Contains("Unable to open archive file")), 5000));
         Assert.False(RunUntil(() => SensitiveWordFilter.isInited, 300));
 
-        Assert.Contains(Debug.logLines, l => l.Contains("Unable to open archive file"));
         Assert.Null(BaseObserver.GetSingleton<GameUser>().UserInfo);
         Assert.NotNull(Object.FindObjectOfType<UILoading>());
     }

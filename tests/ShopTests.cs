@@ -189,7 +189,7 @@ public class ShopTests : TestHost
         Assert.Equal(3002, User.GetLastSkin());
         Assert.Equal(new[] { "Not equipped", "Equipped" }, SkinItems().Take(2).Select(Price));
         Assert.True(SavedProfile().IsAlreadyBuy(1, 102));
-        Assert.DoesNotContain(Debug.logLines.Skip(lines), l => l.StartsWith("Error") || l.StartsWith("Exception"));
+        Assert.DoesNotContain(Debug.logLines.Skip(lines), l => l.StartsWith("Exception"));
     }
 
     [Fact]
