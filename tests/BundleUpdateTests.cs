@@ -20,12 +20,6 @@ public class BundleUpdateTests : TestHost
 
     public BundleUpdateTests()
     {
-        Object.DestroyImmediate(ScriptableSingleton<GameEngine>.GetSingleton());
-        // The prefab pool outlives PlayerLoop.Reset with its cache and loading list: each test gets a new one.
-        typeof(SimpleSingleton<PrefabPoolManager>).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-        SensitiveWordFilter.isInited = false;
-        Debug.SetDebugBuild(false);
-        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets"));
         localBundles = Path.Combine(PersistentPath, "assetbundle");
         Directory.CreateDirectory(localBundles);
     }

@@ -30,14 +30,6 @@ public class FrameworkTests : TestHost
         }
     }
 
-    public FrameworkTests()
-    {
-        // The engine is a ScriptableObject, which outlives PlayerLoop.Reset: each test gets a new one.
-        Object.DestroyImmediate(ScriptableSingleton<GameEngine>.GetSingleton());
-        // PlayerLoop.Reset destroys the views the prefab cache still holds.
-        PrefabPoolManager.getInstance().CleanPrefabCache();
-    }
-
     // What the example does: the boot scene, the intro clip's end event, the Splash scene with AppMain.
     static void Start()
     {
@@ -55,6 +47,12 @@ public class FrameworkTests : TestHost
         Assert.NotEqual("Splash", SceneManager.GetActiveScene().name);
         intro.SendMessage("AnimateFinish");
         PlayerLoop.Run(3);
+        // The loading screen loads the language table once the word filter (a worker thread) is ready.
+        for (int i = 0; i < 3000 && !LangProxy.isInited; i++)
+        {
+            PlayerLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
     }
 
     static void Click(GameObject target)
@@ -168,7 +166,7 @@ public class FrameworkTests : TestHost
         GameUIUtil.showDialog("Saved.", "LB_OK", () => ran = true);
         UIYesNo box = OpenWidget<UIYesNo>("UI/UIYES");
         Assert.Equal("Saved.", TextOf(box, UIYesNo.DESC_TEXT));
-        Assert.Equal("LB_OK", TextOf(box, UIYesNo.LEFT_LABEL));
+        Assert.Equal(MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_OK"), TextOf(box, UIYesNo.LEFT_LABEL));
         Assert.True(box.transform.IsChildOf(MonoBehaviourSingleton<UISystem>.GetSingleton().dialogCanvas.transform));
 
         Click(box.Child[UIYesNo.LEFT_BTN]);
@@ -186,7 +184,7 @@ public class FrameworkTests : TestHost
         GameUIUtil.showDialog("Retry?", "LB_YES", () => ran.Add("yes"), "LB_NO", () => ran.Add("no"));
         UIYesNo box = OpenWidget<UIYesNo>("UI/UIYesNo");
         Assert.Equal("Retry?", TextOf(box, UIYesNo.DESC_TEXT));
-        Assert.Equal("LB_NO", TextOf(box, UIYesNo.RIGHT_LABEL));
+        Assert.Equal(MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_NO"), TextOf(box, UIYesNo.RIGHT_LABEL));
         Click(box.Child[UIYesNo.RIGHT_BTN]);
         PlayerLoop.Step();
         Assert.Equal(new[] { "no" }, ran);

@@ -22,25 +22,11 @@ public class LevelBuilder
     // What the boot scene and the loading screen leave for the menu: AppMain, the logged-in user, the other config tables.
     public static void StartApp()
     {
-        FreshStatics();
+        TestHost.FreshStatics();
         new GameObject("AppMain").AddComponent<AppMain>();
         UI.getWidgetByClass<UILoading>()?.CloseSelf();
         User.Login();
         MonoBehaviourSingleton<GameConfig>.GetSingleton().InitOthers();
-    }
-
-    // A new process has no singletons yet: drop the game's static singleton instances left by an earlier test.
-    static void FreshStatics()
-    {
-        var holders = new[] { typeof(SimpleSingleton<>), typeof(ScriptableSingleton<>), typeof(MonoBehaviourSingleton<>) };
-        foreach (Type t in typeof(AppMain).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-            foreach (Type h in holders)
-            {
-                Type closed;
-                try { closed = h.MakeGenericType(t); } catch (ArgumentException) { continue; }
-                closed.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
-            }
-        typeof(NotificationCenter).GetField("defaultCenter", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     // Starts level 1 as the level list does; the scene's objects are the start piece plus the given pieces.

@@ -34,22 +34,6 @@ public class LoadingTests : TestHost
         return port;
     }
 
-    public LoadingTests()
-    {
-        // A new process has no engine and no prefab cache yet (the cached templates died with the last test).
-        Object.DestroyImmediate(ScriptableSingleton<GameEngine>.GetSingleton());
-        typeof(SimpleSingleton<PrefabPoolManager>).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        SensitiveWordFilter.isInited = false;
-        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets"));
-    }
-
-    // The filter's static flag outlives the test; a new process starts without it.
-    public override void Dispose()
-    {
-        SensitiveWordFilter.isInited = false;
-        base.Dispose();
-    }
-
     // The Splash scene's content, as the example builds it.
     static void StartSplash()
     {

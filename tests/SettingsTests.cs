@@ -12,19 +12,6 @@ public class SettingsTests : TestHost
 {
     UISetting settings;
 
-    public SettingsTests()
-    {
-        Debug.SetDebugBuild(false);
-        FreshProcess();
-    }
-
-    public override void Dispose()
-    {
-        Debug.SetDebugBuild(false);
-        FreshProcess();
-        base.Dispose();
-    }
-
     // Engine settings as a new process starts with them (PlayerLoop.Reset keeps these).
     static void FreshProcess()
     {

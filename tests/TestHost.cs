@@ -1,6 +1,8 @@
 // Test host: what the example does for a run, for one test at a time (the engine stand-in is global state).
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,15 +16,33 @@ public abstract class TestHost : IDisposable
     protected TestHost()
     {
         PlayerLoop.Reset();
+        FreshStatics();
         PersistentPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(PersistentPath);
-        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets", "Android"));
+        Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets"));
     }
 
     public virtual void Dispose()
     {
         PlayerLoop.Reset();
         try { Directory.Delete(PersistentPath, true); } catch (IOException) { }
+    }
+
+    // A new process has none of the game's static state: its singletons, the notification centre, the ready flags.
+    public static void FreshStatics()
+    {
+        var holders = new[] { typeof(SimpleSingleton<>), typeof(ScriptableSingleton<>), typeof(MonoBehaviourSingleton<>) };
+        foreach (Type t in typeof(AppMain).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            foreach (Type h in holders)
+            {
+                Type closed;
+                try { closed = h.MakeGenericType(t); } catch (ArgumentException) { continue; }
+                closed.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
+            }
+        typeof(NotificationCenter).GetField("defaultCenter", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        SensitiveWordFilter.isInited = false;
+        LangProxy.isInited = false;
+        GameManager.isRevive = false;
     }
 
     static string FindRoot()
