@@ -53,6 +53,9 @@ public class FrameworkTests : TestHost
             PlayerLoop.Step();
             System.Threading.Thread.Sleep(1);
         }
+        // The rest of the loading flow (ads, store, scene switch) is the loading screen's, not under test here.
+        MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UILoading>()?.CloseSelf();
+        PlayerLoop.Run(2);
     }
 
     static void Click(GameObject target)
