@@ -3,10 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,25 +11,6 @@ using Object = UnityEngine.Object;
 
 public class LoadingTests : TestHost
 {
-    // No test reaches the asset server's fixed address: it points at a closed port on this machine.
-    [ModuleInitializer]
-    internal static void PointServersHere()
-    {
-        if (Environment.GetEnvironmentVariable("ASSET_SERVER") == null)
-        {
-            Environment.SetEnvironmentVariable("ASSET_SERVER", "http://127.0.0.1:" + ClosedPort() + "/MR_Version/");
-        }
-    }
-
-    static int ClosedPort()
-    {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     // The Splash scene's content, as the example builds it.
     static void StartSplash()
     {
