@@ -78,16 +78,6 @@ public class BundleUpdateTests : TestHost
     }
 
     // Frames until the condition holds; downloads run on worker threads and get real time between frames.
-    static bool RunUntil(Func<bool> condition, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !condition(); i++)
-        {
-            PlayerLoop.Step();
-            System.Threading.Thread.Sleep(1);
-        }
-        return condition();
-    }
-
     static NBAssetBundleManager StartBundles(string hash)
     {
         NBAssetBundleManager manager = NBAssetBundleManager.GetSingleton();
@@ -106,7 +96,7 @@ public class BundleUpdateTests : TestHost
         server.Write("MR_Version/Android/B/effects", effects);
 
         NBAssetBundleManager manager = StartBundles("B");
-        Assert.True(RunUntil(() => manager.VersionManager.Hash == "B", 3000));
+        Assert.True(RunUntilInRealTime(() => manager.VersionManager.Hash == "B", 3000));
 
         Assert.False(File.Exists(Path.Combine(localBundles, "roadutil")));
         Assert.Equal(effects, File.ReadAllBytes(Path.Combine(localBundles, "effects")));
@@ -126,7 +116,7 @@ public class BundleUpdateTests : TestHost
         server.Write("MR_Version/Android/B/B.txt", "effects,1\n");
 
         StartBundles("B");
-        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("/Android/B/Android")), 3000));
+        Assert.True(RunUntilInRealTime(() => server.Requests.Any(r => r.Contains("/Android/B/Android")), 3000));
 
         Assert.DoesNotContain(server.Requests, r => r.Contains("B.txt"));
         Assert.True(File.Exists(Path.Combine(localBundles, "ui")));
@@ -141,7 +131,7 @@ public class BundleUpdateTests : TestHost
         WriteLocalVersion("A", "ui,1");
 
         NBAssetBundleManager manager = StartBundles("B");
-        Assert.True(RunUntil(() => server.Requests.Any(r => r.Contains("B.txt")) && manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 3000));
+        Assert.True(RunUntilInRealTime(() => server.Requests.Any(r => r.Contains("B.txt")) && manager.ManagerStatus == NBAssetBundleManager.Status.Completed, 3000));
 
         Assert.True(File.Exists(Path.Combine(localBundles, "ui")));
         Assert.Equal("A", manager.VersionManager.Hash);
@@ -157,7 +147,7 @@ public class BundleUpdateTests : TestHost
 
         Assert.Contains("赌博", GameUIUtil.getPrefeb<TextAsset>("Data/keyWords").text);
         NBLoadAssetFromAssetBundle request = GameUIUtil.getPrefebAsync("Data/keyWords");
-        Assert.True(RunUntil(request.IsDone, 3000));
+        Assert.True(RunUntilInRealTime(request.IsDone, 3000));
         Assert.Contains("赌博", request.GetAsset<TextAsset>().text);
     }
 
@@ -170,7 +160,7 @@ public class BundleUpdateTests : TestHost
         server.Write("MR_Version/Android/1/Android", Bundle("AssetBundleManifest.txt", "effects: data\ndata:\n"));
 
         NBAssetBundleManager manager = StartBundles("1");
-        Assert.True(RunUntil(() => manager.AssetBundleManifestObject != null, 3000));
+        Assert.True(RunUntilInRealTime(() => manager.AssetBundleManifestObject != null, 3000));
 
         Assert.Equal("spark", GameUIUtil.getPrefeb<TextAsset>("Effects/Spark").text);
         Assert.Contains("LoadDependence:data", Debug.logLines);
@@ -223,7 +213,7 @@ public class BundleUpdateTests : TestHost
         ServeDataVersion3(server);
 
         StartSplash();
-        Assert.True(RunUntil(() => UpdatedSound() != null, 3000));
+        Assert.True(RunUntilInRealTime(() => UpdatedSound() != null, 3000));
 
         Assert.Equal("Updated OK", MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_YES"));
         SensitiveWordFilter filter = MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton();
@@ -240,7 +230,7 @@ public class BundleUpdateTests : TestHost
         PlayerPrefs.SetInt(GameUser.DATA_VERSION, 5);
 
         StartSplash();
-        Assert.True(RunUntil(LoadingWentOn, 3000));
+        Assert.True(RunUntilInRealTime(LoadingWentOn, 3000));
 
         Assert.Contains(server.Requests, r => r.Contains("VN.txt"));
         Assert.DoesNotContain(server.Requests, r => r.Contains("/3/data"));
@@ -254,11 +244,11 @@ public class BundleUpdateTests : TestHost
         using LocalServer server = new LocalServer();
 
         StartSplash();
-        Assert.True(RunUntil(() => MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>() != null, 3000));
+        Assert.True(RunUntilInRealTime(() => MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>() != null, 3000));
         UIYesNo dialog = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>();
         Assert.Equal("404 File not found", dialog.GetChildComponent<Text>(UIYesNo.DESC_TEXT).text);
 
-        Assert.True(RunUntil(LoadingWentOn, 3000));
+        Assert.True(RunUntilInRealTime(LoadingWentOn, 3000));
         Assert.Null(UpdatedSound());
     }
 }

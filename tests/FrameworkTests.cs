@@ -48,19 +48,10 @@ public class FrameworkTests : TestHost
         intro.SendMessage("AnimateFinish");
         PlayerLoop.Run(3);
         // The loading screen loads the language table once the word filter (a worker thread) is ready.
-        for (int i = 0; i < 3000 && !LangProxy.isInited; i++)
-        {
-            PlayerLoop.Step();
-            System.Threading.Thread.Sleep(1);
-        }
+        RunUntilInRealTime(() => LangProxy.isInited, 3000);
         // The rest of the loading flow (ads, store, scene switch) is the loading screen's, not under test here.
         MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UILoading>()?.CloseSelf();
         PlayerLoop.Run(2);
-    }
-
-    static void Click(GameObject target)
-    {
-        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
     }
 
     static T OpenWidget<T>(string key) where T : IUIWidget

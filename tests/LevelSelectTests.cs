@@ -48,9 +48,9 @@ public class LevelSelectTests : TestHost
         return ui;
     }
 
-    static void Click(GameObject target)
+    new static void Click(GameObject target)
     {
-        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
+        TestHost.Click(target);
         PlayerLoop.Run(3);
     }
 

@@ -25,16 +25,6 @@ public class LoadingTests : TestHost
     }
 
     // Frames until the condition holds; worker threads (downloads, the word list) get real time between frames.
-    static bool RunUntil(Func<bool> condition, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !condition(); i++)
-        {
-            PlayerLoop.Step();
-            System.Threading.Thread.Sleep(1);
-        }
-        return condition();
-    }
-
     static UIMain Menu()
     {
         return MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIMain>();
@@ -44,8 +34,8 @@ public class LoadingTests : TestHost
     public void StartReachesTheMainMenuOnTheLevelPageWithTheProfileInTheTopBar()
     {
         StartSplash();
-        Assert.True(RunUntil(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
-        Assert.True(RunUntil(() => Menu().GetComponentInChildren<UISelectScene>() != null && Menu().GetComponentsInChildren<UIUserItem>().Length == 2, 120));
+        Assert.True(RunUntilInRealTime(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
+        Assert.True(RunUntilInRealTime(() => Menu().GetComponentInChildren<UISelectScene>() != null && Menu().GetComponentsInChildren<UIUserItem>().Length == 2, 120));
         PlayerLoop.Run(2);
 
         string log = string.Join("\n", Debug.logLines);
@@ -65,7 +55,7 @@ public class LoadingTests : TestHost
     public void LoadingWaitsTenSecondsForTheStoreAndShowsTheFailedAd()
     {
         StartSplash();
-        Assert.True(RunUntil(() => Menu() != null, 3000));
+        Assert.True(RunUntilInRealTime(() => Menu() != null, 3000));
 
         Assert.False(BaseObserver.GetSingleton<IAPObserver>().IsInitialized());
         Assert.True(Time.time > 10f);
@@ -84,15 +74,15 @@ public class LoadingTests : TestHost
     public void SceneLoadEventLoadsTheSceneThenUIObserverReopensTheMenu()
     {
         StartSplash();
-        Assert.True(RunUntil(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
+        Assert.True(RunUntilInRealTime(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
         MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget(ResourceDef.UI_MAIN);
-        Assert.True(RunUntil(() => Menu() == null, 5));
+        Assert.True(RunUntilInRealTime(() => Menu() == null, 5));
         int loads = 0;
         SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "Main" ? 1 : 0;
         MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint = new CheckPointInfo();
 
         new SceneLoadArg("Main").SendEvent();
-        Assert.True(RunUntil(() => Menu() != null, 30));
+        Assert.True(RunUntilInRealTime(() => Menu() != null, 30));
 
         Assert.Equal(1, loads);
         Assert.Null(MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint);
@@ -102,7 +92,7 @@ public class LoadingTests : TestHost
     public void WordFilterFromTheDataBundleMasksListedWordsAndPassesCleanText()
     {
         StartSplash();
-        Assert.True(RunUntil(() => SensitiveWordFilter.isInited, 600));
+        Assert.True(RunUntilInRealTime(() => SensitiveWordFilter.isInited, 600));
         SensitiveWordFilter filter = MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton();
 
         Assert.True(filter.CheckSenstiveWord("you Shit, go", out string masked));
@@ -118,8 +108,8 @@ public class LoadingTests : TestHost
         Application.SetPaths(PersistentPath, Path.Combine(RepoRoot, "Assets"), PersistentPath);
         StartSplash();
         // The bundle is opened once the manifest download has failed, which takes real time.
-        Assert.True(RunUntil(() => Debug.logLines.Any(l => l.Contains("Unable to open archive file")), 5000));
-        Assert.False(RunUntil(() => SensitiveWordFilter.isInited, 300));
+        Assert.True(RunUntilInRealTime(() => Debug.logLines.Any(l => l.Contains("Unable to open archive file")), 5000));
+        Assert.False(RunUntilInRealTime(() => SensitiveWordFilter.isInited, 300));
 
         Assert.Null(BaseObserver.GetSingleton<GameUser>().UserInfo);
         Assert.NotNull(Object.FindObjectOfType<UILoading>());
@@ -131,7 +121,7 @@ public class LoadingTests : TestHost
         renrivel.NBAssetBundleManager manager = renrivel.NBAssetBundleManager.GetSingleton();
         manager.PreprocessData("1");
         Assert.StartsWith("http://127.0.0.1:", renrivel.NBAssetBundleManager.DOWNLOAD_SERVER_PATH);
-        Assert.True(RunUntil(() => manager.ManagerStatus == renrivel.NBAssetBundleManager.Status.Completed, 600));
+        Assert.True(RunUntilInRealTime(() => manager.ManagerStatus == renrivel.NBAssetBundleManager.Status.Completed, 600));
 
         Assert.Null(manager.AssetBundleManifestObject);
         Assert.Contains("赌博", manager.LoadAsset<TextAsset>("data", "keyWords").text);

@@ -34,9 +34,9 @@ public class SettingsTests : TestHost
         Assert.True(RunUntil(() => settings = UI.getWidgetByClass<UISetting>(), 120));
     }
 
-    static void Click(GameObject go)
+    new static void Click(GameObject go)
     {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        TestHost.Click(go);
         PlayerLoop.Step();
     }
 

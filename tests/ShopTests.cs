@@ -17,9 +17,9 @@ public class ShopTests : TestHost
 
     static UserInfo Info => User.UserInfo;
 
-    static void Click(GameObject target)
+    new static void Click(GameObject target)
     {
-        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
+        TestHost.Click(target);
         PlayerLoop.Run(2);
     }
 

@@ -20,11 +20,6 @@ public class SoundTests : TestHost
 
     static AudioSource[] PlayingSounds => Sound.GetComponents<AudioSource>().Skip(2).Where(s => s.isPlaying).ToArray();
 
-    static void Click(GameObject target)
-    {
-        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
-    }
-
     [Fact]
     public void MenuPlaysTheCentredLevelsMusicWithAFadeAndScrollingSwitchesIt()
     {

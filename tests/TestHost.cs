@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,6 +27,23 @@ public abstract class TestHost : IDisposable
     {
         PlayerLoop.Reset();
         try { Directory.Delete(PersistentPath, true); } catch (IOException) { }
+    }
+
+    // A tap on a UI object, through the stand-in's pointer events.
+    protected static void Click(GameObject target)
+    {
+        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
+    }
+
+    // Runs frames until the condition holds; each frame takes some real time, so downloads and worker threads move on.
+    protected static bool RunUntilInRealTime(Func<bool> condition, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            PlayerLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return condition();
     }
 
     // A new process has none of the game's static state: its singletons, the notification centre, the ready flags.

@@ -53,9 +53,6 @@ public class TutorialTests : TestHost
         Assert.Equal(100, User.UserInfo.GetLevel(Game.CurrLevelInfo.TypeId, (int)Game.CurrLevelInfo.curDifficulty).process);
     }
 
-    static void Click(GameObject target) =>
-        Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
-
     static UITutorialFirstEnter OpenLevelPage()
     {
         UI.LoadWidget<UIMain>("UI/UI_Main", string.Empty);
