@@ -122,6 +122,7 @@ namespace UnityEngine
             Screen.SetResolution(1080, 1920, true);
             QualitySettings.SetQualityLevel(0);
             Application.targetFrameRate = -1;
+            Random.InitState(0);
         }
     }
 }

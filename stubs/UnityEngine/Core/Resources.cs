@@ -12,22 +12,8 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance) => AssetLoader.Load(Read, cache, path, systemTypeInstance);
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in new List<string>(cache.Keys)) if (cache[k] == assetToUnload) cache.Remove(k);
-        }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(null);
 
         internal static void Reset() { cache.Clear(); }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; }
-        internal ResourceRequest(Object asset) : base(null) { this.asset = asset; }
     }
 
     // Done from the next frame on; a scene load waits for allowSceneActivation.

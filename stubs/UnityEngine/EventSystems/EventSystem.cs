@@ -13,12 +13,6 @@ namespace UnityEngine.EventSystems
             set { systems.Remove(value); if (value != null) systems.Add(value); }
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
-        public bool IsPointerOverGameObject() { return false; }
-
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
 
         protected override void OnEnable() { current = this; }
