@@ -11,13 +11,10 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool GetKey(KeyCode key) => held.Contains((int)key);
         public static bool GetKeyDown(KeyCode key) => down.Contains((int)key);
         public static bool GetKeyUp(KeyCode key) => up.Contains((int)key);
-        public static bool GetMouseButton(int button) => held.Contains(Mouse + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(Mouse + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(Mouse + button);
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
 
         // Stand-in only: the host's input, seen from the next frame on.

@@ -29,6 +29,5 @@ namespace UnityEngine
         public bool IsInvoking() => PlayerLoop.invokes.Any(i => i.owner == (object)this);
         public bool IsInvoking(string methodName) => PlayerLoop.invokes.Any(i => i.owner == (object)this && i.method == methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -7,15 +7,12 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-        int id = ++nextId;
         string objName;
         internal bool destroyed;
 
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => objName;
         internal virtual void SetName(string value) { objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -65,7 +62,6 @@ namespace UnityEngine
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
-            copy.id = ++nextId;
             copy.destroyed = false;
             Cloner.CopyFields(this, copy, new Dictionary<object, object>());
             return copy;

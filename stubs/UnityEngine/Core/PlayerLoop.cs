@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, double time)> destroyQueue = new List<(Object, double)>();
-        internal static double time, unscaledTime, levelStart, fixedAccum;
+        internal static double time, unscaledTime, fixedAccum;
         internal static int frameCount, fixedCount, tickSerial;
         internal static bool inFixed;
 
@@ -106,7 +106,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
-            time = unscaledTime = levelStart = fixedAccum = 0;
+            time = unscaledTime = fixedAccum = 0;
             frameCount = fixedCount = tickSerial = 0;
             inFixed = quitRequested = false;
             Time.timeScale = 1f;

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
 
         Vector2 min = new Vector2(0.5f, 0.5f), max = new Vector2(0.5f, 0.5f), piv = new Vector2(0.5f, 0.5f), size = new Vector2(100f, 100f);
 
@@ -56,22 +55,6 @@ namespace UnityEngine
                 size += d;
                 anchoredPosition += new Vector2(d.x * piv.x, d.y * piv.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 ps = ParentSize;
-            if (axis == Axis.Horizontal) this.size.x = size - (max.x - min.x) * ps.x;
-            else this.size.y = size - (max.y - min.y) * ps.y;
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
         }
     }
 }

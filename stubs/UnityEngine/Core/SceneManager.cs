@@ -12,10 +12,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         internal string sceneName;
         public string name => sceneName ?? "";
-        public bool isLoaded { get { int h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
-        public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() =>
-            PlayerLoop.gameObjects.Where(g => g.transform.parent == null && !g.keep && !g.template).ToArray();
     }
 
     public static class SceneManager
@@ -25,9 +21,7 @@ namespace UnityEngine.SceneManagement
         static int handles;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => active;
-        public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
@@ -41,7 +35,6 @@ namespace UnityEngine.SceneManagement
                 foreach (var g in PlayerLoop.gameObjects.ToArray())
                     if (g && g.transform.parent == null && !g.keep && !g.template) g.DestroyNow();
                 loaded.Clear();
-                PlayerLoop.levelStart = PlayerLoop.time;
             }
             var scene = new Scene { handle = ++handles, sceneName = name };
             loaded.Add(scene);

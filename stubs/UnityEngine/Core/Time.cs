@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float time => (float)PlayerLoop.time;
         public static float unscaledTime => (float)PlayerLoop.unscaledTime;
         public static float realtimeSinceStartup => (float)PlayerLoop.unscaledTime;
-        public static float timeSinceLevelLoad => (float)(PlayerLoop.time - PlayerLoop.levelStart);
         public static int frameCount => PlayerLoop.frameCount;
     }
 }

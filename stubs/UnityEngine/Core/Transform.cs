@@ -70,7 +70,6 @@ namespace UnityEngine
             return Div(Quaternion.Inverse(lr) * (q - lp), ls);
         }
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
@@ -113,7 +112,5 @@ namespace UnityEngine
         public int GetSiblingIndex() => p == null ? PlayerLoop.gameObjects.Where(g => g.transform.p == null && !g.template).ToList().IndexOf(gameObject) : p.children.IndexOf(this);
         public void SetSiblingIndex(int index) { if (p != null) Attach(p, index); }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(-1);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
     }
 }

@@ -40,7 +40,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f);
         public bool GetBool(string name) => Get(name) != 0f;
         public void SetInteger(string name, int value) => Set(name, AnimatorControllerParameterType.Int, value);
-        public int GetInteger(string name) => (int)Get(name);
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
         public float GetFloat(string name) => Get(name);
 

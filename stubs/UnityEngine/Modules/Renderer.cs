@@ -59,7 +59,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class MeshFilter : Component
