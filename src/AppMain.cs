@@ -28,10 +28,11 @@ public class AppMain : MonoBehaviour
     }
 
     /// <summary>
-    /// The scene-load event: loads the scene, then tells that it is loaded.
+    /// The scene-load event: closes the open screens, loads the scene, then tells that it is loaded.
     /// </summary>
     private bool OnSceneLoad(IEvent evt)
     {
+        MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadAllWidget();
         StartCoroutine(LoadScene((evt.Args as SceneLoadArg).sceneName));
         return true;
     }

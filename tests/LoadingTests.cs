@@ -71,20 +71,27 @@ public class LoadingTests : TestHost
     }
 
     [Fact]
-    public void SceneLoadEventLoadsTheSceneThenUIObserverReopensTheMenu()
+    public void StartingALevelClosesTheMenuAndReturningOpensAFreshOne()
     {
         StartSplash();
         Assert.True(RunUntilInRealTime(() => Menu() != null && SceneManager.GetActiveScene().name == "Main", 3000));
-        MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget(ResourceDef.UI_MAIN);
-        Assert.True(RunUntilInRealTime(() => Menu() == null, 5));
+        UIMain menu = Menu();
         int loads = 0;
         SceneManager.sceneLoaded += (scene, mode) => loads += scene.name == "Main" ? 1 : 0;
         MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint = new CheckPointInfo();
 
+        Click(menu.GetComponentInChildren<UISelectScene>().sceneItems[0].Child["LevelButton"]);
+        Assert.True(RunUntilInRealTime(() => SceneManager.GetActiveScene().name == "Level1", 300));
+        Assert.Empty(Object.FindObjectsOfType<IUIWidget>());
+
+        BaseObserver.GetSingleton<GameUser>().SetLastPlayLevel(2, 0);
         new SceneLoadArg("Main").SendEvent();
         Assert.True(RunUntilInRealTime(() => Menu() != null, 30));
+        PlayerLoop.Run(2);
 
         Assert.Equal(1, loads);
+        Assert.NotSame(menu, Menu());
+        Assert.Equal(1, Menu().GetComponentInChildren<UISelectScene>().uiScrollRectCenter._curCenterChildIndex);
         Assert.Null(MonoBehaviourSingleton<LevelManager>.GetSingleton().LastCheckPoint);
     }
 
