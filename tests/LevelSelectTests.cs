@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -105,28 +104,28 @@ public class LevelSelectTests : TestHost
     }
 
     [Fact]
-    public void DragPastHalfAnItemSnapsToTheNextLevelAndMakesItLastPlayed()
+    public void FromTheMenuTapAndDragsCentreTheirLevelAndItsMusicAndTheEndSpringsBack()
     {
-        UISelectScene ui = Open(1);
+        UI.LoadWidget<UIMain>("UI/UI_Main", string.Empty);
+        PlayerLoop.Run(3);
+        UISelectScene ui = UI.getWidgetByClass<UISelectScene>();
         UIScrollRectCenter list = ui.uiScrollRectCenter;
-        var drag = new PointerEventData(EventSystem.current);
-        // 80 pixels up move the content 120 units, past the half-way point to the next item (100 units on).
-        Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-        ExecuteEvents.Execute(list.gameObject, drag, ExecuteEvents.beginDragHandler);
-        for (int i = 1; i <= 10; i++)
-        {
-            Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f + i * 8f, 0f));
-            PlayerLoop.Step();
-            ExecuteEvents.Execute(list.gameObject, drag, ExecuteEvents.dragHandler);
-        }
-        ExecuteEvents.Execute(list.gameObject, drag, ExecuteEvents.endDragHandler);
-        PlayerLoop.Run(120);
-
-        Assert.Equal(1, list._curCenterChildIndex);
+        Click(ui.sceneItems[1], "LevelButton");
+        PlayerLoop.Run(60);
         Assert.Equal(list._childrenPos[1], list._content.localPosition.y, 1);
-        Assert.Equal(2, User.GetLastPlayLevel());
-        Assert.True(ui.sceneItems[1].Child["switchToggles"].activeSelf);
-        Assert.False(ui.sceneItems[0].Child["switchToggles"].activeSelf);
+        Assert.Equal(list.transform.position.y, ui.sceneItems[1].transform.position.y, 1);
+        Assert.EndsWith("Level2", PlayingMusic());
+
+        // One entry up: a drag moves the content 1.5 units a pixel between the ends, much less past them.
+        Drag(list.gameObject, (list._childrenPos[2] - list._childrenPos[1]) / 1.5f);
+        Assert.Equal(2, list._curCenterChildIndex);
+        Assert.Equal(list._childrenPos[2], list._content.localPosition.y, 1);
+        Assert.Equal(3, User.GetLastPlayLevel());
+        Assert.EndsWith("Level3", PlayingMusic());
+        Drag(list.gameObject, 200f);
+        Assert.Equal(2, list._curCenterChildIndex);
+        Assert.Equal(list._childrenPos[2], list._content.localPosition.y, 1);
+        Assert.EndsWith("Level3", PlayingMusic());
     }
 
     [Fact]

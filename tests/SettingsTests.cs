@@ -2,7 +2,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -75,19 +74,6 @@ public class SettingsTests : TestHost
         Assert.Equal(60, Application.targetFrameRate);
     }
 
-    // A finger drag on the language list, dy screen pixels upwards, then the list settles on the nearest entry.
-    static void DragList(UISelectLanguage screen, float dy)
-    {
-        GameObject list = screen.Child["LanguageList"];
-        var data = new PointerEventData(EventSystem.current);
-        Input.SetMousePosition(new Vector3(540f, 960f, 0f));
-        ExecuteEvents.Execute(list, data, ExecuteEvents.beginDragHandler);
-        Input.SetMousePosition(new Vector3(540f, 960f + dy, 0f));
-        ExecuteEvents.Execute(list, data, ExecuteEvents.dragHandler);
-        ExecuteEvents.Execute(list, data, ExecuteEvents.endDragHandler);
-        PlayerLoop.Run(120);
-    }
-
     static string[] Entries(UISelectLanguage screen)
     {
         Transform content = screen.GetChildComponent<ScrollRect>("LanguageList").content;
@@ -110,7 +96,7 @@ public class SettingsTests : TestHost
         Assert.Equal(new[] { "English", "中文" }, Entries(screen));
         UIScrollRectCenter list = screen.GetChildComponent<UIScrollRectCenter>("LanguageList");
         Assert.Equal(0, list._curCenterChildIndex);
-        DragList(screen, 60f);
+        Drag(screen.Child["LanguageList"], 60f);
         Assert.Equal(1, list._curCenterChildIndex);
         Click(screen.Child["BtnOK"]);
         PlayerLoop.Run(2);

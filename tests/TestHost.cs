@@ -35,6 +35,18 @@ public abstract class TestHost : IDisposable
         Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
     }
 
+    // A finger drag on a scroll list, dy screen pixels upwards, then the list settles on the nearest entry.
+    protected static void Drag(GameObject list, float dy)
+    {
+        var data = new PointerEventData(EventSystem.current);
+        Input.SetMousePosition(new Vector3(540f, 960f, 0f));
+        ExecuteEvents.Execute(list, data, ExecuteEvents.beginDragHandler);
+        Input.SetMousePosition(new Vector3(540f, 960f + dy, 0f));
+        ExecuteEvents.Execute(list, data, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(list, data, ExecuteEvents.endDragHandler);
+        PlayerLoop.Run(120);
+    }
+
     // Runs frames until the condition holds; each frame takes some real time, so downloads and worker threads move on.
     protected static bool RunUntilInRealTime(Func<bool> condition, int maxFrames)
     {
