@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the hint type for the tutorial; entering does nothing here.
+/// A tutorial piece on the road: while the operation guide is not passed, entering it records the piece
+/// and, for any type but PASS, opens the operation guide with its hint.
 /// </summary>
 public class GuideAction : PlayerAction
 {
@@ -10,5 +11,13 @@ public class GuideAction : PlayerAction
 
     public override void ActionEnter()
     {
+        if (MonoBehaviourSingleton<GuideManager>.GetSingleton().IsStartGuide(GuideManager.GUIDE_OPERATION_ID))
+        {
+            GameManager.Instance.PassedGuideActions.Add(this);
+            if (guideType != GuideType.PASS)
+            {
+                MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UIGuideOperation>(ResourceDef.UI_GUIDEOPERATION).Init(guideType, isHint);
+            }
+        }
     }
 }

@@ -150,14 +150,23 @@ public class TutorialTests : TestHost
         Assert.False(guides.IsStartGuide(GuideManager.GUIDE_HINT_ID));
     }
 
-    [Fact]
-    public void OperationGuidePausesTheRunUntilTheAskedRelease()
+    // Guide road pieces that take no input: a release guide from z 0 to 20, a PASS piece to z 60, death at z 40.
+    static void GuideLevel(LevelBuilder b)
     {
-        Load(b => b.Piece<GuideAction>("RoadGuide", 50f, 50f));
+        var release = b.Piece<GuideAction>("GuideRelease", 10f, 10f);
+        release.guideType = GuideType.PRESSUP;
+        release.isHint = true;
+        b.Piece<GuideAction>("GuidePass", 40f, 20f).guideType = GuideType.PASS;
+        b.Volume<GameOverAction>("Death", new Vector3(0f, 0.5f, 40f), new Vector3(2f, 2f, 1f));
+    }
+
+    [Fact]
+    public void GuidePiecePausesTheRunUntilTheAskedReleaseAndPassingTheRunEndsTheGuide()
+    {
+        Load(GuideLevel);
         ClickStart();
-        Assert.True(RunUntil(() => Runner.position.z > 2f, 60));
-        var guide = UI.LoadWidget<UIGuideOperation>(ResourceDef.UI_GUIDEOPERATION);
-        guide.Init(GuideType.PRESSUP, true);
+        UIGuideOperation guide = null;
+        Assert.True(RunUntil(() => guide = UI.getWidgetByClass<UIGuideOperation>(), 600));
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal("Release", guide.GetChildComponent<Text>("Text_Hint").text);
         float z = Runner.position.z;
@@ -169,8 +178,15 @@ public class TutorialTests : TestHost
         PlayerLoop.Run(2);
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(UI.getWidgetByClass<UIGuideOperation>());
-        PlayerLoop.Run(10);
-        Assert.True(Runner.position.z > z + 2f);
+
+        Assert.True(RunUntil(() => UI.getWidgetByClass<UIGameOver>(), 900));
+        Assert.True(User.HasPassedGuide(GuideManager.GUIDE_OPERATION_ID));
+
+        Load(GuideLevel);
+        ClickStart();
+        Assert.True(RunUntil(() => Runner.position.z > 30f, 600));
+        Assert.Null(UI.getWidgetByClass<UIGuideOperation>());
+        Assert.Empty(Game.PassedGuideActions);
     }
 
     [Fact]
