@@ -51,6 +51,32 @@ public class LoadingTests : TestHost
         Assert.Equal(user.GetCurrency(GameConfig.getConfig().constants.TYPE_NOTE).ToString(), items.First(i => i.showType == UserInfo.ITEM_TYPE.音符).valueTxt.text);
     }
 
+    // The item models a level entry shows, slot by slot.
+    static string[] ItemModels(UISelectSceneItem item)
+    {
+        return item.GetComponentsInChildren<ShowLevelItem>().SelectMany(group => new[] { 0, 1, 2 }.Select(group.GetLevelItem))
+            .Where(slot => slot.gameObject.activeSelf).SelectMany(slot => slot.Cast<Transform>()).Select(model => model.name).ToArray();
+    }
+
+    [Fact]
+    public void AfterLoadingEachWidgetIsListedOnceAndLevelOneShowsOnlyItsChosenDifficultysItems()
+    {
+        StartSplash();
+        Assert.True(RunUntilInRealTime(() => Menu() != null && Menu().GetComponentInChildren<UISelectScene>() != null, 3000));
+        PlayerLoop.Run(2);
+        string[] widgets = MonoBehaviourSingleton<UISystem>.GetSingleton().WidgetList.Select(w => w.Name).ToArray();
+        Assert.Equal(widgets.Distinct(), widgets);
+        UISelectSceneItem level1 = Menu().GetComponentInChildren<UISelectScene>().sceneItems[0];
+        Assert.Equal(new[] { "Item4001(Clone)", "Item4002(Clone)" }, ItemModels(level1));
+
+        Click(level1.Child["Toggle_Hard"]);
+        PlayerLoop.Run(3);
+        Assert.Equal(new[] { "Item4003(Clone)" }, ItemModels(level1));
+        Click(level1.Child["Toggle_Easy"]);
+        PlayerLoop.Run(3);
+        Assert.Equal(new[] { "Item4001(Clone)", "Item4002(Clone)" }, ItemModels(level1));
+    }
+
     [Fact]
     public void LoadingWaitsTenSecondsForTheStoreAndShowsTheFailedAd()
     {

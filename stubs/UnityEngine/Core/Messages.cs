@@ -110,6 +110,7 @@ namespace UnityEngine
             foreach (var ch in go.transform.children.ToArray()) if (ch.gameObject.active) Deactivate(ch.gameObject);
         }
 
+        // As in Unity: OnDisable through the whole tree, then OnDestroy parent before child, so children are alive in their parent's OnDestroy.
         internal static void DestroyTree(GameObject go)
         {
             if (go.destroyed) return;
@@ -120,8 +121,8 @@ namespace UnityEngine
 
         static void Kill(GameObject go)
         {
-            foreach (var ch in go.transform.children.ToArray()) Kill(ch.gameObject);
             foreach (var c in go.components.ToArray()) Remove(c);
+            foreach (var ch in go.transform.children.ToArray()) Kill(ch.gameObject);
             go.destroyed = true;
             PlayerLoop.gameObjects.Remove(go);
         }
