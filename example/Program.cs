@@ -58,6 +58,10 @@ public static class Program
         }
 
         Console.WriteLine("host: ran " + ran + " frames" + (PlayerLoop.quitRequested ? ", the game quit" : ""));
+        if (PlayerLoop.quitRequested)
+        {
+            return 0;
+        }
         Console.WriteLine("host: active scene " + SceneManager.GetActiveScene().name);
         Console.WriteLine("host: word filter ready = " + SensitiveWordFilter.isInited + ", language ready = " + LangProxy.isInited);
         foreach (UIUserItem item in UnityEngine.Object.FindObjectsOfType<UIUserItem>())

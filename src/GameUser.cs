@@ -520,8 +520,6 @@ public class GameUser : BaseObserver
 		{
 			this.UserInfo.passedGuideIds.Add(c);
 		});
-		// Saved at once, so a passed guide (the first-play tutorial) does not open again after the app is killed.
-		this.SaveData();
 	}
 
 	// Token: 0x0600B52E RID: 46382 RVA: 0x00793734 File Offset: 0x00791934

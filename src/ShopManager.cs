@@ -174,8 +174,7 @@ public class ShopManager : BaseObserver
 
     /// <summary>
     /// Shows success and raises BuyGoodsArg before currency is deducted. The purchase is recorded
-    /// last, so the buy-once check in BuyGoods sees it only after this returns; then the profile is
-    /// saved again, since GameUser saved it before the deduction, equip and record.
+    /// last, so the buy-once check in BuyGoods sees it only after this returns.
     /// </summary>
     public void OnBuyResult(GoodsInfo goodsInfo, int priceType, float priceValue)
     {
@@ -200,7 +199,6 @@ public class ShopManager : BaseObserver
         }
 
         userInfo.AddBuyItem(goodsInfo.shopId, goodsInfo.typeId);
-        GetSingleton<GameUser>().SaveData();
     }
 
     public bool IsSkinUnlock(SkinInfo skinInfo)

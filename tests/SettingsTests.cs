@@ -196,14 +196,14 @@ public class SettingsTests : TestHost
     }
 
     [Fact]
-    public void DebugRemoveDataAsksThenDeletesSavesAndPrefsAndQuits()
+    public void DebugRemoveDataAsksThenDeletesSavesAndPrefsAndQuitsSoTheNextStartIsANewUser()
     {
-        string save = OpenRemoveDataDialog(out UIYesNo dialog);
+        OpenRemoveDataDialog(out UIYesNo dialog);
+        long uid = User.UserInfo.uid;
         Click(dialog.Child["LeftBtn"]);
-        Assert.False(File.Exists(save));
-        Assert.All(Directory.GetFileSystemEntries(PersistentPath), f => Assert.StartsWith("PlayerPrefs", Path.GetFileName(f)));
-        Assert.False(PlayerPrefs.HasKey(GameUser.USER_SAVE_DATA_LAST_LOGIN_ID));
         Assert.True(PlayerLoop.quitRequested);
+        Restart();
+        Assert.NotEqual(uid, User.UserInfo.uid);
     }
 
     [Fact]

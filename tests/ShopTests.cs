@@ -83,7 +83,7 @@ public class ShopTests : TestHost
     }
 
     [Fact]
-    public void BuyingASkinWithNotesSpendsThemEquipsItAndSavesAllOfIt()
+    public void BuyingASkinWithNotesSpendsThemEquipsItAndAllOfItIsKeptAfterQuitting()
     {
         Info.AddCurrency(NOTE, 400);
         OpenShop();
@@ -97,17 +97,18 @@ public class ShopTests : TestHost
         Assert.Equal(3002, User.GetLastSkin());
         Assert.Equal(new[] { "Purchase complete" }, Dialogs());
         Assert.Equal(new[] { "Not equipped", "Equipped" }, SkinItems().Take(2).Select(Price));
-        UserInfo saved = SavedProfile();
-        Assert.Equal(200, saved.GetCurrency(NOTE));
-        Assert.NotNull(saved.GetItem(3002));
-        Assert.Equal(3002, saved.lastSkin);
-        Assert.True(saved.IsAlreadyBuy(1, 102));
 
         // A buy-once good is sold once.
         BaseObserver.GetSingleton<ShopManager>().BuyGoods(BaseObserver.GetSingleton<ShopManager>().getGoodsByShopType(1)[1]);
         PlayerLoop.Run(2);
         Assert.Contains("Already bought", Dialogs());
         Assert.Equal(200, Info.GetCurrency(NOTE));
+
+        QuitAndStartAgain();
+        Assert.Equal(200, Info.GetCurrency(NOTE));
+        Assert.NotNull(Info.GetItem(3002));
+        Assert.Equal(3002, User.GetLastSkin());
+        Assert.True(Info.IsAlreadyBuy(1, 102));
     }
 
     [Fact]
@@ -188,7 +189,6 @@ public class ShopTests : TestHost
         Click(Panel<UIShopSkin>(1).Child["Button_BuySkin"]);
         Assert.Equal(3002, User.GetLastSkin());
         Assert.Equal(new[] { "Not equipped", "Equipped" }, SkinItems().Take(2).Select(Price));
-        Assert.True(SavedProfile().IsAlreadyBuy(1, 102));
         Assert.DoesNotContain(Debug.logLines.Skip(lines), l => l.StartsWith("Exception"));
     }
 

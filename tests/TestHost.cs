@@ -35,6 +35,21 @@ public abstract class TestHost : IDisposable
         Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
     }
 
+    // The back key's exit prompt answered Yes: the game quits at the end of that frame, none of its objects left.
+    // Then the next start on the same device: the files stay.
+    protected static void QuitAndStartAgain()
+    {
+        Input.PressKey(KeyCode.Escape);
+        PlayerLoop.Step();
+        Input.ReleaseKey(KeyCode.Escape);
+        PlayerLoop.Run(3);
+        Click(LevelBuilder.UI.getWidgetByKey<UIYesNo>("UI/UIYesNo").Child[UIYesNo.LEFT_BTN]);
+        PlayerLoop.Step();
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<GameUser>());
+        PlayerLoop.Reset();
+        LevelBuilder.StartApp();
+    }
+
     // Runs frames until the condition holds; each frame takes some real time, so downloads and worker threads move on.
     protected static bool RunUntilInRealTime(Func<bool> condition, int maxFrames)
     {

@@ -97,12 +97,9 @@ public class TutorialTests : TestHost
         PlayerLoop.Run(2);
         Assert.Null(UI.getWidgetByClass<UITutorialFirstEnter>());
         Assert.True(User.HasPassedGuide(GuideManager.GUIDE_FIRST_HINT));
-        Assert.Contains(GuideManager.GUIDE_FIRST_HINT, FileUtils.LoadProtoFile<hawk.UserPlayerInfo>(User.name + User.UserInfo.uid).passedIds);
 
-        // The next start loads the profile.
-        UI.getWidgetByClass<UIMain>().CloseSelf();
-        Object.DestroyImmediate(User.gameObject);
-        User.Login();
+        // Kept after quitting and starting again.
+        QuitAndStartAgain();
         Assert.Null(OpenLevelPage());
     }
 

@@ -1,4 +1,4 @@
-// Stand-in only (no Unity counterpart): the frame loop the host calls, and the engine's lists of live objects, coroutines and invokes.
+// Stand-in only (no Unity counterpart): the frame loop the host calls (a quit tears the game down at the frame's end), and the engine's lists of live objects, coroutines and invokes.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -59,7 +59,13 @@ namespace UnityEngine
             var due = destroyQueue.Where(d => d.time <= time + 1e-6).ToList();
             destroyQueue.RemoveAll(due.Contains);
             foreach (var d in due) if (d.obj) d.obj.DestroyNow();
+            // As in Unity, a quit sends OnApplicationQuit, then destroys every object.
+            if (!quitRequested) return;
+            Broadcast("OnApplicationQuit");
+            DestroyRoots();
         }
+
+        static void DestroyRoots() { foreach (var g in gameObjects.ToArray()) if (g && g.transform.parent == null) g.DestroyNow(); }
 
         static bool Live(Component c, out Behaviour b)
         {
@@ -100,7 +106,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in gameObjects.ToArray()) if (g && g.transform.parent == null) g.DestroyNow();
+            DestroyRoots();
             gameObjects.Clear();
             components.Clear();
             coroutines.Clear();
