@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// The game's ads. No ad network is built in here, so no ad is ever loaded and every show reports
-/// failure to its caller.
+/// failure to its caller, but the first-page ad, which a user who bought no ads is not shown.
 /// </summary>
 public class ADManager : MonoBehaviourSingleton<ADManager>
 {
@@ -20,6 +20,11 @@ public class ADManager : MonoBehaviourSingleton<ADManager>
 
     public void ShowADByEnv(AD_ENV env, Action<bool> onFinish)
     {
+        // A user who bought no ads gets no first-page ad, and nothing is reported back.
+        if (env == AD_ENV.firstPage && BaseObserver.GetSingleton<GameUser>().HasNoAd())
+        {
+            return;
+        }
         requests++;
         GameUtil.Log(TAG, "no ad to show for " + env);
         if (onFinish != null)

@@ -167,19 +167,6 @@ public class BundleUpdateTests : TestHost
         Assert.NotNull(manager.GetLoadedAssetBundle("data"));
     }
 
-    // The Splash scene's content, as the example builds it; AppMain opens the loading screen.
-    static void StartSplash()
-    {
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Splash")
-            {
-                new GameObject("AppMain").AddComponent<AppMain>();
-            }
-        };
-        SceneManager.LoadScene("Splash");
-    }
-
     static bool LoadingWentOn()
     {
         return MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIMain>() != null;

@@ -11,19 +11,6 @@ using Object = UnityEngine.Object;
 
 public class LoadingTests : TestHost
 {
-    // The Splash scene's content, as the example builds it.
-    static void StartSplash()
-    {
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Splash")
-            {
-                new GameObject("AppMain").AddComponent<AppMain>();
-            }
-        };
-        SceneManager.LoadScene("Splash");
-    }
-
     // Frames until the condition holds; worker threads (downloads, the word list) get real time between frames.
     static UIMain Menu()
     {

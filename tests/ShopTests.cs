@@ -248,6 +248,24 @@ public class ShopTests : TestHost
     }
 
     [Fact]
+    public void AfterBuyingNoAdsTheNextStartShowsNoAdBox()
+    {
+        InitStore();
+        OpenShop();
+        Buy(Row(Panel<UIShopNormal>(2), 201));
+        StandInStore.CompletePurchase("runner.noads");
+        PlayerLoop.Run(2);
+        Assert.True(User.HasNoAd());
+
+        Quit();
+        StartSplash();
+        Assert.True(RunUntilInRealTime(() => UI.getWidgetByClass<UIMain>() && UI.getWidgetByClass<UILoading>() == null, 3000));
+        PlayerLoop.Run(60);
+        // The data server is not reachable here, so its error box may show; the ad's never does.
+        Assert.DoesNotContain("The video could not be played", Dialogs());
+    }
+
+    [Fact]
     public void AdGoodsSayTheAdFailedAndGrantNothing()
     {
         Info.vitality = 2;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,8 +49,8 @@ public abstract class TestHost : IDisposable
     }
 
     // The back key's exit prompt answered Yes: the game quits at the end of that frame, none of its objects left.
-    // Then the next start on the same device: the files stay.
-    protected static void QuitAndStartAgain()
+    // The next process on the same device keeps the files.
+    protected static void Quit()
     {
         Input.PressKey(KeyCode.Escape);
         PlayerLoop.Step();
@@ -59,7 +60,26 @@ public abstract class TestHost : IDisposable
         PlayerLoop.Step();
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<GameUser>());
         PlayerLoop.Reset();
+        FreshStatics();
+    }
+
+    protected static void QuitAndStartAgain()
+    {
+        Quit();
         LevelBuilder.StartApp();
+    }
+
+    // The Splash scene's content, as the example builds it; AppMain opens the loading screen.
+    protected static void StartSplash()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "Splash")
+            {
+                new GameObject("AppMain").AddComponent<AppMain>();
+            }
+        };
+        SceneManager.LoadScene("Splash");
     }
 
     // Runs frames until the condition holds; each frame takes some real time, so downloads and worker threads move on.
