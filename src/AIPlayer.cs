@@ -203,7 +203,10 @@ public class AIPlayer : MonoBehaviour
             StopAllCoroutines();
             checkCoroutine = StartCoroutine(CheckOnRoad());
             // A check that ended at once (a piece with nothing to play) has already cleared its slot.
-            if (!isChecking) checkCoroutine = null;
+            if (!isChecking)
+            {
+                checkCoroutine = null;
+            }
         }
     }
     /// <summary>

@@ -288,8 +288,8 @@ public class GameUser : BaseObserver
 	// Token: 0x0600B51C RID: 46364 RVA: 0x00793234 File Offset: 0x00791434
 	public bool SetDataVersion(int version)
 	{
-		// Returns true and persists only when the version is newer.
-		bool flag = this.DataVersion < version;
+		// Returns true and persists only when the version actually changed.
+		bool flag = this.DataVersion != version;
 		bool result;
 		if (flag)
 		{
@@ -369,7 +369,7 @@ public class GameUser : BaseObserver
 		long result;
 		if (flag)
 		{
-			// timer holds the seconds elapsed this session, converted to milliseconds here.
+			// timer holds the seconds not yet taken off the stored time (under one), converted to milliseconds here.
 			result = this.UserInfo.infinityVitalityTime - (long)this.timer * 1000L;
 		}
 		else
@@ -402,7 +402,11 @@ public class GameUser : BaseObserver
 		if (flag3)
 		{
 			this.timer += Time.fixedDeltaTime;
-			if (this.timer >= 1f) { this.timer -= 1f; this.UserInfo.infinityVitalityTime -= 1000L; }
+			if (this.timer >= 1f)
+			{
+				this.timer -= 1f;
+				this.UserInfo.infinityVitalityTime -= 1000L;
+			}
 		}
 	}
 

@@ -1,11 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Name-based messages: PostNotification calls the method named after the notification on every
-/// live component registered for it, passing a Notification with the data.
+/// Name-based messages: PostNotification sends the message named after the notification, with a
+/// Notification holding the data, to every live component registered for it, through SendMessage
+/// (so an inactive object gets nothing).
 /// </summary>
 public class NotificationCenter
 {
@@ -47,27 +46,10 @@ public class NotificationCenter
         Notification notification = new Notification(aData);
         foreach (Component observer in list.ToArray())
         {
-            MethodInfo method = FindHandler(observer.GetType(), aName);
-            if (observer != null && method != null)
+            if (observer != null)
             {
-                method.Invoke(observer, BindingFlags.DoNotWrapExceptions, null, new object[] { notification }, null);
+                observer.SendMessage(aName, notification, SendMessageOptions.DontRequireReceiver);
             }
         }
-    }
-
-    private static MethodInfo FindHandler(Type type, string name)
-    {
-        // Private handlers of base classes count too, as with Unity's messages.
-        for (; type != null; type = type.BaseType)
-        {
-            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (method.Name == name && method.GetParameters().Length == 1)
-                {
-                    return method;
-                }
-            }
-        }
-        return null;
     }
 }

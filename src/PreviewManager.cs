@@ -125,11 +125,11 @@ public class PreviewManager : MonoBehaviour
 
     /// <summary>
     /// Continues only when MoveSpeed is already 0; a notification while the role still moves is
-    /// ignored, and so is one while this page is hidden (another page's demo ended).
+    /// ignored.
     /// </summary>
     void GameOver(Notification notify)
     {
-        if (!isActiveAndEnabled || RoleCtrl.MoveSpeed != 0)
+        if (RoleCtrl.MoveSpeed != 0)
             return;
         
         RoleCtrl.ShowHideTail(false);

@@ -39,8 +39,6 @@ public class SensitiveWordFilter : MonoBehaviourSingleton<SensitiveWordFilter> {
 
 	public void LoadText(string text)
 	{
-		// A new list replaces the one in use.
-		_sensitiveWords.Clear();
 		string all = text.Replace("\r\n", "\n");
 		List<string> temp = new List<string>(all.Split('\n'));
 		for(int i =0;i<temp.Count;i++)

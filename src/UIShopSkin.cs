@@ -76,7 +76,10 @@ public class UIShopSkin : UIShopBase
     bool OnUpdateSkininfo(IEvent evt)
     {
         // The hook outlives a closed panel (UIShop instantiates it, so UnloadWidget never removes it).
-        if (!this) return false;
+        if (!this)
+        {
+            return false;
+        }
         UpdateItemInfo(ShopType);
         UpdateMaskPrice(uiScrollRectCenter._curCenterChildIndex);
 

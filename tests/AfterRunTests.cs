@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -25,7 +24,7 @@ public class AfterRunTests : TestHost
 
     static void Click(IUIWidget ui, string button)
     {
-        ExecuteEvents.Execute(ui.GetChildComponent<Button>(button).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(ui.GetChildComponent<Button>(button).gameObject);
     }
 
     static string TextOf(IUIWidget ui, string name) => ui.GetChildComponent<Text>(name).text;

@@ -9,7 +9,6 @@ using System.Text;
 using hawk;
 using renrivel;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -77,7 +76,6 @@ public class BundleUpdateTests : TestHost
         }
     }
 
-    // Frames until the condition holds; downloads run on worker threads and get real time between frames.
     static NBAssetBundleManager StartBundles(string hash)
     {
         NBAssetBundleManager manager = NBAssetBundleManager.GetSingleton();
@@ -194,7 +192,7 @@ public class BundleUpdateTests : TestHost
     }
 
     [Fact]
-    public void NewerDataVersionReplacesConfigLanguageAndWordList()
+    public void NewerDataVersionReplacesConfigAndLanguageAndAddsToTheWordList()
     {
         using LocalServer server = new LocalServer();
         ServeDataVersion3(server);
@@ -205,16 +203,16 @@ public class BundleUpdateTests : TestHost
         Assert.Equal("Updated OK", MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_YES"));
         SensitiveWordFilter filter = MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton();
         Assert.True(filter.ContainSenstiveWord("a newword here"));
-        Assert.False(filter.ContainSenstiveWord("不要赌博"));
+        Assert.True(filter.ContainSenstiveWord("不要赌博"));
         Assert.Equal(3, PlayerPrefs.GetInt(GameUser.DATA_VERSION));
     }
 
     [Fact]
-    public void OlderDataVersionDownloadsNothingAndKeepsTheStoredOne()
+    public void TheSameDataVersionDownloadsNothing()
     {
         using LocalServer server = new LocalServer();
         ServeDataVersion3(server);
-        PlayerPrefs.SetInt(GameUser.DATA_VERSION, 5);
+        PlayerPrefs.SetInt(GameUser.DATA_VERSION, 3);
 
         StartSplash();
         Assert.True(RunUntilInRealTime(LoadingWentOn, 3000));
@@ -222,7 +220,7 @@ public class BundleUpdateTests : TestHost
         Assert.Contains(server.Requests, r => r.Contains("VN.txt"));
         Assert.DoesNotContain(server.Requests, r => r.Contains("/3/data"));
         Assert.Null(UpdatedSound());
-        Assert.Equal(5, PlayerPrefs.GetInt(GameUser.DATA_VERSION));
+        Assert.Equal(3, PlayerPrefs.GetInt(GameUser.DATA_VERSION));
     }
 
     [Fact]

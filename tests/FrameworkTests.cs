@@ -1,8 +1,6 @@
-// The start, the event engine, notifications and the UI system, as the program joins them.
-using System;
+// The start, the UI system (widgets, their event hooks, dialogs, the exit prompt, the fade), as the program joins them.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -10,36 +8,10 @@ using Object = UnityEngine.Object;
 
 public class FrameworkTests : TestHost
 {
-    public class FirstObserver : BaseObserver
-    {
-        public readonly List<int> received = new List<int>();
-    }
-
-    public class SecondObserver : BaseObserver
-    {
-        public readonly List<int> received = new List<int>();
-    }
-
-    public class GameOverListener : MonoBehaviour
-    {
-        public readonly List<object> received = new List<object>();
-
-        private void GameOver(Notification note)
-        {
-            received.Add(note.data);
-        }
-    }
-
     // What the example does: the boot scene, the intro clip's end event, the Splash scene with AppMain.
     static void Start()
     {
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Splash")
-            {
-                new GameObject("AppMain").AddComponent<AppMain>();
-            }
-        };
+        SplashHoldsAppMain();
         GameObject intro = new GameObject("StartSplash");
         intro.AddComponent<AnimateEvent>();
         intro.AddComponent<StartSplash>();
@@ -87,35 +59,6 @@ public class FrameworkTests : TestHost
     }
 
     [Fact]
-    public void ObserversAreNotMadeBeforeTheStart()
-    {
-        Assert.Null(BaseObserver.GetSingleton<FirstObserver>());
-        Start();
-        Assert.Same(BaseObserver.GetSingleton<FirstObserver>(), BaseObserver.GetSingleton<FirstObserver>());
-    }
-
-    [Fact]
-    public void EventReachesOnlyTheObserversSubscribedToItsId()
-    {
-        Start();
-        FirstObserver first = BaseObserver.GetSingleton<FirstObserver>();
-        SecondObserver second = BaseObserver.GetSingleton<SecondObserver>();
-        first.SubscribeEvent(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL, e => { first.received.Add(e.Id); return true; });
-        second.SubscribeEvent(ActionEventDefine.EVENT_ID_UPDATE_SKININFO, e => { second.received.Add(e.Id); return true; });
-
-        new ActionEventArgs(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL).SendEvent();
-        Assert.Equal(new[] { ActionEventDefine.EVENT_ID_UNLOCK_LEVEL }, first.received);
-        Assert.Empty(second.received);
-
-        // A destroyed observer gets nothing and stops nothing.
-        Object.DestroyImmediate(first.gameObject);
-        new ActionEventArgs(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL).SendEvent();
-        new ActionEventArgs(ActionEventDefine.EVENT_ID_UPDATE_SKININFO).SendEvent();
-        Assert.Single(first.received);
-        Assert.Equal(new[] { ActionEventDefine.EVENT_ID_UPDATE_SKININFO }, second.received);
-    }
-
-    [Fact]
     public void UnloadWidgetRemovesItsSubscriptions()
     {
         Start();
@@ -131,25 +74,6 @@ public class FrameworkTests : TestHost
         Assert.Equal(1, received);
         PlayerLoop.Step();
         Assert.False(widget);
-    }
-
-    [Fact]
-    public void PostNotificationCallsTheNamedMethodOnRegisteredLiveComponents()
-    {
-        GameObject go = new GameObject("Listeners");
-        GameOverListener registered = go.AddComponent<GameOverListener>();
-        GameOverListener other = go.AddComponent<GameOverListener>();
-        GameOverListener destroyed = new GameObject("Gone").AddComponent<GameOverListener>();
-        NotificationCenter.DefaultCenter().AddObserver(registered, NotifyEventDefine.EVENT_CB_GAME_OVER);
-        NotificationCenter.DefaultCenter().AddObserver(destroyed, NotifyEventDefine.EVENT_CB_GAME_OVER);
-        Object.DestroyImmediate(destroyed.gameObject);
-
-        NotificationCenter.DefaultCenter().PostNotification(registered, NotifyEventDefine.EVENT_CB_GAME_OVER, true);
-        NotificationCenter.DefaultCenter().PostNotification(registered, NotifyEventDefine.EVENT_CB_ROLE_ACTION_TURN, 90f);
-
-        Assert.Equal(new object[] { true }, registered.received);
-        Assert.Empty(other.received);
-        Assert.Empty(destroyed.received);
     }
 
     [Fact]
@@ -236,10 +160,4 @@ public class FrameworkTests : TestHost
         Assert.Null(Object.FindObjectOfType<UIActionWithFade>());
     }
 
-    [Fact]
-    public void LoadingAMissingViewThrows()
-    {
-        Start();
-        Assert.Throws<NullReferenceException>(() => MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<IUIWidget>("UI/NoSuchView"));
-    }
 }

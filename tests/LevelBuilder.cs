@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -45,8 +44,7 @@ public class LevelBuilder
 
     public static void ClickStart()
     {
-        Button start = UI.getWidgetByClass<UIGameStart>().GetChildComponent<Button>("BtnStart");
-        ExecuteEvents.Execute(start.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        TestHost.Click(UI.getWidgetByClass<UIGameStart>().GetChildComponent<Button>("BtnStart").gameObject);
     }
 
     void Build(Scene scene, LoadSceneMode mode)

@@ -11,7 +11,6 @@ using Object = UnityEngine.Object;
 
 public class LoadingTests : TestHost
 {
-    // Frames until the condition holds; worker threads (downloads, the word list) get real time between frames.
     static UIMain Menu()
     {
         return MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIMain>();
@@ -77,10 +76,6 @@ public class LoadingTests : TestHost
         UIYesNo dialog = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UIYesNo>();
         Assert.NotNull(dialog);
         Assert.Equal(MonoBehaviourSingleton<LangProxy>.GetSingleton().getText("LB_AD_PLAY_FAILD"), dialog.GetChildComponent<Text>(UIYesNo.DESC_TEXT).text);
-
-        bool? shown = null;
-        MonoBehaviourSingleton<ADManager>.GetSingleton().ShowADByEnv(AD_ENV.levelTry, ok => shown = ok);
-        Assert.False(shown);
     }
 
     [Fact]

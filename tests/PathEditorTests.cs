@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.Utility;
 using Xunit;
@@ -57,7 +56,7 @@ public class PathEditorTests : TestHost
     {
         var go = Editor.GetComponent<UI_PathEditor>().Child[button];
         Assert.True(go.activeSelf, button + " is hidden");
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        TestHost.Click(go);
     }
 
     static T Action<T>(Transform piece) where T : PlayerAction => Assert.IsType<T>(piece.GetComponent<PlayerAction>());

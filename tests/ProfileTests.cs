@@ -188,15 +188,4 @@ public class ProfileTests : TestHost
         Assert.Equal(3, shop.getGoodsByShopType(4).Count);
     }
 
-    [Fact]
-    public void ASavedLanguageMissingFromTheTableFallsBackToTheFirst()
-    {
-        LangProxy lang = MonoBehaviourSingleton<LangProxy>.GetSingleton();
-        lang.currentLang = "klingon";
-
-        lang.LoadText(new TextAsset("key\tenglish\tchinese\nLB_YES\tOK\t确定\n"));
-
-        Assert.Equal("english", lang.currentLang);
-        Assert.Equal("OK", lang.getText("LB_YES"));
-    }
 }

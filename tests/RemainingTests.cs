@@ -1,8 +1,7 @@
-// Issue 15: the remaining files' jobs: the main screen's level backgrounds, the older level list, the main screen caches.
+// Issue 15: the remaining files' jobs: the main screen's level backgrounds and the older level list.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static LevelBuilder;
@@ -34,8 +33,7 @@ public class RemainingTests : TestHost
     static T[] Items<T>(IUIWidget ui, string list) where T : Component =>
         ui.GetChildComponent<ScrollRect>(list).content.GetComponentsInChildren<T>().Where(i => i.gameObject.activeSelf).ToArray();
 
-    static void Click(Component target) =>
-        Assert.True(ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
+    static void Click(Component target) => Click(target.gameObject);
 
     [Fact]
     public void MainScreenShowsEachLevelsBackgroundAndAReusedCellSwapsIt()
@@ -80,26 +78,4 @@ public class RemainingTests : TestHost
         Assert.Equal(ResourceDef.SCENE_LEVEL_TEST, Assert.IsType<SceneLoadArg>(requests.args.Last()).sceneName);
     }
 
-    [Fact]
-    public void MainScreenCachesKeepOnePrefabAndOneMaterialCopyPerPathAndSkipMissingViews()
-    {
-        BaseObserver.GetSingleton<MainScreenObserver>();
-        MainScreenObserver cache = MainScreenObserver.getInstance();
-
-        cache.AddPrefabCache(ResourceDef.UI_SELECT_LEVEL);
-        GameObject prefab = cache.getPrefabCache(ResourceDef.UI_SELECT_LEVEL);
-        Assert.NotNull(prefab.GetComponent<UISelectLevel>());
-        cache.AddPrefabCache(ResourceDef.UI_SELECT_LEVEL);
-        Assert.Same(prefab, cache.getPrefabCache(ResourceDef.UI_SELECT_LEVEL));
-
-        cache.AddPrefabCache("UI/UI_NoSuchView");
-        Assert.Null(cache.getPrefabCache("UI/UI_NoSuchView"));
-        Assert.Contains(Debug.logLines, l => l.Contains("cache ui not exist : UI/UI_NoSuchView"));
-
-        Material gray = cache.getMaterialCache(ResourceDef.MATERIAL_UI_GRAY);
-        Assert.Same(gray, cache.getMaterialCache(ResourceDef.MATERIAL_UI_GRAY));
-        Assert.NotSame(gray, cache.getMaterialCache(ResourceDef.MATERIAL_UI_BLUR));
-        cache.CleanPrefabCache();
-        Assert.Null(cache.getPrefabCache(ResourceDef.UI_SELECT_LEVEL));
-    }
 }

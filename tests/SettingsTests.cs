@@ -11,13 +11,6 @@ public class SettingsTests : TestHost
 {
     UISetting settings;
 
-    // Engine settings as a new process starts with them (PlayerLoop.Reset keeps these).
-    static void FreshProcess()
-    {
-        QualitySettings.SetQualityLevel(0);
-        Application.targetFrameRate = -1;
-    }
-
     // The app after loading: the main menu with its Settings tab opened.
     void OpenSettings()
     {
@@ -47,7 +40,6 @@ public class SettingsTests : TestHost
     static void Restart()
     {
         PlayerLoop.Reset();
-        FreshProcess();
         StartApp();
     }
 
@@ -145,12 +137,6 @@ public class SettingsTests : TestHost
         Assert.True(settings.Child["QualityGroup"].activeSelf);
         Assert.False(settings.Child["AIGroup"].activeSelf);
         Assert.False(settings.Child["RemoveDataGroup"].activeSelf);
-    }
-
-    // The level scene's GameManager as saved with Enable AI ticked (scene content, set before its Init runs).
-    class AIEnabledInScene : MonoBehaviour
-    {
-        void Update() { if (GameManager.Instance) GameManager.Instance.EnableAI = true; }
     }
 
     [Fact]

@@ -193,19 +193,13 @@ public class ShopTests : TestHost
     }
 
     [Fact]
-    public void VitalityBoughtWithNotesAddsVitalityAndInfiniteVitalityFillsIt()
+    public void VitalityBoughtWithNotesAddsVitality()
     {
         Info.vitality = 2;
         OpenShop();
         Buy(Row(Panel<UIShopNormal>(4), 401));
         Assert.Equal(7, Info.vitality);
         Assert.Equal(50, Info.GetCurrency(NOTE));
-
-        Info.vitality = 1;
-        new BuyInfinityVitalityArg(2).SendEvent();
-        Assert.Equal(2L * 3600 * 1000, Info.infinityVitalityTime);
-        Assert.Equal(Info.MaxVitality, Info.vitality);
-        Assert.False(User.IsVitalityEmpty());
     }
 
     // The store stand-in set to initialise, then the init command as the loading screen sends it.

@@ -31,7 +31,7 @@ public abstract class TestHost : IDisposable
     }
 
     // A tap on a UI object, through the stand-in's pointer events.
-    protected static void Click(GameObject target)
+    public static void Click(GameObject target)
     {
         Assert.True(ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler));
     }
@@ -46,6 +46,12 @@ public abstract class TestHost : IDisposable
         ExecuteEvents.Execute(list, data, ExecuteEvents.dragHandler);
         ExecuteEvents.Execute(list, data, ExecuteEvents.endDragHandler);
         PlayerLoop.Run(120);
+    }
+
+    // The level scene's GameManager as saved with Enable AI ticked (scene content, set before its Init runs).
+    protected class AIEnabledInScene : MonoBehaviour
+    {
+        void Update() { if (GameManager.Instance) GameManager.Instance.EnableAI = true; }
     }
 
     // The back key's exit prompt answered Yes: the game quits at the end of that frame, none of its objects left.
@@ -70,7 +76,7 @@ public abstract class TestHost : IDisposable
     }
 
     // The Splash scene's content, as the example builds it; AppMain opens the loading screen.
-    protected static void StartSplash()
+    protected static void SplashHoldsAppMain()
     {
         SceneManager.sceneLoaded += (scene, mode) =>
         {
@@ -79,6 +85,11 @@ public abstract class TestHost : IDisposable
                 new GameObject("AppMain").AddComponent<AppMain>();
             }
         };
+    }
+
+    protected static void StartSplash()
+    {
+        SplashHoldsAppMain();
         SceneManager.LoadScene("Splash");
     }
 

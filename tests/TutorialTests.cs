@@ -17,12 +17,6 @@ public class TutorialTests : TestHost
         Assert.Empty(errors);
     }
 
-    // The level scene's GameManager as saved with Enable AI ticked (scene content, set before its Init runs).
-    class AIEnabledInScene : MonoBehaviour
-    {
-        void Update() { if (Game) Game.EnableAI = true; }
-    }
-
     [Fact]
     public void AutoPlayerTurnsJumpsAndFinishesTheLevel()
     {

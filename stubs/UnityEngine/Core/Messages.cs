@@ -50,8 +50,10 @@ namespace UnityEngine
             return true;
         }
 
+        // As in Unity, an inactive object gets no message.
         internal static bool Send(GameObject go, string name, object arg)
         {
+            if (!go.activeInHierarchy) return false;
             bool any = false;
             foreach (var c in go.components.ToArray()) if (!c.destroyed) any |= Call(c, name, arg, true);
             return any;
