@@ -8,26 +8,13 @@ namespace UnityStandardAssets.Utility
     {
         public Vector3andSpace moveUnitsPerSecond = new Vector3andSpace();
         public Vector3andSpace rotateDegreesPerSecond = new Vector3andSpace();
-        public bool ignoreTimescale;
         public bool isPause;
-        private float m_LastRealTime;
-
-        private void Start()
-        {
-            m_LastRealTime = Time.realtimeSinceStartup;
-        }
 
         private void Update()
         {
-            float deltaTime = Time.deltaTime;
-            if (ignoreTimescale)
-            {
-                deltaTime = Time.realtimeSinceStartup - m_LastRealTime;
-                m_LastRealTime = Time.realtimeSinceStartup;
-            }
             if (isPause) return;
-            transform.Translate(moveUnitsPerSecond.value * deltaTime, moveUnitsPerSecond.space);
-            transform.Rotate(rotateDegreesPerSecond.value * deltaTime, moveUnitsPerSecond.space);
+            transform.Translate(moveUnitsPerSecond.value * Time.deltaTime, moveUnitsPerSecond.space);
+            transform.Rotate(rotateDegreesPerSecond.value * Time.deltaTime, rotateDegreesPerSecond.space);
         }
 
         [Serializable]

@@ -11,16 +11,15 @@ namespace UnityEngine
         internal enum Phase { Frame, Fixed, EndOfFrame }
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string method;
         internal bool done;
         object wait;
         Phase phase;
         int mark, serial;
         double until;
 
-        Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { this.owner = owner; this.routine = routine; this.method = method; }
+        Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("Coroutine couldn't be started: routine is null"); return null; }
             if (!owner.gameObject.activeInHierarchy)
@@ -28,7 +27,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(owner, routine, method);
+            var c = new Coroutine(owner, routine);
             PlayerLoop.coroutines.Add(c);
             c.Step();
             return c;

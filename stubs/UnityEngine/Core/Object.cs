@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type)
         {
             IEnumerable<Object> all = PlayerLoop.gameObjects.Where(g => g.activeInHierarchy);
@@ -47,16 +46,12 @@ namespace UnityEngine
             return all.Where(type.IsInstanceOfType).ToArray();
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null, true, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Clone(original, null, true);
+        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         // Assets (materials, scriptable objects...) are copied field by field.
         internal virtual Object CloneAsset()
@@ -67,7 +62,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        static Object Clone(Object original, Transform parent, bool worldStays)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -83,9 +78,8 @@ namespace UnityEngine
                 if (pair.Key is Component c) Cloner.CopyFields(c, pair.Value, map);
             root.name = src.name + "(Clone)";
             Transform st = src.transform, rt = root.transform;
-            if (worldStays && !position.HasValue) { rt.localPosition = st.position; rt.localRotation = st.rotation; rt.localScale = st.lossyScale; }
-            rt.SetParent(parent, worldStays && !position.HasValue);
-            if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
+            if (worldStays) { rt.localPosition = st.position; rt.localRotation = st.rotation; rt.localScale = st.lossyScale; }
+            rt.SetParent(parent, worldStays);
             Messages.Activate(root);
             return (Object)map[original];
         }
