@@ -44,35 +44,20 @@ public class UIPaying : IUIWidget
         this.closeAnim = closeAnim;
         items.ForEach(item => Destroy(item));
         items.Clear();
-        List<GoodsInfo> goodsList = BaseObserver.GetSingleton<ShopManager>().getGoodsByShopType(shopType);
-        if (goodsList != null)
+        BaseObserver.GetSingleton<ShopManager>().getGoodsByShopType(shopType).ForEach(goods =>
         {
-            goodsList.ForEach(goods =>
+            if (!goods.isFree())
             {
-                if (!goods.isFree())
-                {
-                    GameObject item = GameUIUtil.AddObjToParent(itemTemp.gameObject, bgTransform, false);
-                    (item.GetComponent<UIShopNormalItem>() ?? item.AddComponent<UIShopNormalItem>()).InitInfo(goods);
-                    items.Add(item);
-                }
-            });
-        }
+                GameObject item = GameUIUtil.AddObjToParent(itemTemp.gameObject, bgTransform, false);
+                item.GetComponent<UIShopNormalItem>().InitInfo(goods);
+                items.Add(item);
+            }
+        });
     }
 
     private void Close()
     {
-        if (Anim)
-        {
-            Anim.SetTrigger(closeAnim.ToString());
-        }
-        AnimateEvent animEvent = GetComponent<AnimateEvent>();
-        if (animEvent)
-        {
-            animEvent.onAnimateFinish = delegate { CloseSelf(); };
-        }
-        else
-        {
-            CloseSelf();
-        }
+        Anim.SetTrigger(closeAnim.ToString());
+        GetComponent<AnimateEvent>().onAnimateFinish = delegate { CloseSelf(); };
     }
 }
