@@ -44,7 +44,7 @@ public class GameUIUtil
             {
                 leftAction();
             }
-            MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget("UI/UIYesNo", null, true);
+            MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget(prefab, null, true);
             return true;
         }, (bFlag, args) =>
          {
@@ -52,7 +52,7 @@ public class GameUIUtil
              {
                  rightAction();
              }
-             MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget("UI/UIYesNo", null, true);
+             MonoBehaviourSingleton<UISystem>.GetSingleton().UnloadWidget(prefab, null, true);
              return true;
          }, prefab, (dialog) => {
              (dialog as UIYesNo).setBtnLabel(leftLabel, rightLabel);
@@ -596,7 +596,7 @@ public class GameUIUtil
             // instead, and T is taken from it.
             if (typeof(T).IsSubclassOf(typeof(Component)))
             {
-                prefab = renrivel.NBAssetBundleManager.GetSingleton().LoadAsset<GameObject>(bundleName, bundlePath).GetComponent<T>();
+                prefab = renrivel.NBAssetBundleManager.GetSingleton().LoadAsset<GameObject>(bundleName, bundlePath)?.GetComponent<T>();
             }
             else
             {
@@ -877,7 +877,7 @@ public class GameUIUtil
             }
             // The average only seeds the Bounds; Encapsulate then grows it to cover every
             // renderer.
-            center /= parent.GetComponentsInChildren<Renderer>().Length;
+            center /= renders.Count();
             Bounds bound = new Bounds(center, Vector3.zero);
             foreach (var render in renders)
             {

@@ -58,7 +58,7 @@ public class GuideManager : MonoBehaviourSingleton<GuideManager>
                     widget.SetHintObj(obj, widget.bgImg,offset);
                 }
 
-                if (isLastStep)
+                if (widget && isLastStep)
                 {
                     widget.isLastStep = isLastStep;
                     widget.InitInfo();

@@ -71,14 +71,14 @@ public class UIObserver : IEventObserver {
 				if (ui) {
 					ui.InitShoppingList (shopType, UIPaying.CLOSEANIM_PARAM.closeLeft);
 				}
-				if (ui.Anim)
+				if (ui && ui.Anim)
 					ui.Anim.SetTrigger (OpenAnimParam.openLeft.ToString ());
 				break;
 			case 5:
 				if (ui) {
 					ui.InitShoppingList (shopType, UIPaying.CLOSEANIM_PARAM.closeRight);
 				}
-				if (ui.Anim)
+				if (ui && ui.Anim)
 					ui.Anim.SetTrigger (OpenAnimParam.openRight.ToString ());
 				break;	
 			default:

@@ -84,6 +84,10 @@ public class UISelectSceneItem : IUIScrollRectItem
 
     private void OnDestroy()
     {
+        if (uiScrollRectCenter)
+        {
+            uiScrollRectCenter.OnVerticalDragEnd -= UpdateItemInfo;
+        }
         if (levelItemUI)
         {
             levelItemUI.CloseSelf();

@@ -662,7 +662,7 @@ public class UISystem : MonoBehaviourSingleton<UISystem>
                 UnloadWidget("UI/UIYES");
 
                 return true;
-            }, null);
+            }, null, "UI/UIYES");
     }
 
     #region ToolBoardwalk
@@ -719,6 +719,7 @@ public class UISystem : MonoBehaviourSingleton<UISystem>
                     black_clear_tex.SetPixel(i, j, Color.Lerp(Color.black, Color.clear, 0.5f));
                 }
             }
+            black_clear_tex.Apply();
             guiStyle.normal.background = black_clear_tex;
         }
     }

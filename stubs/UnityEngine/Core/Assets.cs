@@ -30,6 +30,7 @@ namespace UnityEngine
         internal Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public void SetPixel(int x, int y, Color color) { (pixels ??= new Color[width * height])[y * width + x] = color; }
+        public void Apply() { }
     }
 
     public class RenderTexture : Texture
