@@ -48,6 +48,12 @@ public abstract class IUITutorial : IUIWidget
 				}
 			}
 			this.isClickOnRect = (this.mouseDownRect && this.mouseUpRect);
+			// A release ends the click, so the next click is checked from its own press.
+			if (Input.GetMouseButtonUp(0))
+			{
+				this.mouseDownRect = false;
+				this.mouseUpRect = false;
+			}
 		}
 		// Runs after the click check so subclasses see this frame's result.
 		this.CustomUpdate();

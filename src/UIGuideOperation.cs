@@ -45,7 +45,8 @@ public class UIGuideOperation : IUIWidget
         GuideType = guideType;
         // First sibling so it draws behind the other widgets in the same parent.
         transform.SetAsFirstSibling();
-        gameObject.SetActive(showHint);
+        // Hidden rather than deactivated, so Update still resumes play on the asked input.
+        SetVisible(showHint);
         switch (guideType)
         {
             case GuideType.NONE:

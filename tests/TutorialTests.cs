@@ -126,6 +126,33 @@ public class TutorialTests : TestHost
         Assert.True(User.HasPassedGuide(GuideManager.GUIDE_HINT_ID));
     }
 
+    // A target with nothing clickable is passed by a press and a release both inside it, not by two halves.
+    [Fact]
+    public void GuideHintOnAPlainTargetPassesOnlyOnAWholeClickInsideIt()
+    {
+        var target = new GameObject("Target", typeof(RectTransform));
+        target.transform.SetParent(new GameObject("Panel", typeof(RectTransform)).transform);
+        MonoBehaviourSingleton<GuideManager>.GetSingleton().OpenGuideHint(target, GuideManager.GUIDE_HINT_ID);
+        Assert.True(RunUntil(() => UI.getWidgetByClass<UITutorial>(), 10));
+        PlayerLoop.Run(2);
+        Vector3 inside = UI.camera.WorldToScreenPoint(target.transform.position), outside = inside + new Vector3(500f, 0f, 0f);
+        foreach (Vector3[] click in new[] { new[] { inside, outside }, new[] { outside, inside } })
+        {
+            Input.SetMousePosition(click[0]);
+            Input.PressMouse(0);
+            PlayerLoop.Step();
+            Input.SetMousePosition(click[1]);
+            Input.ReleaseMouse(0);
+            PlayerLoop.Run(2);
+            Assert.NotNull(UI.getWidgetByClass<UITutorial>());
+        }
+        Input.PressMouse(0);
+        PlayerLoop.Step();
+        Input.ReleaseMouse(0);
+        PlayerLoop.Run(2);
+        Assert.Null(UI.getWidgetByClass<UITutorial>());
+    }
+
     [Fact]
     public void HintGuideWaitsForLevelOneAndEveryGuideStopsOncePassed()
     {
@@ -178,6 +205,24 @@ public class TutorialTests : TestHost
         Assert.True(RunUntil(() => Runner.position.z > 30f, 600));
         Assert.Null(UI.getWidgetByClass<UIGuideOperation>());
         Assert.Empty(Game.PassedGuideActions);
+    }
+
+    [Fact]
+    public void GuidePieceWithItsHintOffShowsNothingButStillResumesOnTheAskedRelease()
+    {
+        Load(GuideLevel);
+        Object.FindObjectsOfType<GuideAction>().First(a => a.isHint).isHint = false;
+        ClickStart();
+        UIGuideOperation guide = null;
+        Assert.True(RunUntil(() => guide = UI.getWidgetByClass<UIGuideOperation>(), 600));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(guide.GetVisible());
+        Input.PressMouse(0);
+        PlayerLoop.Step();
+        Input.ReleaseMouse(0);
+        PlayerLoop.Run(2);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(UI.getWidgetByClass<UIGuideOperation>());
     }
 
     [Fact]
