@@ -91,15 +91,14 @@ public class IUIWidget : MonoBehaviour
             if (progress_image != null)
             {
                 ret = new IUIProgressDelegate(Key, progress_image, transformTime);
-                // If a child has both an Image and a Slider under the same key, the second Add
-                // throws because the key already exists.
                 ProgressDelegates.Add(Key, ret);
             }
             Slider slider = GetChildComponent<Slider>(Key);
             if (slider != null)
             {
                 ret = new IUIProgressDelegate(Key, slider, transformTime);
-                ProgressDelegates.Add(Key, ret);
+                // A child with both an Image and a Slider keeps the Slider's delegate, the one returned.
+                ProgressDelegates[Key] = ret;
             }
         }
         return ret;
@@ -170,7 +169,7 @@ public class IUIWidget : MonoBehaviour
             {
                 // Marks the fade-out so a backdrop being added meanwhile does not treat this one
                 // as already showing.
-                isRemovingFullScreenBg = true;
+                FullScreenBg.GetComponent<IUIWidget>().isRemovingFullScreenBg = true;
                 Animator anim = FullScreenBg.GetComponent<Animator>();
                 anim.SetTrigger("destory");
                 // The 0.25s delay lets the destroy animation play before the object is removed.
@@ -574,26 +573,38 @@ public class IUIWidget : MonoBehaviour
         // The speed is constant and chosen so the whole distance takes time seconds; a time of
         // zero divides by zero.
         float speed = Vector3.Distance(to, from) / time;
+        // Only a list scroll moves a transform other than the widget's own; only it follows ListToPos.
+        bool isListMove = transform != this.transform;
 
         // The loop ends within 1 unit of the target or when the transform is destroyed; the final
         // assignment then snaps it exactly.
         while (transform && Vector3.Distance(transform.anchoredPosition, to) > 1)
         {
             transform.anchoredPosition = Vector3.MoveTowards(transform.anchoredPosition, new Vector3(to.x, to.y, to.z), Time.deltaTime * speed);
-            if (isListScrolling)
+            if (isListScrolling && isListMove)
             {
                 to = ListToPos;
             }
             yield return 0;
         }
-        transform.anchoredPosition = to;
+        if (transform)
+        {
+            transform.anchoredPosition = to;
+        }
         if (FinishCallBack != null)
         {
             FinishCallBack();
         }
-        // Cleared for every move, not only list scrolls, so any finishing move re-enables list
-        // scrolling.
-        isListScrolling = false;
+        if (isListMove)
+        {
+            isListScrolling = false;
+            Action listFinishCallBack = ListFinishCallBack;
+            ListFinishCallBack = null;
+            if (listFinishCallBack != null)
+            {
+                listFinishCallBack();
+            }
+        }
     }
 
     #region 可见性
@@ -714,9 +725,7 @@ public class IUIWidget : MonoBehaviour
     {
         if (cg == null)
         {
-            // Reading visibility adds a CanvasGroup if none exists, and after that SetVisible
-            // works through alpha instead of SetActive.
-            cg = gameObject.GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
+            cg = gameObject.GetComponent<CanvasGroup>();
         }
         if (cg)
         {
@@ -936,7 +945,7 @@ public class IUIWidget : MonoBehaviour
         if (lab)
         {
             // Only language keys are stored per label, so ReloadAllText can translate them again
-            // after a language change.
+            // after a language change; other text drops the label's key.
             if (MonoBehaviourSingleton<LangProxy>.GetSingleton().IsLangKey(text))
             {
                 if (!textDic.ContainsKey(lab))
@@ -950,6 +959,10 @@ public class IUIWidget : MonoBehaviour
                         textDic[lab] = text;
                     }
                 }
+            }
+            else
+            {
+                textDic.Remove(lab);
             }
             
              text = MonoBehaviourSingleton<LangProxy>.GetSingleton().getText(text, null);
@@ -1197,6 +1210,8 @@ public class IUIWidget : MonoBehaviour
 
     private bool isListScrolling = false;
     private Vector3 ListToPos = Vector3.zero;
+    // Finish callbacks of list scrolls asked for while one runs; they run when it ends.
+    private Action ListFinishCallBack;
 
     public IEnumerator waitScroll(ScrollRect list, int index, bool smooth)
     {
@@ -1232,20 +1247,17 @@ public class IUIWidget : MonoBehaviour
             totalHeight += item.rect.height;
         }
 
-        // content.sizeDelta is a struct copy, so calling Set on it here does not change the
-        // content size.
         if (totalHeight != content.rect.height)
         {
-            content.sizeDelta.Set(content.sizeDelta.x, totalHeight);
+            content.sizeDelta = new Vector2(content.sizeDelta.x, totalHeight);
         }
         if (index != 0 )
         {
 			//item总高度小于等于显示内容，index稍微大点时滚动会出现问题
 			if (totalHeight - list.GetComponent<RectTransform>().rect.height <= 0) 
 			{
-				// Falls back to scrolling to the top with the default smoothing time; the caller's
-				// smoothTime and callback are not passed on.
-				StartShowList(list, 0, isSmooth, 0.2f);
+				// Falls back to scrolling to the top.
+				StartShowList(list, 0, isSmooth, smoothTime, FinishCallBack);
 				return;
 			}
         }
@@ -1274,17 +1286,26 @@ public class IUIWidget : MonoBehaviour
             {
                 Vector2 oldPos = content.anchoredPosition;
 
-                // Only one smooth scroll runs at a time; a later call while scrolling only updates
-                // ListToPos, which the running move picks up as its new target.
+                // Only one smooth scroll runs at a time; a later call while scrolling updates
+                // ListToPos, which the running move picks up as its new target, and its callback
+                // runs when that move ends.
                 if (!isListScrolling)
                 {
                     isListScrolling = true;
                     StartMoveTo(content, content.anchoredPosition, ListToPos, smoothTime, FinishCallBack);                    
                 }
+                else
+                {
+                    ListFinishCallBack += FinishCallBack;
+                }
             }
             else
             {
                 content.anchoredPosition = ListToPos;
+                if (FinishCallBack != null)
+                {
+                    FinishCallBack();
+                }
             }
         }
 
@@ -1319,7 +1340,7 @@ public class IUIWidget : MonoBehaviour
 			//item总高度小于等于显示内容，index稍微大点时滚动会出现问题
 			if (totalHeight - list.GetComponent<RectTransform>().rect.height <= 0) 
 			{
-				StartShowList(list, 0, isSmooth, 0.2f);
+				StartShowList(list, 0, isSmooth, smoothTime, FinishCallBack);
 				return false;
 			}
 		}
@@ -1344,10 +1365,18 @@ public class IUIWidget : MonoBehaviour
 					isListScrolling = true;
 					StartMoveTo(content, content.anchoredPosition, ListToPos, smoothTime, FinishCallBack);                    
 				}
+				else
+				{
+					ListFinishCallBack += FinishCallBack;
+				}
 			}
 			else
 			{
 				content.anchoredPosition = ListToPos;
+				if (FinishCallBack != null)
+				{
+					FinishCallBack();
+				}
 			}
 
 			return bRet;

@@ -84,6 +84,10 @@ public class SettingsTests : TestHost
     public void ChosenLanguageRelabelsOpenWidgetsAndIsKeptAfterRestart()
     {
         OpenSettings();
+        // A label given a language key and then plain text keeps the plain text.
+        Text about = settings.GetChildComponent<Text>("AboutBtnLabel");
+        settings.SetText(about, "LB_OPEN");
+        settings.SetText(about, "v1.0");
         UISelectLanguage screen = OpenLanguages();
         Assert.Equal(new[] { "English", "中文" }, Entries(screen));
         UIScrollRectCenter list = screen.GetChildComponent<UIScrollRectCenter>("LanguageList");
@@ -96,6 +100,7 @@ public class SettingsTests : TestHost
         Assert.Equal("chinese", MonoBehaviourSingleton<LangProxy>.GetSingleton().currentLang);
         Assert.Equal("中", Label("Quality"));
         Assert.Equal("开", Label("GameHelper"));
+        Assert.Equal("v1.0", about.text);
 
         Restart();
         Assert.Equal("chinese", MonoBehaviourSingleton<LangProxy>.GetSingleton().currentLang);
