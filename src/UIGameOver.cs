@@ -48,7 +48,8 @@ public class UIGameOver : IUIWidget {
     }
 
     public void SetInfo(GameFinishArg info) {
-        isADAnimOver = false;
+        // With no checkpoint there is no countdown, so the button restarts from the beginning at once.
+        isADAnimOver = !GameManager.Instance.HasChecnPoint();
         levelInfo = info.info;
         process = info.process;
         SetText(TAG_LIST.Title.ToString(), levelInfo.title);

@@ -125,6 +125,23 @@ public class AfterRunTests : TestHost
     }
 
     [Fact]
+    public void RestartWithNoCheckpointStartsOverWithNoAdAndCostsVitality()
+    {
+        User.SetPassedGuideId(PlayerGuideType.RealName);
+        var level = DieAt(20f);
+        var ui = GameOverScreen();
+        ui.SendMessage("AnimateFinish");
+        PlayerLoop.Run(2);
+
+        level.BuildOnNextLoad();
+        Click(ui, "BtnRestart");
+        Assert.True(RunUntil(() => UI.getWidgetByClass<UIGameStart>(), 900));
+        int vitality = User.UserInfo.vitality;
+        ClickStart();
+        Assert.Equal(vitality - 1, User.UserInfo.vitality);
+    }
+
+    [Fact]
     public void RestartAfterTheCountdownWithNoVitalityOpensThePayListAndHoldsTheScreen()
     {
         DieAt(60f, 30f);
