@@ -132,7 +132,10 @@ public class FadeAudioSource : MonoBehaviourSingleton<FadeAudioSource>
 			if (audioSource.volume < nextClipVolume)
 				audioSource.volume += FadeSpeed * Time.deltaTime;
 			else
+			{
+				audioSource.volume = nextClipVolume;
 				fadeState = FadeState.None;
+			}
 		}
 	}
 

@@ -155,7 +155,7 @@ public class MainMusicController : MonoBehaviour
 					float preTime = 1 / fadeOutTime;
 					if(!audioSource.isPlaying)
 					{
-						audioSource.Play();
+						continue;
 					}
 
 					// Sources fade one after another, not together, so the whole fade can last up

@@ -19,6 +19,7 @@ public class UISoundHandler : MonoBehaviourSingleton<UISoundHandler> {
 	private AudioClip MusicClip;
 	private Dictionary<string, AudioClip> MusicCache = new Dictionary<string, AudioClip>();
 	private Coroutine FadeOutCoroutine;
+	private AudioSource FadeOutSource;
 	private Coroutine FadeInCoroutine;
 	public void PreloadMusic(string key)
 	{
@@ -50,8 +51,13 @@ public class UISoundHandler : MonoBehaviourSingleton<UISoundHandler> {
 			// A fade-in still running would hold the volume up against the fade-out.
 			if (FadeInCoroutine != null)
 				StopCoroutine (FadeInCoroutine);
-			if (FadeOutCoroutine != null)
+			if (FadeOutCoroutine != null) {
 				StopCoroutine (FadeOutCoroutine);
+				// A fade-out cut short on the other source would leave it playing at part volume.
+				if (FadeOutSource != MusicSource)
+					FadeOutSource.Stop ();
+			}
+			FadeOutSource = MusicSource;
 			FadeOutCoroutine = StartCoroutine(MusicFadeOut (MusicSource, 0.5f, ClearData));
 		}
 	}

@@ -115,7 +115,7 @@ public class SoundTests : TestHost
     }
 
     [Fact]
-    public void StopMusicDuringTheFadeInStillFadesTheMusicOut()
+    public void StopMusicDuringTheFadeInOrAnotherFadeOutStillEndsTheMusic()
     {
         AudioSource music = Sound.PlayMusic("Music_Level1");
         PlayerLoop.Run(6);
@@ -123,6 +123,15 @@ public class SoundTests : TestHost
         PlayerLoop.Run(60);
         Assert.False(music.isPlaying);
         Assert.Equal(0f, music.volume);
+
+        // Stop, play the next and stop again before the first fade-out ends.
+        AudioSource first = Sound.PlayMusic("Music_Level2");
+        Sound.StopMusic();
+        PlayerLoop.Run(6);
+        Sound.PlayMusic("Music_Level1");
+        Sound.StopMusic();
+        PlayerLoop.Run(60);
+        Assert.False(first.isPlaying);
     }
 
     [Fact]
@@ -193,6 +202,12 @@ public class SoundTests : TestHost
         PlayerLoop.Run(32);
         Assert.False(menu.isPlaying);
         Assert.True(Playing("Level2") && Playing("Level3"));
+
+        // Fading all music out fades the playing layers one after another and leaves the stopped one silent.
+        controller.StopAllMusic(0.5f);
+        Assert.False(menu.isPlaying);
+        PlayerLoop.Run(65);
+        Assert.Empty(controller.GetComponents<AudioSource>().Where(s => s.isPlaying));
     }
 
     [Fact]
