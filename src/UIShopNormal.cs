@@ -53,7 +53,11 @@ public class UIShopNormal : UIShopBase
                         {
                             // The component is added when the template lacks it, so the template
                             // need not carry one.
-                            UIShopNormalItem shopItem = item.GetComponent<UIShopNormalItem>() ?? item.AddComponent<UIShopNormalItem>();
+                            UIShopNormalItem shopItem = item.GetComponent<UIShopNormalItem>();
+                            if (!shopItem)
+                            {
+                                shopItem = item.AddComponent<UIShopNormalItem>();
+                            }
                             shopItem.InitInfo(goods);
                             items.Add(item);
                         }

@@ -168,6 +168,11 @@ public class UIShopSkin : UIShopBase
         // The prefabs load asynchronously; uiFoundation and uiRole are set only when loading ends.
         GameUIUtil.setPrefebOnParentAsync(skin.uiFoundation, uiRoleRoot, true, prefab =>
             {
+                // A base from an earlier, slower load is replaced, not left beside this one.
+                if (uiFoundation)
+                {
+                    Destroy(uiFoundation);
+                }
                 uiFoundation = prefab;
                 // The base is placed first so it draws behind other children of the role root.
                 prefab.transform.SetAsFirstSibling();
@@ -177,6 +182,10 @@ public class UIShopSkin : UIShopBase
 
         GameUIUtil.setPrefebOnParentAsync(skin.uiRole, roleRoot, true, prefab =>
             {
+                if (uiRole)
+                {
+                    Destroy(uiRole);
+                }
                 uiRole = prefab;
                 prefab.transform.localScale = Vector3.one * RoleScaleFactor;
             });

@@ -130,6 +130,17 @@ public class ShopTests : TestHost
     }
 
     [Fact]
+    public void ATapAndADragEndBeforeThePreviewLoadsLeaveOneRoleOnShow()
+    {
+        OpenShop();
+        UIShopSkin panel = Panel<UIShopSkin>(1);
+        TestHost.Click(SkinItems()[1].Child["Button_Role"]);
+        ExecuteEvents.Execute(panel.Child["ScrollRect_Skin"], new PointerEventData(EventSystem.current), ExecuteEvents.endDragHandler);
+        PlayerLoop.Run(40);
+        Assert.Equal(1, panel.Child["RoleRoot"].transform.childCount);
+    }
+
+    [Fact]
     public void TooFewNotesOpensTheNotesPayListWithItsGoods()
     {
         OpenShop();
