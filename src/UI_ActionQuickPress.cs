@@ -88,6 +88,7 @@ public class UI_ActionQuickPress : IUIWidget {
 
         nodeList.Clear();
         isStartCheck = true;
+        isCheckFail = false;
         Transform itemPrefeb = GetChildComponent<Transform>(TAG_LIST.NodeItem.ToString());
         // NodeItem is only a hidden template, and nodes are copied from it.
         Show(itemPrefeb.gameObject, false);

@@ -171,6 +171,13 @@ public class PlayTests : TestHost
         Assert.True(RunUntil(() => UI.getWidgetByClass<UI_ActionQuickPress>(), 60));
         TapOnBeat(lift);
         Assert.True(RunUntil(() => !lift.isCheckTrigger, 60));
+        // The open hint, given a press again (as UIObserver reuses it), scrolls its nodes again.
+        var hint = UI.getWidgetByClass<UI_ActionQuickPress>();
+        hint.SetInfo(lift);
+        Transform nodes = hint.GetChildComponent<Transform>("BarGroup");
+        float x = nodes.position.x;
+        PlayerLoop.Step();
+        Assert.True(nodes.position.x < x);
         Assert.Equal(Vector3.right, Runner.forward, new VectorNear());
         float y = Runner.position.y;
         Assert.True(RunUntil(() => !Game.RoleCtrl.enabled, 240));
