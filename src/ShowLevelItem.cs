@@ -30,6 +30,8 @@ public class ShowLevelItem : IUIWidget
 
 	private Transform cameraNode;
 
+	private RenderTexture renderTexture;
+
 	private Dictionary<int, Material> orgineMaterialDic = new Dictionary<int, Material>();
 
 	private void Awake()
@@ -46,6 +48,8 @@ public class ShowLevelItem : IUIWidget
 		// Texture size follows the RawImage rect in whole pixels, e.g. a 300.6 x 200.2 rect gives
 		// 300 x 200, with a 16-bit depth buffer.
 		RenderTexture temporary = RenderTexture.GetTemporary(num, (int)rect.height, 16);
+		// Released in OnDestroy.
+		renderTexture = temporary;
 		GetChildComponent<RawImage>(TAG_LIST.RawImage.ToString()).texture = temporary;
 		Camera component = cameraNode.GetComponent<Camera>();
 		if ((bool)component)
@@ -99,6 +103,7 @@ public class ShowLevelItem : IUIWidget
 			{
 				GameConfigLevelItem gameConfigLevelItem = info.LevelItems[i];
 				bool isUnlock = itemUnlocks[gameConfigLevelItem.typeId];
+				Show(childComponent.gameObject, bVisible: true);
 				SetItemInfo(childComponent, gameConfigLevelItem, isUnlock);
 			}
 			else
@@ -114,6 +119,7 @@ public class ShowLevelItem : IUIWidget
 		{
 			Object.Destroy(cameraNode.gameObject);
 		}
+		RenderTexture.ReleaseTemporary(renderTexture);
 	}
 
 	public void SetItemInfo(Transform itemRoot, GameConfigLevelItem info, bool isUnlock)
@@ -130,7 +136,11 @@ public class ShowLevelItem : IUIWidget
 			Transform child = GameUIUtil.GetChild(gameObject.transform, "Model");
 			if ((bool)child)
 			{
-				AutoMoveAndRotate autoMoveAndRotate = child.GetComponent<AutoMoveAndRotate>() ?? child.gameObject.AddComponent<AutoMoveAndRotate>();
+				AutoMoveAndRotate autoMoveAndRotate = child.GetComponent<AutoMoveAndRotate>();
+				if (!autoMoveAndRotate)
+				{
+					autoMoveAndRotate = child.gameObject.AddComponent<AutoMoveAndRotate>();
+				}
 				autoMoveAndRotate.rotateDegreesPerSecond = new AutoMoveAndRotate.Vector3andSpace();
 				autoMoveAndRotate.rotateDegreesPerSecond.value = Vector3.up * 100f;
 			}
