@@ -25,6 +25,17 @@ public class UtilTests : TestHost
     }
 
     [Fact]
+    public void DebuggerTimesEachSectionFromItsOwnStart()
+    {
+        Debugger debugger = Debugger.GetSingleton();
+        debugger.StartTime();
+        System.Threading.Thread.Sleep(100);
+        debugger.StopTime();
+        debugger.StartTime();
+        Assert.True(debugger.StopTime() < 100);
+    }
+
+    [Fact]
     public void StringUtilCombinesIntsAndParsesColors()
     {
         int[] values = { 3, 1, 2 };

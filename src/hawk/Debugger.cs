@@ -12,9 +12,6 @@ namespace hawk
     /// </summary>
     public class Debugger : MonoBehaviourSingleton<Debugger>
     {
-        /// <summary>
-        /// Never reset, so Elapsed keeps adding up across every StartTime call.
-        /// </summary>
         private Stopwatch stopWatch = new Stopwatch();
         private bool isNormalSpeed = true;
 
@@ -66,15 +63,12 @@ namespace hawk
 
         public void StartTime()
         {
-            stopWatch.Start();
+            stopWatch.Restart();
         }
 
-        /// <summary>
-        /// Reads Elapsed without stopping or resetting. Two StartTime/StopTime pairs report the
-        /// total since the first start, e.g. 5 ms then 12 ms, not 5 then 7.
-        /// </summary>
         public double StopTime(string debugFlat = "Cost Time")
         {
+            stopWatch.Stop();
             double cost = stopWatch.Elapsed.TotalMilliseconds;
             GameUtil.LogWarning("Diagnostics", string.Format("{0}:{1}", debugFlat, cost));
             return cost;
