@@ -135,6 +135,34 @@ public class BundleUpdateTests : TestHost
         Assert.Equal("A", manager.VersionManager.Hash);
         Assert.Equal("A", ReadLocalVersion().hash);
         Assert.Equal(new[] { "ui,1,FilePath" }, ReadLocalVersion().bundles);
+        Assert.True(RunUntilInRealTime(() => Debug.logLines.Any(l => l.Contains("LoadMainManifest() Failed") && l.Contains("404")), 3000));
+    }
+
+    [Fact]
+    public void FailedCopyOfAStreamBundleWritesNothingAndKeepsTheVersion()
+    {
+        using LocalServer server = new LocalServer();
+        WriteLocalVersion("A", "ui,1");
+        server.Write("MR_Version/Android/B/B.txt", "ui,1\nsounds,1,StreamPath\n");
+
+        StartBundles("B");
+        Assert.True(RunUntilInRealTime(() => server.Requests.Any(r => r.Contains("/Android/B/Android")), 3000));
+
+        Assert.False(File.Exists(Path.Combine(localBundles, "sounds")));
+        Assert.Equal("A", ReadLocalVersion().hash);
+        Assert.Equal(new[] { "ui,1,FilePath" }, ReadLocalVersion().bundles);
+    }
+
+    [Fact]
+    public void ABundleThatFailedToLoadLoadsOnceItsFileIsWhole()
+    {
+        WriteLocalVersion("1", "effects,1");
+        File.WriteAllText(Path.Combine(localBundles, "effects"), "cut short");
+        StartBundles("1");
+        Assert.Null(GameUIUtil.getPrefeb<TextAsset>("Effects/Spark"));
+
+        File.WriteAllBytes(Path.Combine(localBundles, "effects"), Bundle("Effects/Spark.txt", "spark"));
+        Assert.Equal("spark", GameUIUtil.getPrefeb<TextAsset>("Effects/Spark").text);
     }
 
     [Fact]

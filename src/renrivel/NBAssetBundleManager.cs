@@ -232,7 +232,7 @@ namespace renrivel
 
         static string GetPlatformForAssetBundles(RuntimePlatform platform)
         {
-            return "Android";
+            return platform == RuntimePlatform.IPhonePlayer ? "iOS" : "Android";
         }
 
         static public string GenerateAssetBundleDownloadUrl(string assetBundleName)
@@ -318,7 +318,13 @@ namespace renrivel
 			if (www.error == null && www.assetBundle != null)
             {
                 AssetBundleManifestObject = www.assetBundle.LoadAsset("AssetBundleManifest") as UnityEngine.AssetBundleManifest;
+                www.assetBundle.Unload(false);
             }
+            else
+            {
+                Debug.LogError("LoadMainManifest() Failed : " + manifesturl + " " + www.error);
+            }
+            www.Dispose();
         }
 
         void Update()
@@ -366,7 +372,9 @@ namespace renrivel
         {
             Debug.Log("LoadAssetBundle:" + assetBundleName);
 
-            NBLoadedAssetBundle bundle = GetLoadedAssetBundle(assetBundleName);
+            // A loaded bundle is taken as it is, also when one of its dependencies failed to load.
+            NBLoadedAssetBundle bundle = null;
+            _LoadedAssetBundles.TryGetValue(assetBundleName, out bundle);
             if (bundle != null)
             {
                 bundle.m_ReferencedCount++;
@@ -393,6 +401,10 @@ namespace renrivel
             {
                 Debug.Log("Success!!");
             }
+            else
+            {
+                return null;
+            }
             bundle = AddLoadedAssetBundle(assetBundleName, assetBundle);
             bundle.m_ReferencedCount++;
 
@@ -407,10 +419,15 @@ namespace renrivel
             if (bundle != null)
             {
                 bundle.m_ReferencedCount--;
+                if (bundle.m_ReferencedCount == 0)
+                {
+                    bundle.m_AssetBundle.Unload(false);
+                    _LoadedAssetBundles.Remove(assetBundleName);
+                }
             }
 
             string[] dependencies = null;
-            if (_Dependencies.TryGetValue(assetBundleName, out dependencies))
+            if (bundle != null && bundle.m_ReferencedCount == 0 && _Dependencies.TryGetValue(assetBundleName, out dependencies))
             {
                 foreach (var dependency in dependencies)
                 {
@@ -447,6 +464,7 @@ namespace renrivel
         {
             string realSceneName = string.Empty;
             NBLoadedAssetBundle assetBundle = LoadAssetBundle(assetBundleName);
+            if (assetBundle == null) return ;
             sceneName = sceneName + ".unity";
             string[] scenes =  assetBundle.m_AssetBundle.GetAllScenePaths();
             if (scenes == null) return ;

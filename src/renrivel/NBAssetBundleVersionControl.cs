@@ -139,7 +139,7 @@ namespace renrivel
 				if (_ConfigDic.TryGetValue (pair.Value.name, out local_config)) {
 					if (!object.Equals (config.hash, local_config.hash)) {
 						Debug.Log ("Find Out Hash Code Updated : " + config.name + " FROM : " + local_config.hash + " TO : " + config.hash);
-						if (local_config.type == ASSET_BUNDLE_TYPE.FilePath) {
+						if (config.type == ASSET_BUNDLE_TYPE.FilePath) {
 							Debug.Log ("Push AssetBundle : " + config.name + " Into Download Queue");
 							_AssetWaitingDownloadConfig.AddLast (config);
 						} else {
@@ -195,6 +195,11 @@ namespace renrivel
 				}
 				Debug.Log ("Bytes Count:" + www.bytes.Length);
 				Debug.Log ("Error:" + (string.IsNullOrEmpty (www.error) ? "null" : www.error));
+				// A failed read writes nothing and stays queued, so the merge is not recorded as done.
+				if (!string.IsNullOrEmpty (www.error)) {
+					www.Dispose ();
+					yield break;
+				}
 				FileStream fs = NBAssetBundleManager.OpenFileToWrite (bundle.PathInLocalDisk);
 				BinaryWriter bw = new BinaryWriter (fs);
 				bw.Write (www.bytes);
@@ -202,6 +207,7 @@ namespace renrivel
 				fs.Flush ();
 				bw.Close ();
 				fs.Close ();
+				www.Dispose ();
 				Debug.Log ("Write Stream Path Assets: " + bundle.ToString ());
 				configsNeedToUpdatedFromStreamPath.RemoveFirst ();
 				UpdateVersion (bundle);
@@ -237,7 +243,7 @@ namespace renrivel
 		void ParseDataFromLocalFile()
 		{
 			if (File.Exists (FileName)) {
-				FileStream fileStream = new FileStream (FileName, FileMode.Open, FileAccess.Read);
+				using FileStream fileStream = new FileStream (FileName, FileMode.Open, FileAccess.Read);
 				BinaryReader br = new BinaryReader (fileStream);
 				Hash = br.ReadString ();
 				int count = br.ReadInt32 ();
