@@ -31,12 +31,11 @@ public class ObjectPoolManager : SimpleSingleton<ObjectPoolManager> {
     }
 
     /// <summary>
-    /// Does nothing if a pooled object with this name exists, but that check also pops it, leaving
-    /// it out of the pool.
+    /// Does nothing if a pooled object with this name exists.
     /// </summary>
     public void AddObject(GameObject go, string name)
     {
-        if (Query(name))
+        if (this.pools.ContainsKey(name) && this.pools[name].Count > 0)
         {
             return;
         }
@@ -134,10 +133,12 @@ public class ObjectPoolManager : SimpleSingleton<ObjectPoolManager> {
     }
 
     /// <summary>
-    /// Only forgets the references; pooled objects are not destroyed.
+    /// Destroys the pooled objects and forgets them.
     /// </summary>
     public void ReleaseAll()
     {
+        foreach (var list in pools.Values) foreach (var go in list) Object.Destroy(go);
+        foreach (var list in GOPools.Values) foreach (var go in list) Object.Destroy(go);
         pools.Clear();
         GOPools.Clear();
     }

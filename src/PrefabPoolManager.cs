@@ -148,7 +148,7 @@ public class PrefabPoolManager : SimpleSingleton<PrefabPoolManager>
                 }
                 // Only interface templates with a RectTransform get a warm-up copy, which is moved
                 // to the Invisible layer.
-                if (NeedInstant && prefab.GetComponent<RectTransform>() != null)
+                if (NeedInstant && prefab && prefab.GetComponent<RectTransform>() != null)
                 {
                     //create invisble instance
                     var inst = Object.Instantiate(prefab);
