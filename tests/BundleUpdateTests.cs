@@ -166,6 +166,16 @@ public class BundleUpdateTests : TestHost
     }
 
     [Fact]
+    public void AVersionFileCutShortCountsAsNoneAndTheStartGoesOn()
+    {
+        File.WriteAllBytes(Path.Combine(localBundles, "assetbundleversion.abv"), new byte[0]);
+
+        StartSplash();
+        Assert.True(RunUntilInRealTime(() => LoadingWentOn() && NBAssetBundleManager.GetSingleton().ManagerStatus == NBAssetBundleManager.Status.Completed, 3000));
+        Assert.Equal("NULL", ReadLocalVersion().hash);
+    }
+
+    [Fact]
     public void AssetMissingFromResourcesLoadsFromItsBundleAlsoAsynchronously()
     {
         StartBundles("1");

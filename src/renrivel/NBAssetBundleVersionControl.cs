@@ -48,7 +48,13 @@ namespace renrivel
             FileName = Path.Combine(NBAssetBundleManager.LOCAL_FILE_PATH, "assetbundleversion.abv");
             Debug.Log("LocalVersionFile : " + FileName);
 
-            ParseDataFromLocalFile ();
+            try {
+                ParseDataFromLocalFile ();
+            } catch (IOException) {
+                // A version file cut short (the app stopped while writing it) counts as none.
+                Hash = "NULL";
+                _ConfigDic.Clear ();
+            }
 
 			DumpHash ();
 		}
