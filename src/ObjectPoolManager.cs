@@ -137,8 +137,20 @@ public class ObjectPoolManager : SimpleSingleton<ObjectPoolManager> {
     /// </summary>
     public void ReleaseAll()
     {
-        foreach (var list in pools.Values) foreach (var go in list) Object.Destroy(go);
-        foreach (var list in GOPools.Values) foreach (var go in list) Object.Destroy(go);
+        foreach (var list in pools.Values)
+        {
+            foreach (var go in list)
+            {
+                Object.Destroy(go);
+            }
+        }
+        foreach (var list in GOPools.Values)
+        {
+            foreach (var go in list)
+            {
+                Object.Destroy(go);
+            }
+        }
         pools.Clear();
         GOPools.Clear();
     }

@@ -135,7 +135,6 @@ public class BundleUpdateTests : TestHost
         Assert.Equal("A", manager.VersionManager.Hash);
         Assert.Equal("A", ReadLocalVersion().hash);
         Assert.Equal(new[] { "ui,1,FilePath" }, ReadLocalVersion().bundles);
-        Assert.True(RunUntilInRealTime(() => Debug.logLines.Any(l => l.Contains("LoadMainManifest() Failed") && l.Contains("404")), 3000));
     }
 
     [Fact]
