@@ -32,7 +32,7 @@ public class AIPlayer : MonoBehaviour
         this.role = role;
         _waypoints = new List<GameObject>(GameObject.FindGameObjectsWithTag(ResourceDef.TAG_ENUM.WayPoints.ToString()));
         if (GameManager.Instance) {
-            role = GameManager.Instance.RoleCtrl;
+            this.role = GameManager.Instance.RoleCtrl;
             if (GameManager.Instance.initRoadItem) {
                 int initIndex = int.Parse(GameManager.Instance.initRoadItem.name.Substring(GameManager.Instance.initRoadItem.name.LastIndexOf("_") + 1));
                 foreach (Transform item in GameManager.Instance.WayPointParent) {
@@ -224,7 +224,7 @@ public class AIPlayer : MonoBehaviour
                 if (curI < nextI) {
                     return -1;
                 }
-                else {
+                else if (curI > nextI) {
                     return 1;
                 }
             }
@@ -317,6 +317,7 @@ public class AIPlayer : MonoBehaviour
                         FakeMouseDown();
                         yield return 0;
                         if (!spc.isCheckTrigger) {
+                            Debugger.GetSingleton().ResetFakeKey();
                             break;
                         }
                         GameUtil.LogWarning(name, "Click QuickPressAction:" + target.name);

@@ -185,9 +185,7 @@ public class FlipAction: QuickPressAction
 			if(totalLength == 0)
                 totalLength = this.transform.localScale.z * ResourceDef.BaseSize.y;
 
-			// Runs on every enter, so each new entry makes the stored length 10 shorter.
-			totalLength -= 10;
-            float time = totalLength/ ((GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15));
+            float time = (totalLength - 10)/ ((GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15));
 			rotateSpeed = Mathf.Abs(TargetRotate/time);
 			MoveStatus = QuickPressAction.MOVE_STATUS.UP;
             handleUnit = colliderUnit;

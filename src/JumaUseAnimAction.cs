@@ -10,6 +10,7 @@ public class JumaUseAnimAction : BaseControlAction
 {
     public float pressTime;
     public float jumpDistance;
+    float curJumpDistance;
 
     GameObject jumpUnit;
     float startTime;
@@ -40,9 +41,8 @@ public class JumaUseAnimAction : BaseControlAction
             {
                 holdTime = pressTime;
             }
-            // This overwrites jumpDistance itself, so every jump after the first starts from the
-            // already-scaled value.
-            jumpDistance = Mathf.Lerp(0, jumpDistance, holdTime / pressTime);
+            // The distance of this jump; the configured jumpDistance stays for later jumps.
+            curJumpDistance = Mathf.Lerp(0, jumpDistance, holdTime / pressTime);
             if (isCheckTrigger && isPress)
             {
                 StartJump(colliderUnit, holdTime);
@@ -69,8 +69,8 @@ public class JumaUseAnimAction : BaseControlAction
         var basePosition = jumpUnit.transform.position;
         // The two curves meet at the apex, half the distance forward and a third of it up; the
         // second curve lands on the ground at the full distance.
-        var path1 = new Vector3[] { basePosition, basePosition + jumpUnit.transform.forward * jumpDistance / 4 + jumpUnit.transform.up * jumpDistance / 4, basePosition + jumpUnit.transform.forward * jumpDistance / 2 + jumpUnit.transform.up * jumpDistance / 3 };
-        var path2 = new Vector3[] { basePosition + jumpUnit.transform.forward * jumpDistance / 2 + jumpUnit.transform.up * jumpDistance / 3, basePosition + jumpUnit.transform.forward * jumpDistance * 3 / 4 + jumpUnit.transform.up * jumpDistance / 4, basePosition + jumpUnit.transform.forward * jumpDistance };
+        var path1 = new Vector3[] { basePosition, basePosition + jumpUnit.transform.forward * curJumpDistance / 4 + jumpUnit.transform.up * curJumpDistance / 4, basePosition + jumpUnit.transform.forward * curJumpDistance / 2 + jumpUnit.transform.up * curJumpDistance / 3 };
+        var path2 = new Vector3[] { basePosition + jumpUnit.transform.forward * curJumpDistance / 2 + jumpUnit.transform.up * curJumpDistance / 3, basePosition + jumpUnit.transform.forward * curJumpDistance * 3 / 4 + jumpUnit.transform.up * curJumpDistance / 4, basePosition + jumpUnit.transform.forward * curJumpDistance };
         float pathLength = 0;
         for (int i = 0; i < path1.Length - 1; i++)
         {

@@ -202,7 +202,8 @@ public class JumpAction : BaseControlAction
         GameUtil.LogWarning("JumoAction", "Hold Time : " + ("timeDt=" + timeDt + ",DEVIATION_HOLD_TIME=" + DEVIATION_HOLD_TIME));
         // Success is one-sided: releasing early by up to 0.2 s or any time late passes. For
         // example, with pressTime 2, a release at 1.85 s passes and a release at 1.7 s fails.
-        if (timeDt <= DEVIATION_HOLD_TIME)
+        // A release with no accepted press fails.
+        if (isPress && timeDt <= DEVIATION_HOLD_TIME)
         {
             //Jump
             isJumpSuccess = true;

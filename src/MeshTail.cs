@@ -62,11 +62,12 @@ public class MeshTail : BaseTail {
     }
     public override void TailUpdate()
     {
-        // Any turn, left or right, uses a turnLeft piece, so turnLeftPrefabs must not be empty or
-        // Random.Range yields an index that is out of range.
+        // A right turn (positive angle) uses a turnRight piece, a left turn a turnLeft piece; the
+        // list used must not be empty or Random.Range yields an index that is out of range.
         if (turnAngle != 0)
         {
-            GameObject prefab = turnLeftPrefabs[Random.Range(0, turnLeftPrefabs.Count)];
+            List<GameObject> turnPrefabs = turnAngle > 0 ? turnRightPrefabs : turnLeftPrefabs;
+            GameObject prefab = turnPrefabs[Random.Range(0, turnPrefabs.Count)];
             GenTailItem(prefab);
             turnAngle = 0;
             return;
@@ -92,7 +93,7 @@ public class MeshTail : BaseTail {
                 Transform tail = GenTailItem(prefab);
                 if (i > 0)
                 {
-                    tail.Translate(-tail.transform.forward * i * tailItemLength);
+                    tail.Translate(-tail.transform.forward * i * tailItemLength, Space.World);
                 }
             }
         }

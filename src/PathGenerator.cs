@@ -178,8 +178,8 @@ public class PathGenerator : MonoBehaviour
             // Only the first PlayerAction found is stretched: its z scale grows by 60 along
             // forward and it moves back 60 units.
             var newItem = players[0];
-            newItem.transform.localScale += newItem.transform.forward * 60;
-            newItem.transform.Translate(-newItem.transform.forward * 60);
+            newItem.transform.localScale += Vector3.forward * 60;
+            newItem.transform.Translate(-newItem.transform.forward * 60, Space.World);
         }
     }
 
@@ -723,7 +723,7 @@ public class PathGenerator : MonoBehaviour
         {
             var targetItem = newItem.Last();
             var removeIndex = newItem.IndexOf(lastItem);
-            var targetIndex = removeIndex;
+            var targetIndex = newItem.Count - 1;
             for (var i = removeIndex + 1; i < newItem.Count; i++)
             {
                 if (newItem[i].GetComponent<PlayerAction>())

@@ -60,6 +60,7 @@ public class PickUpRewardAction : PlayerAction
             GameUIUtil.SetTransformsLayer(effectNode, ResourceDef.Layer_ENUM.Invisible.ToString());
             // Reuses pooled copies where available and instantiates only when the pool is empty.
             // The copies start at zero scale, so they stay hidden.
+            effectNodes.Clear();
             for (int i = 0; i < MAX_NODE; i++)
             {
                 GameObject obj = SimpleSingleton<ObjectPoolManager>.GetSingleton().Query(name);
@@ -73,8 +74,6 @@ public class PickUpRewardAction : PlayerAction
                 tinstance.rotation = effectNode.rotation;
                 tinstance.position = effectNode.position;
                 tinstance.localScale = Vector3.zero;
-                // The list is never cleared here, so copies from an earlier entry remain and fly
-                // again.
                 effectNodes.Add(tinstance);
             }
         }
@@ -122,9 +121,11 @@ public class PickUpRewardAction : PlayerAction
                 iTween.MoveTo(tinstance.gameObject, indexPos, time, iTween.EaseType.easeOutBack);
                 iTween.ScaleTo(tinstance.gameObject, Vector3.one * 0.3F, time);
                 iTween.RotateBy(tinstance.gameObject, new Vector3(Random.Range(0, 360), Random.Range(0, 360), Random.Range(0, 360)), time * 2);
-                // Unity's fake-null Components make ?? unreliable here; a destroyed MoveOnTarget
-                // would not trigger AddComponent.
-                var move = tinstance.GetComponent<MoveOnTarget>() ?? tinstance.gameObject.AddComponent<MoveOnTarget>();
+                // Unity's fake-null Components make ?? unreliable here, so the check uses Unity's
+                // null rule.
+                var move = tinstance.GetComponent<MoveOnTarget>();
+                if (!move)
+                    move = tinstance.gameObject.AddComponent<MoveOnTarget>();
                 move.SetInfo(GameManager.Instance.Role, Random.Range(20f, 45f), time + Random.Range(0f, 0.5f), () =>
                 {
                     if (tinstance)

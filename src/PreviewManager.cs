@@ -48,7 +48,9 @@ public class PreviewManager : MonoBehaviour
     void OnEnable()
     {
         // Init must have run before this fires, or RoleCtrl is still null and StartMove does
-        // nothing.
+        // nothing. After a disable, RoleInit gives the role back the RoleCtrl that OnDisable destroyed.
+        if (isInited)
+            RoleInit();
         Invoke("StartMove", 0.5f);
     }
 

@@ -549,6 +549,7 @@ public class QuickPressAction : BaseControlAction
     {
         isChecking = false;
         pressCount = 0;
+        CurWaitTime = -1;
     }
     /// <summary>
     /// 强制重置

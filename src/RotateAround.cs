@@ -24,9 +24,8 @@ public class RotateAround : MonoBehaviour
     {
         if (aroundPoint)
         {
-            // The modulo applies only to this frame's step, so angled itself keeps growing; sin
-            // and cos make this harmless.
-            angled = angled + angularSpeed * Time.deltaTime % 360;
+            // Kept within 0..360 so the angle keeps its precision over a long session.
+            angled = (angled + angularSpeed * Time.deltaTime) % 360;
             var x = aroundRadius * Mathf.Sin(angled*Mathf.Deg2Rad);
             var z = aroundRadius * Mathf.Cos(angled*Mathf.Deg2Rad);
             this.transform.localPosition = new Vector3(x, 0, z)+aroundPoint.position;

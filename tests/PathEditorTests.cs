@@ -205,6 +205,23 @@ public class PathEditorTests : TestHost
     }
 
     [Fact]
+    public void AScenesCursorHeadingAlongXStretchesTheFirstPieceBackAlongX()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => GameObject.Find("RoadCursor").transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Click("ResetBtn");
+        Assert.True(RunUntil(() => loads.Count == 2, 60));
+        PlayerLoop.Step();
+        Key(KeyCode.V);
+        PlayerLoop.Run(30);
+        Key(KeyCode.B);
+        var first = Editor.GetRoadItems()[0];
+        Assert.Equal(Vector3.right, first.forward, new VectorNear());
+        Assert.Equal(0f, first.position.z, 3);
+        Assert.Equal(1f, first.localScale.x);
+        Assert.True(first.position.x - first.localScale.z < -60f);
+    }
+
+    [Fact]
     public void VKeyResumesAPausedRecording()
     {
         Key(KeyCode.V);

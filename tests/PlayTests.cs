@@ -54,6 +54,9 @@ public class PlayTests : TestHost
         Assert.InRange(Vector3.Distance(tail.tails.Last().transform.position, Runner.position), 0f, 0.5f);
         Tap();
         Assert.Equal(Vector3.right, Runner.forward, new VectorNear());
+        // A right turn lays a right-turn piece, back in its pool once its time is up.
+        PlayerLoop.Run(Mathf.RoundToInt(tail.tailliftTime * 60f) + 2);
+        Assert.Contains(SimpleSingleton<ObjectPoolManager>.GetSingleton().poolsCount, p => p.StartsWith(tail.name + "TurnRightModel_"));
     }
 
     [Fact]
@@ -98,13 +101,22 @@ public class PlayTests : TestHost
     }
 
     [Fact]
-    public void NoPressOnTheJumpPieceEndsTheRun()
+    public void NoPressOrAReleaseWithoutAPressOnTheJumpPieceEndsTheRun()
     {
         var jump = JumpLevel();
         Assert.True(RunUntil(() => !Game.RoleCtrl.enabled, 200));
         Assert.InRange(Runner.position.z, 10f, 11f);
         Assert.Equal(0f, Game.RoleCtrl.MoveSpeed);
         Assert.True(Game.RoleCtrl.Animator.GetBool("ToDie"));
+
+        // A hold from before the piece, released on it, is no jump.
+        jump = JumpLevel();
+        Assert.True(RunUntil(() => Runner.position.z > -1.5f, 200));
+        Input.PressMouse(0);
+        Assert.True(RunUntil(() => jump.isCheckTrigger, 10));
+        Input.ReleaseMouse(0);
+        Assert.True(RunUntil(() => !Game.RoleCtrl.enabled, 120));
+        Assert.InRange(Runner.position.z, 10f, 11f);
     }
 
     [Fact]
