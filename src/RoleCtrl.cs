@@ -222,8 +222,8 @@ public class RoleCtrl : MonoBehaviourSingleton<RoleCtrl>
         if (!IsStartGame)
         {
             this.dis_Role2Beginning = Vector3.Distance(transform.position, BeginningPosition);
-            // Within 2 units speed falls linearly, e.g. 1 unit away gives half speed; at distance
-            // 0 it reaches 0, the start event is sent and the runner stands.
+            // Lerp clamps its factor to 0..1, so the speed is 0 from 1 unit out up to 2 units: on the
+            // first frame within 2 units the start event is sent and the runner stands.
             if (this.dis_Role2Beginning <= 2)
             {
 
