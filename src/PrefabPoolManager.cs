@@ -162,14 +162,18 @@ public class PrefabPoolManager : SimpleSingleton<PrefabPoolManager>
                 // neither list.
                 PrefabIsLoadingList.Remove(asset);
 
-                CacheInfo cacheInfo = new CacheInfo(UsePool, prefab);
-
-                if (UsePool)
+                // A missing asset is not cached, as in AddPrefabCache.
+                if (prefab)
                 {
-                    SimpleSingleton<ObjectPoolManager>.GetSingleton().AddObject(prefab, asset);
-                }
+                    CacheInfo cacheInfo = new CacheInfo(UsePool, prefab);
 
-                PrefabCacheList[asset] = cacheInfo;
+                    if (UsePool)
+                    {
+                        SimpleSingleton<ObjectPoolManager>.GetSingleton().AddObject(prefab, asset);
+                    }
+
+                    PrefabCacheList[asset] = cacheInfo;
+                }
             }
 
             //加载进度
