@@ -44,7 +44,8 @@ public class CameraAction : PlayerAction
 	{
 		if (isCameraShake)
 		{
-			// A new shake tween starts every frame for as long as the shake flag stays set.
+			// One shake tween runs for the whole shake time.
+			isCameraShake = false;
 			MainCamera.DOShakePosition(ShakeDurtion, 1, 10);
 		}
 	}
