@@ -22,7 +22,11 @@ public class AutoHideObject : MonoBehaviour
     {
         if (obj)
         {
-            AutoHideObject autoHideObject = (obj.GetComponent<AutoHideObject>() ?? obj.AddComponent<AutoHideObject>());
+            AutoHideObject autoHideObject = obj.GetComponent<AutoHideObject>();
+            if (!autoHideObject)
+            {
+                autoHideObject = obj.AddComponent<AutoHideObject>();
+            }
             if (autoHideObject)
             {
                 // Each call adds another timer, and earlier timers keep running.

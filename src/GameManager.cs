@@ -616,7 +616,10 @@ public class GameManager : MonoBehaviour {
             Role = Instantiate(rolePrefab);
             if (Role) {
                 GameUIUtil.SetTransformTag(Role.transform, ResourceDef.TAG_ENUM.Player.ToString());
-                this.RoleCtrl = Role.GetComponent<RoleCtrl>() ?? Role.AddComponent<RoleCtrl>();
+                this.RoleCtrl = Role.GetComponent<RoleCtrl>();
+                if (!this.RoleCtrl) {
+                    this.RoleCtrl = Role.AddComponent<RoleCtrl>();
+                }
                 if (isRevive) {
                     RoleCtrl.ShowHideTail(false);
                 }

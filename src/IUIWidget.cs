@@ -146,7 +146,11 @@ public class IUIWidget : MonoBehaviour
                 {
                     // Any listener already on the backdrop button is removed first, so each call
                     // leaves only the newest onClick.
-                    Button button = fullScreenImgObj.GetComponent<Button>() ?? fullScreenImgObj.gameObject.AddComponent<Button>();
+                    Button button = fullScreenImgObj.GetComponent<Button>();
+                    if (!button)
+                    {
+                        button = fullScreenImgObj.gameObject.AddComponent<Button>();
+                    }
                     RemoveButtonOnClick(button);
                     AddButtonOnClick(button, () =>
                     {
@@ -1428,7 +1432,11 @@ public class IUIWidget : MonoBehaviour
     public void AddContentSizeFitter(GameObject content)
     {
         // Both axes fit to preferred size, so the content grows to fit its children.
-        ContentSizeFitter sizeFit = content.GetComponent<ContentSizeFitter>() ?? content.AddComponent<ContentSizeFitter>();
+        ContentSizeFitter sizeFit = content.GetComponent<ContentSizeFitter>();
+        if (!sizeFit)
+        {
+            sizeFit = content.AddComponent<ContentSizeFitter>();
+        }
         if (sizeFit)
         {
             sizeFit.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;

@@ -75,7 +75,11 @@ public class UITutorial : IUITutorial
         obj.transform.SetParent(parent.transform);
         obj.transform.SetAsFirstSibling();
         hintObj = obj.transform;
-        var selectobj = hintObj.GetComponent<Selectable>() ?? GameUtil.GetComponentInChildren<Selectable>(hintObj);
+        var selectobj = hintObj.GetComponent<Selectable>();
+        if (!selectobj)
+        {
+            selectobj = GameUtil.GetComponentInChildren<Selectable>(hintObj);
+        }
         if (selectobj != null)
         {
             if (selectobj is Button)
@@ -117,7 +121,11 @@ public class UITutorial : IUITutorial
                 layoutGroup.enabled = true;
             }
 
-            var selectobj = hintObj.GetComponent<Selectable>() ?? GameUtil.GetComponentInChildren<Selectable>(hintObj);
+            var selectobj = hintObj.GetComponent<Selectable>();
+            if (!selectobj)
+            {
+                selectobj = GameUtil.GetComponentInChildren<Selectable>(hintObj);
+            }
             if (selectobj != null)
             {
                 if (orgHintClick != null)
