@@ -3,13 +3,13 @@
 /// </summary>
 public enum EventId
 {
-    SceneLoadFinish = 10001,
-    PlayerAction = 10002,
-    GameFinish = 10003,
-    ShowReward = 10004,
-    GetMoreCurrency = 10005,
-    GameStart = 10006,
-    OpenUI = 10009,
-    OpenPayList = 10011,
-    PauseAnimator = 10017,
+    SceneLoadFinish = ActionEventDefine.EVENT_ID_SCENE_LOAD_FINISH,
+    PlayerAction = ActionEventDefine.EVENT_ID_PLAYER_ACTION,
+    GameFinish = ActionEventDefine.EVENT_ID_GAME_FINISH,
+    ShowReward = ActionEventDefine.EVENT_ID_SHOW_REWARD,
+    GetMoreCurrency = ActionEventDefine.EVENT_ID_GET_MORE_CURRENCY,
+    GameStart = ActionEventDefine.EVENT_ID_GAME_START,
+    OpenUI = ActionEventDefine.EVENT_ID_OPEN_UI,
+    OpenPayList = ActionEventDefine.EVENT_ID_OPEN_SHOPLIST,
+    PauseAnimator = ActionEventDefine.EVENT_ID_PAUSE_ANIMATOR,
 }

@@ -59,7 +59,7 @@ public class SceneLoadArg : ActionEventArgs
 {
     public string sceneName;
 
-    public SceneLoadArg(string sceneName) : base(10000)
+    public SceneLoadArg(string sceneName) : base(ActionEventDefine.EVENT_ID_SCENE_LOAD)
     {
         this.sceneName = sceneName;
     }
@@ -69,7 +69,7 @@ public class SceneLoadFinishArg : ActionEventArgs
 {
     public string sceneName;
 
-    public SceneLoadFinishArg(string sceneName) : base(10001)
+    public SceneLoadFinishArg(string sceneName) : base(ActionEventDefine.EVENT_ID_SCENE_LOAD_FINISH)
     {
         this.sceneName = sceneName;
     }
@@ -79,7 +79,7 @@ public class PlayerActionArg : ActionEventArgs
 {
     public PlayerAction action;
 
-    public PlayerActionArg(PlayerAction pAction) : base(10002)
+    public PlayerActionArg(PlayerAction pAction) : base(ActionEventDefine.EVENT_ID_PLAYER_ACTION)
     {
         this.action = pAction;
     }
@@ -93,7 +93,7 @@ public class ShowRewardsArg : ActionEventArgs
     /// Takes flat typeId, value pairs: (3, 50, 7, 2) gives two rewards, {3, 50} and {7, 2}. No
     /// arguments gives an empty list; an odd count logs a warning and leaves rewards null.
     /// </summary>
-    public ShowRewardsArg(params int[] rewards) : base(10004)
+    public ShowRewardsArg(params int[] rewards) : base(ActionEventDefine.EVENT_ID_SHOW_REWARD)
     {
         if (rewards.Length % 2 == 0)
         {
@@ -133,7 +133,7 @@ public class GameFinishArg : ActionEventArgs
     public int totalNote;
 
     public GameFinishArg(LevelInfo info, float process, List<GameConfigReward> CurrencyGetList, bool isFinish,
-        int totalNote, bool AlreadyPerfectCompleteLevel, Dictionary<int, bool> LevelItemUnlockinfo) : base(10003)
+        int totalNote, bool AlreadyPerfectCompleteLevel, Dictionary<int, bool> LevelItemUnlockinfo) : base(ActionEventDefine.EVENT_ID_GAME_FINISH)
     {
         this.info = info;
         // Fraction to whole percent, truncated: 0.999f gives 99, 1f gives 100.
@@ -150,7 +150,7 @@ public class GetMoreCurrencyArg : ActionEventArgs
 {
     public int typeId;
 
-    public GetMoreCurrencyArg(int typeId) : base(10005)
+    public GetMoreCurrencyArg(int typeId) : base(ActionEventDefine.EVENT_ID_GET_MORE_CURRENCY)
     {
         this.typeId = typeId;
     }
@@ -158,7 +158,7 @@ public class GetMoreCurrencyArg : ActionEventArgs
 
 public class GameStartArg : ActionEventArgs
 {
-    public GameStartArg() : base(10006)
+    public GameStartArg() : base(ActionEventDefine.EVENT_ID_GAME_START)
     {
     }
 }
@@ -167,7 +167,7 @@ public class OpenUIArg : ActionEventArgs
 {
     public string path;
 
-    public OpenUIArg(string path) : base(10009)
+    public OpenUIArg(string path) : base(ActionEventDefine.EVENT_ID_OPEN_UI)
     {
         this.path = path;
     }
@@ -179,7 +179,7 @@ public class BuyGoodsArg : ActionEventArgs
     public int itemNum;
     public float price;
 
-    public BuyGoodsArg(int goodsId, int itemNum, float price) : base(10007)
+    public BuyGoodsArg(int goodsId, int itemNum, float price) : base(ActionEventDefine.EVENT_ID_BUY_GOODS)
     {
         this.goodsId = goodsId;
         this.itemNum = itemNum;
@@ -191,7 +191,7 @@ public class RoleActionTurnArgs : ActionEventArgs
 {
     public float angle;
 
-    public RoleActionTurnArgs(float angle) : base(10010)
+    public RoleActionTurnArgs(float angle) : base(ActionEventDefine.EVENT_ID_ROLE_ACTION_TURN)
     {
         this.angle = angle;
     }
@@ -206,7 +206,7 @@ public class UnLockLevelArg : ActionEventArgs
     /// <summary>
     /// Parameter order is id, difficulty, price, which differs from the assignment order below.
     /// </summary>
-    public UnLockLevelArg(int levelId, int levelDifficulty, int levelPrice) : base(10008)
+    public UnLockLevelArg(int levelId, int levelDifficulty, int levelPrice) : base(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL)
     {
         this.levelId = levelId;
         this.levelPrice = levelPrice;
@@ -218,7 +218,7 @@ public class OpenPayListArg : ActionEventArgs
 {
     public int shoptype;
 
-    public OpenPayListArg(int shoptype) : base(10011)
+    public OpenPayListArg(int shoptype) : base(ActionEventDefine.EVENT_ID_OPEN_SHOPLIST)
     {
         this.shoptype = shoptype;
     }
@@ -226,7 +226,7 @@ public class OpenPayListArg : ActionEventArgs
 
 public class UpdateSkinInfoArg : ActionEventArgs
 {
-    public UpdateSkinInfoArg() : base(10012)
+    public UpdateSkinInfoArg() : base(ActionEventDefine.EVENT_ID_UPDATE_SKININFO)
     {
     }
 }
@@ -235,7 +235,7 @@ public class BuyInfinityVitalityArg : ActionEventArgs
 {
     public int infinityTime;
 
-    public BuyInfinityVitalityArg(int infinityTime) : base(10013)
+    public BuyInfinityVitalityArg(int infinityTime) : base(ActionEventDefine.EVENT_ID_BUY_VITALITY_INFINITY)
     {
         this.infinityTime = infinityTime;
     }
@@ -245,7 +245,7 @@ public class PauseAnimatorArg : ActionEventArgs
 {
     public bool isPause;
 
-    public PauseAnimatorArg(bool ispause) : base(10017)
+    public PauseAnimatorArg(bool ispause) : base(ActionEventDefine.EVENT_ID_PAUSE_ANIMATOR)
     {
         isPause = ispause;
     }
