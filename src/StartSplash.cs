@@ -14,7 +14,7 @@ public class StartSplash : MonoBehaviour
 
 	private void Start()
 	{
-		async = SceneManager.LoadSceneAsync("Splash");
+		async = SceneManager.LoadSceneAsync(ResourceDef.SCENE_SPLASH);
 		async.allowSceneActivation = false;
 		animEvent = GetComponent<AnimateEvent>();
 		animEvent.onAnimateFinish = delegate
