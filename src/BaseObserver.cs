@@ -33,7 +33,7 @@ public class BaseObserver : IEventObserver
     /// </summary>
     public static T Registe<T>() where T : IEventObserver
     {
-        IGlobalPlugin ev = GameEngine.GetSingleton().QueryPlugin<IGlobalPlugin>();
-        return ev.RegisterObserver<T>(typeof(T).Name);
+        IGlobalPlugin globalPlugin = GameEngine.GetSingleton().QueryPlugin<IGlobalPlugin>();
+        return globalPlugin.RegisterObserver<T>(typeof(T).Name);
     }
 }

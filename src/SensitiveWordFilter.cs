@@ -20,14 +20,14 @@ public class SensitiveWordFilter : MonoBehaviourSingleton<SensitiveWordFilter> {
 	}
 
 	private IEnumerator WaitLoading() {
-		var _inited = GameUIUtil.getPrefebAsync ("Data/keyWords");
+		var _request = GameUIUtil.getPrefebAsync ("Data/keyWords");
 
-		while(!_inited.IsDone())
+		while(!_request.IsDone())
 		{
 			yield return 0;
 		}
 
-		TextAsset _phaseString = _inited.GetAsset<TextAsset>();
+		TextAsset _phaseString = _request.GetAsset<TextAsset>();
 		string text = _phaseString.text;
 
 		// Parsing runs off the main thread; lookups before isInited is true see an empty or partly
@@ -85,7 +85,7 @@ public class SensitiveWordFilter : MonoBehaviourSingleton<SensitiveWordFilter> {
 		// Returns whether anything matched; dstText is the masked copy, or empty when srcText is
 		// null.
 		dstText = string.Empty;
-		bool flag = false;
+		bool found = false;
 		if (srcText != null)
 		{
 			string temp = srcText;
@@ -123,7 +123,7 @@ public class SensitiveWordFilter : MonoBehaviourSingleton<SensitiveWordFilter> {
 								check.Add(key);
 								if(_sensitiveWords.ContainsKey(key.Length) && _sensitiveWords[key.Length].Contains(key))
 								{
-									flag = true;
+									found = true;
 									string replacement = new string('*',key.Length);
 									// Replaces every occurrence in the whole text, not only this
 									// position.
@@ -139,7 +139,7 @@ public class SensitiveWordFilter : MonoBehaviourSingleton<SensitiveWordFilter> {
 					// lowercased list.
 					if (_sensitiveWords.ContainsKey(it.Length) && _sensitiveWords[it.Length].Contains(it.ToLower()))
 					{
-						flag = true;
+						found = true;
 						string replacement = new string('*',it.Length);
 						temp = temp.Replace(it,replacement);
 					}
@@ -147,6 +147,6 @@ public class SensitiveWordFilter : MonoBehaviourSingleton<SensitiveWordFilter> {
 			}
 			dstText = temp;
 		}
-		return flag;
+		return found;
 	}
 }
