@@ -20,13 +20,9 @@ public class ObjectPoolManager : SimpleSingleton<ObjectPoolManager> {
     private void updatePoolsCount()
     {
         this.poolsCount.Clear();
-        using (Dictionary<string, LinkedList<GameObject>>.Enumerator enumerator = this.pools.GetEnumerator())
+        foreach (KeyValuePair<string, LinkedList<GameObject>> pair in this.pools)
         {
-            while (enumerator.MoveNext())
-            {
-                KeyValuePair<string, LinkedList<GameObject>> pair = enumerator.Current;
-                this.poolsCount.Add(pair.Key + ":" + pair.Value.Count);
-            }
+            this.poolsCount.Add(pair.Key + ":" + pair.Value.Count);
         }
     }
 
@@ -44,12 +40,9 @@ public class ObjectPoolManager : SimpleSingleton<ObjectPoolManager> {
     }
     public void ClearUpPool()
     {
-        using (Dictionary<string, LinkedList<GameObject>>.Enumerator enumerator = this.pools.GetEnumerator())
+        foreach (KeyValuePair<string, LinkedList<GameObject>> pair in this.pools)
         {
-            while (enumerator.MoveNext())
-            {
-                List<GameObject> list = enumerator.Current.Value.ToList();
-            }
+            List<GameObject> list = pair.Value.ToList();
         }
     }
     /// <summary>
