@@ -4,7 +4,7 @@ using DG.Tweening;
 /// Fixed resource paths, scene names, layer and tag lists and text keys. The path values are joined
 /// with '/' and carry no file extension.
 /// </summary>
-public class ResourceDef : object
+public class ResourceDef
 {
 	public enum TAG_ENUM
 	{
