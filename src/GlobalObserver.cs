@@ -5,7 +5,7 @@ public class GlobalObserver : IEventObserver
     void Start()
     {
         // The handler is attached only when Start runs.
-        this.SubscribeEvent((int)CmdEvent.EVENT.SYSTEM_ERROR, new EventCallback(this.OnSystemError));
+        this.SubscribeEvent((int)CmdEvent.EVENT.SYSTEM_ERROR, this.OnSystemError);
     }
 
     /// <summary>
@@ -13,7 +13,6 @@ public class GlobalObserver : IEventObserver
     /// </summary>
     protected bool OnSystemError(IEvent evt)
     {
-        var e = evt.Args as CmdEvent.ErrorEventArgs;
         return true;
     }
 }

@@ -25,7 +25,7 @@ namespace hawk
         /// <summary>
         /// Public for the Inspector. Writes made here skip the log in the FakeKeyType setter.
         /// </summary>
-        public Debugger.FAKE_KEY_TYPE fakeKeyType = FAKE_KEY_TYPE.NONE;
+        public FAKE_KEY_TYPE fakeKeyType = FAKE_KEY_TYPE.NONE;
         public bool DebugOpenAI = false;
         public float normaiTimeScale;
 
@@ -95,7 +95,7 @@ namespace hawk
             FakeKeyType = FAKE_KEY_TYPE.NONE;
         }
 
-        public Debugger.FAKE_KEY_TYPE FakeKeyType
+        public FAKE_KEY_TYPE FakeKeyType
         {
             get { return fakeKeyType; }
             set
