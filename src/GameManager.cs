@@ -187,7 +187,7 @@ public class GameManager : MonoBehaviour {
             UserSettingInfo setting = BaseObserver.GetSingleton<GameUser>().GetGameSetting();
             string pTag = ((ResourceDef.TAG_QUALITY)setting.quality).ToString();
             foreach (Transform trans in waterGroup.transform) {
-                trans.gameObject.SetActive((trans.name == pTag));
+                trans.gameObject.SetActive(trans.name == pTag);
             }
             ReflectionProbe[] reflections = GameObject.FindObjectsOfType<ReflectionProbe>();
             foreach (ReflectionProbe reflection in reflections) {
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour {
     public float MusicDelayTime {
         get {
             if (CurrLevelInfo != null) {
-                return Convert.ToSingle(CurrLevelInfo.musicDelay);
+                return CurrLevelInfo.musicDelay;
             } else {
                 return 0;
             }
@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour {
         checkPoint = LevelManager.GetSingleton().LastCheckPoint;
         // The first Road-tagged object becomes the waypoint parent; this throws if none exists.
         WayPointParent = GameObject.FindGameObjectWithTag(ResourceDef.TAG_ENUM.Road.ToString()).transform;
-        GameObject[] RoadObjects = GameObject.FindGameObjectsWithTag(ResourceDef.TAG_ENUM.Road.ToString()).ToList().ToArray();
+        GameObject[] RoadObjects = GameObject.FindGameObjectsWithTag(ResourceDef.TAG_ENUM.Road.ToString());
         RoadObjects.ToList().ForEach((GameObject wp) => {
             GameUIUtil.SetTransformTag(wp.transform, ResourceDef.TAG_ENUM.WayPoints.ToString());
             int childIndex = 0;
@@ -665,8 +665,7 @@ public class GameManager : MonoBehaviour {
 
     #region Tools Method
     public List<Transform> GetTransformsInChildren<T>(Transform parent) where T : Component {
-        List<T> components = new List<T>();
-        components = GameUtil.GetComponentsInChildren<T>(parent);
+        List<T> components = GameUtil.GetComponentsInChildren<T>(parent);
         List<Transform> trans = new List<Transform>();
         for(int i = 0; i < components.Count; i++) {
             trans.Add(components[i].transform);

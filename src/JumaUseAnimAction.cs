@@ -101,11 +101,11 @@ public class JumaUseAnimAction : BaseControlAction
         if (jumpUnit)
         {
             AutoMoveAndRotate scp = jumpUnit.GetComponent<AutoMoveAndRotate>();
-            scp.enabled = (true);
+            scp.enabled = true;
             if (!isSuccess)
             {
-                scp.GetComponent<Rigidbody>().useGravity = (true); ;
-                scp.GetComponent<Collider>().isTrigger = (false);
+                scp.GetComponent<Rigidbody>().useGravity = true;
+                scp.GetComponent<Collider>().isTrigger = false;
                 // The unit leaves the trigger, gains gravity and is pushed out and downward off
                 // the road.
                 scp.GetComponent<Rigidbody>().AddForce(500, -100, 500);

@@ -252,7 +252,7 @@ public class JumpAction : BaseControlAction
                 if (dis <= DEVIATION)
                 {
                     startTime = Time.time;
-                    isPress = (true);
+                    isPress = true;
                     HoldCallBack(HOLD_TYPE.BEGIN, true);
                 }
                 else

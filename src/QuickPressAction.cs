@@ -10,7 +10,7 @@ using DG.Tweening;
 /// </summary>
 public class QuickPressAction : BaseControlAction
 {
-    [HeaderAttribute("快速按")]
+    [Header("快速按")]
     public DIRECTION MoveDirect = QuickPressAction.DIRECTION.NONE;
 
     public float MoveDistance = 0;
@@ -219,7 +219,7 @@ public class QuickPressAction : BaseControlAction
         timeArray.Add(cursorPos);
 
         //添加一个ui提示 【编辑器始终点亮】
-        GameObject go = GameObject.Instantiate(keyPressHint, RoadHintRoot.transform) as GameObject;
+        GameObject go = GameObject.Instantiate(keyPressHint, RoadHintRoot.transform);
         go.SetActive(true);
         go.transform.position = cursorPos + transform.up * 0.2f;
         hintUIs.Add(go);
@@ -361,10 +361,6 @@ public class QuickPressAction : BaseControlAction
         GameUtil.LogWarning("ExcuteAction", "Check Start...");
         isKeyPress = false;
         bool isCorrectPress = false;
-
-        float startTime = Time.time;
-        float timeDt = Time.time - startTime;
-        float targetTime = startTime + waitTime;
 
         float leftTime = waitTime;
         bool isPress = false;
@@ -522,7 +518,7 @@ public class QuickPressAction : BaseControlAction
                 }
                 // Distance to the next tap point: from the start for the first, otherwise from the
                 // previous point.
-                float tempP = pressCount == 0 ? timeArray[(pressCount)].z : (timeArray[pressCount].z - timeArray[(pressCount - 1)].z);
+                float tempP = pressCount == 0 ? timeArray[pressCount].z : (timeArray[pressCount].z - timeArray[pressCount - 1].z);
 
                 //固定方向时计算距离使用局部坐标系下的时间
 

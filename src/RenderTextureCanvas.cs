@@ -11,7 +11,7 @@ public class RenderTextureCanvas : MonoBehaviour
 
 	public void AddWidget(IUIWidget widget)
 	{
-		((Component)(object)widget).transform.SetParent(base.transform);
+		widget.transform.SetParent(base.transform);
 		// Runs after parenting so the newly added widget gets the layer too.
 		GameUIUtil.SetTransformLayer(base.transform, ResourceDef.Layer_ENUM.UIRenderTexture.ToString());
 	}

@@ -10,7 +10,7 @@ using UnityStandardAssets.Utility;
 /// <summary>
 /// 跑步小人，地形
 /// </summary>
-[RequireComponentAttribute(typeof(AutoMoveAndRotate))]
+[RequireComponent(typeof(AutoMoveAndRotate))]
 public class RoleCtrl : MonoBehaviourSingleton<RoleCtrl>
 {
     /// <summary>

@@ -48,8 +48,8 @@ public class LevelInfo
     /// <summary>
     /// Easy when curDifficulty is 0, otherwise hard; all config getters read through these two.
     /// </summary>
-    hawk.GameConfigScene config { get { return (int) curDifficulty == 0 ? easyConfig : hardConfig; }}
-    hawk.GameConfigLevelInfo infoConfig { get { return (int) curDifficulty == 0 ? easyInfoConfig : hardInfoConfig; }}
+    hawk.GameConfigScene config { get { return curDifficulty == Difficulty.Easy ? easyConfig : hardConfig; }}
+    hawk.GameConfigLevelInfo infoConfig { get { return curDifficulty == Difficulty.Easy ? easyInfoConfig : hardInfoConfig; }}
     
     public int TypeId { get { return config.typeId; } }
 
@@ -59,7 +59,7 @@ public class LevelInfo
 
     public bool IsUnlock
     {
-        get { return (int) curDifficulty == 0 ? EasyUnlock : HardUnlock; }
+        get { return curDifficulty == Difficulty.Easy ? EasyUnlock : HardUnlock; }
     }
 
     public string title { get { return MonoBehaviourSingleton<LangProxy>.GetSingleton().getText(infoConfig.title); } }
