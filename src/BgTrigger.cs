@@ -14,7 +14,7 @@ public class BgTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider e)
     {
-        if (e.CompareTag("Player"))
+        if (e.CompareTag(ResourceDef.TAG_ENUM.Player.ToString()))
         {
             GameUtil.LogWarning("BgTrigger", "OnTriggerEnter" + e.ToString());
 

@@ -185,7 +185,7 @@ public class FlipAction: QuickPressAction
 			if(totalLength == 0)
                 totalLength = this.transform.localScale.z * ResourceDef.BaseSize.y;
 
-            float time = (totalLength - 10)/ ((GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15));
+            float time = (totalLength - 10)/ (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
 			rotateSpeed = Mathf.Abs(TargetRotate/time);
 			MoveStatus = QuickPressAction.MOVE_STATUS.UP;
             handleUnit = colliderUnit;

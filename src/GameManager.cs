@@ -192,7 +192,7 @@ public class GameManager : MonoBehaviour {
             ReflectionProbe[] reflections = GameObject.FindObjectsOfType<ReflectionProbe>();
             foreach (ReflectionProbe reflection in reflections) {
                 if (reflection) {
-                    reflection.enabled = setting.quality == 2;
+                    reflection.enabled = setting.quality == (int)ResourceDef.TAG_QUALITY.LB_QUATILY_HIGH;
                 }
             }
            
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour {
         }
         // Registers for the "GameOver" notification; the handler expects notify.data to be a bool
         // win flag.
-        NotificationCenter.DefaultCenter().AddObserver(this, "GameOver");
+        NotificationCenter.DefaultCenter().AddObserver(this, NotifyEventDefine.EVENT_CB_GAME_OVER);
     }
 
     /// <summary>
@@ -277,7 +277,7 @@ public class GameManager : MonoBehaviour {
             foreach (Transform child in wp.transform) {
                 // Children on RoadLayer get their sibling index appended, which keeps their names
                 // unique within one road.
-                if (child.gameObject.layer == LayerMask.NameToLayer("RoadLayer")) {
+                if (child.gameObject.layer == LayerMask.NameToLayer(ResourceDef.Layer_ENUM.RoadLayer.ToString())) {
                     child.name += "_" + childIndex;
                 }
 
@@ -306,7 +306,7 @@ public class GameManager : MonoBehaviour {
         // AnimatorGameObject being set at start.
         AnimTriggerPoints.RemoveAll(r => r.AnimatorGameObject == null);
         if (WayPointParent) {
-            GameUIUtil.SetTransformLayer(WayPointParent, "RoadLayer");
+            GameUIUtil.SetTransformLayer(WayPointParent, ResourceDef.Layer_ENUM.RoadLayer.ToString());
         }
         ApplyQualitySetting();
         RoleInit(GetRolePath());
@@ -557,7 +557,7 @@ public class GameManager : MonoBehaviour {
 
     #region CallInvok
     public void UIInit() {
-        MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UIGameStart>("UI/UI_GameStart");
+        MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UIGameStart>(ResourceDef.UI_GAME_START);
         SetEnableCameraPathAnim(false);
     }
 

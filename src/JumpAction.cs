@@ -133,7 +133,7 @@ public class JumpAction : BaseControlAction
         {
             // Hold length equals the time needed to run the segment at default speed; for example,
             // length 30 at speed 15 gives 2 seconds.
-            pressTime = transform.localScale.z * ResourceDef.BaseSize.y / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+            pressTime = transform.localScale.z * ResourceDef.BaseSize.y / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
         }
         // Runs even when the raycast found nothing, so jumpTarget must be set in the inspector or
         // hit by the ray, or this throws.
@@ -223,7 +223,7 @@ public class JumpAction : BaseControlAction
             startAngle = JumpUnit.transform.eulerAngles;
             // Flight time matches the time the role would take to run the same distance, which
             // keeps the jump in step with the music.
-            float time = Vector3.Distance(JumpUnit.transform.position, TargetPos) / (!GameManager.Instance ? 15 : GameManager.Instance.DefaultRoleSpeed);
+            float time = Vector3.Distance(JumpUnit.transform.position, TargetPos) / (!GameManager.Instance ? GameManager.DEFAULT_ROLE_SPEED : GameManager.Instance.DefaultRoleSpeed);
             StartCoroutine(WaitForJump(TargetPos, time));
             isPress = false;
         }

@@ -14,7 +14,7 @@ public class PickUpRewardAction : PlayerAction
     /// </summary>
     public const int MAX_NODE = 7;
     public ParticleTarget particaleTarget;
-    public int rewardType = 2000;
+    public int rewardType = ResourceDef.NOTE_ID;
     public int value = 1;
     public Transform effectNode;
     AnimateEvent animEvent;

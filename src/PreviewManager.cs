@@ -83,7 +83,7 @@ public class PreviewManager : MonoBehaviour
         RoleInit();
 
         // GameOver below is the handler for this notification.
-        NotificationCenter.DefaultCenter().AddObserver(this, "GameOver");
+        NotificationCenter.DefaultCenter().AddObserver(this, NotifyEventDefine.EVENT_CB_GAME_OVER);
     }
 
     /// <summary>
@@ -111,7 +111,7 @@ public class PreviewManager : MonoBehaviour
         if (RoleCtrl)
         {
             RoleCtrl.ShowHideTail(true);
-            RoleCtrl.MoveSpeed = 15f;
+            RoleCtrl.MoveSpeed = GameManager.DEFAULT_ROLE_SPEED;
             RoleCtrl.ToRunStart();
 
             // Reuse an existing AIPlayer instead of stacking a second one on the role.
@@ -196,7 +196,7 @@ public class PreviewManager : MonoBehaviour
             if (!isInited)
             {
                 GameUIUtil.SetTransformTag(Role.transform, ResourceDef.TAG_ENUM.Player.ToString());
-                Role.transform.localScale = Vector3.one * 1.5f;
+                Role.transform.localScale = Vector3.one * GameManager.RoleScaleFactor;
                 isInited = true;
             }
         }

@@ -111,7 +111,7 @@ public class QuickPressAction : BaseControlAction
 
         if (!PathGenerator.instance)
         {
-            showUIHint = GameUIUtil.setPrefebOnParent("RoadUtil/RoadQuickPressHint", transform.parent, false);
+            showUIHint = GameUIUtil.setPrefebOnParent(ResourceDef.RES_SHOW_QUICK_PRESS_HINT, transform.parent, false);
             if (GameManager.Instance)
             {
                 // The hint's z scale is the distance the runner covers in showHintTime, e.g. 0.3 s
@@ -120,7 +120,7 @@ public class QuickPressAction : BaseControlAction
             }
             else
             {
-                showUIHint.transform.localScale = new Vector3(showUIHint.transform.localScale.x, showUIHint.transform.localScale.y, showHintTime * 15);
+                showUIHint.transform.localScale = new Vector3(showUIHint.transform.localScale.x, showUIHint.transform.localScale.y, showHintTime * GameManager.DEFAULT_ROLE_SPEED);
             }
             // Places the hint just before the platform's back edge, offset by both z scales plus
             // one unit so the two do not overlap.
@@ -144,7 +144,7 @@ public class QuickPressAction : BaseControlAction
 
         // Positional tolerance scales with speed, so at the fallback speed of 15 it is 0.175 * 15
         // = 2.625 units, the distance covered in the 0.175 s timing window.
-        DEVIATION = 0.175f * (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+        DEVIATION = 0.175f * (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
     }
 
     //加载特效【索引对应】
@@ -152,7 +152,7 @@ public class QuickPressAction : BaseControlAction
     {
         if (RoadHintRoot)
         {
-            GameObject resPrefab = GameUIUtil.getPrefeb("Effects/LianDian");
+            GameObject resPrefab = GameUIUtil.getPrefeb(ResourceDef.RES_PRESS_EFFECT);
             if (resPrefab)
             {
                 // Start of the path line, half the platform length back from its centre; timeArray
@@ -452,7 +452,7 @@ public class QuickPressAction : BaseControlAction
         {
             totalLength = transform.localScale.z * ResourceDef.BaseSize.y;
             MoveDistance = Vector3.Distance(InitInfo.position, TargetPos);
-            float spendTime = totalLength / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+            float spendTime = totalLength / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
 
             MOVE_SPEED = Mathf.Abs(MoveDistance / spendTime);
         }
@@ -505,7 +505,7 @@ public class QuickPressAction : BaseControlAction
 
                             tempWaitTime = timeArray[t].z - timeArray[t - 1].z;
                         }
-                        tempTime += tempWaitTime / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+                        tempTime += tempWaitTime / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
                     }
                 }
 
@@ -522,7 +522,7 @@ public class QuickPressAction : BaseControlAction
 
                 //固定方向时计算距离使用局部坐标系下的时间
 
-                float waitTime = tempP / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15) - lostTime;
+                float waitTime = tempP / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED) - lostTime;
 
                 CurWaitTime = waitTime;
                 if (DT)

@@ -228,7 +228,7 @@ public class RoleCtrl : MonoBehaviourSingleton<RoleCtrl>
             {
 
                 ToStop();
-                MoveSpeed = Mathf.Lerp(GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15, 0, this.dis_Role2Beginning);
+                MoveSpeed = Mathf.Lerp(GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED, 0, this.dis_Role2Beginning);
                 if (MoveSpeed == 0)
                 {
                     new GameStartArg().SendEvent(0);

@@ -19,7 +19,7 @@ public class RoleStateDie : RoleStateBase
     public override void OnEnter()
     {
         CurrRoleFSMMgr.CurrRoleCtrl.Animator.SetBool(AnimatorCondition.ToDie.ToString(), true);
-        GameUIUtil.setPrefebOnParentAsync("Effects/Dead", CurrRoleFSMMgr.CurrRoleCtrl.transform, true,
+        GameUIUtil.setPrefebOnParentAsync(ResourceDef.EFFECT_ROLE_DEAD, CurrRoleFSMMgr.CurrRoleCtrl.transform, true,
             (GameObject obj) =>
             {
                 deadEffect = obj;
