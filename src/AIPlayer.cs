@@ -38,8 +38,8 @@ public class AIPlayer : MonoBehaviour
                 foreach (Transform item in GameManager.Instance.WayPointParent) {
                     {
                         if (item.name.Contains("_")) {
-                            int temp = int.Parse(item.name.Substring(item.name.LastIndexOf("_") + 1));
-                            if (temp < initIndex) {
+                            int itemIndex = int.Parse(item.name.Substring(item.name.LastIndexOf("_") + 1));
+                            if (itemIndex < initIndex) {
                                 _PasedWaypoints.Add(item.gameObject);
                             }
                         }
@@ -104,18 +104,18 @@ public class AIPlayer : MonoBehaviour
             // Side rays are first yawed by AngleX around up, then tilted by AngleY around right.
             // All rays start 1.5 above and 1.5 ahead of the runner, and side rays are shifted 1.5
             // sideways.
-            Vector3 DetecDirLeft = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.right, aiSetting.DetecLineForward.AngleY);
-            Vector3 midDir =
+            Vector3 DetecDirForward = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.right, aiSetting.DetecLineForward.AngleY);
+            Vector3 midDirRight =
                 GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.up, aiSetting.DetecLineRight.AngleX);
             Vector3 DetecDirRight =
-                GameUtil.V3RotateAround(midDir, Vector3.zero, role.transform.right, aiSetting.DetecLineRight.AngleY);
-            Vector3 midDir2 =
+                GameUtil.V3RotateAround(midDirRight, Vector3.zero, role.transform.right, aiSetting.DetecLineRight.AngleY);
+            Vector3 midDirLeft =
                 GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.up, aiSetting.DetecLineLeft.AngleX);
-            Vector3 DetecDirLeft1 =
-                GameUtil.V3RotateAround(midDir2, Vector3.zero, role.transform.right, aiSetting.DetecLineLeft.AngleY);
+            Vector3 DetecDirLeft =
+                GameUtil.V3RotateAround(midDirLeft, Vector3.zero, role.transform.right, aiSetting.DetecLineLeft.AngleY);
             Vector3 gizmosStart = role.transform.position + (role.transform.up * 1.5f) + (role.transform.forward * 1.5f);
             List<RaycastHit> rayInfos = new List<RaycastHit>();
-            List<RaycastHit> hits = new List<RaycastHit>(Physics.RaycastAll(gizmosStart, DetecDirLeft,
+            List<RaycastHit> hits = new List<RaycastHit>(Physics.RaycastAll(gizmosStart, DetecDirForward,
                 aiSetting.DetecLineForward.Length));
             AddRayInfo(rayInfos, hits);
 
@@ -125,7 +125,7 @@ public class AIPlayer : MonoBehaviour
             AddRayInfo(rayInfos, hitsRight);
 
             List<RaycastHit> hitsLeft = new List<RaycastHit>(
-                Physics.RaycastAll(gizmosStart - role.transform.right * 1.5f, DetecDirLeft1,
+                Physics.RaycastAll(gizmosStart - role.transform.right * 1.5f, DetecDirLeft,
                     aiSetting.DetecLineLeft.Length));
             AddRayInfo(rayInfos, hitsLeft);
 
@@ -179,15 +179,15 @@ public class AIPlayer : MonoBehaviour
         if (role) {
             Vector3 gizmosDir = role.transform.forward;
             Vector3 gizmosUpDir = role.transform.up;
-            Vector3 DetecDirLeft = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.right, aiSetting.DetecLineForward.AngleY);
-            Vector3 midDir = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.up, aiSetting.DetecLineRight.AngleX);
-            Vector3 DetecDirRight = GameUtil.V3RotateAround(midDir, Vector3.zero, role.transform.right, aiSetting.DetecLineRight.AngleY);
-            Vector3 midDir2 = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.up, aiSetting.DetecLineLeft.AngleX);
-            Vector3 DetecDirLeft1 = GameUtil.V3RotateAround(midDir2, Vector3.zero, role.transform.right, aiSetting.DetecLineLeft.AngleY);
+            Vector3 DetecDirForward = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.right, aiSetting.DetecLineForward.AngleY);
+            Vector3 midDirRight = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.up, aiSetting.DetecLineRight.AngleX);
+            Vector3 DetecDirRight = GameUtil.V3RotateAround(midDirRight, Vector3.zero, role.transform.right, aiSetting.DetecLineRight.AngleY);
+            Vector3 midDirLeft = GameUtil.V3RotateAround(role.transform.forward, Vector3.zero, role.transform.up, aiSetting.DetecLineLeft.AngleX);
+            Vector3 DetecDirLeft = GameUtil.V3RotateAround(midDirLeft, Vector3.zero, role.transform.right, aiSetting.DetecLineLeft.AngleY);
             Vector3 gizmosStart = role.transform.position + (role.transform.up * 1.5f) + (role.transform.forward * 1.5f);
-            Debug.DrawRay(gizmosStart, DetecDirLeft, Color.red);
+            Debug.DrawRay(gizmosStart, DetecDirForward, Color.red);
             Debug.DrawRay(gizmosStart + role.transform.right * 1.5f, DetecDirRight, Color.red);
-            Debug.DrawRay(gizmosStart - role.transform.right * 1.5f, DetecDirLeft1, Color.red);
+            Debug.DrawRay(gizmosStart - role.transform.right * 1.5f, DetecDirLeft, Color.red);
             Debug.DrawRay(gizmosStart, -role.transform.up, Color.red);
             if (target) {
                 Vector3 gizmosEnd = role.transform.position - role.transform.forward * target.localScale.z / 2;
@@ -214,17 +214,17 @@ public class AIPlayer : MonoBehaviour
     /// </summary>
     private int rayComparer(RaycastHit x, RaycastHit y)
     {
-        string tagName = x.transform.name;
-        string nextTagName = y.transform.name;
-        if (tagName.Contains("_") && nextTagName.Contains("_")) {
-            int curI = int.MaxValue;
-            int nextI = int.MaxValue;
-            if (int.TryParse(tagName.Substring(tagName.LastIndexOf("_") + 1), out curI)
-                && int.TryParse(nextTagName.Substring(nextTagName.LastIndexOf("_") + 1), out nextI)) {
-                if (curI < nextI) {
+        string xName = x.transform.name;
+        string yName = y.transform.name;
+        if (xName.Contains("_") && yName.Contains("_")) {
+            int xIndex = int.MaxValue;
+            int yIndex = int.MaxValue;
+            if (int.TryParse(xName.Substring(xName.LastIndexOf("_") + 1), out xIndex)
+                && int.TryParse(yName.Substring(yName.LastIndexOf("_") + 1), out yIndex)) {
+                if (xIndex < yIndex) {
                     return -1;
                 }
-                else if (curI > nextI) {
+                else if (xIndex > yIndex) {
                     return 1;
                 }
             }
@@ -292,31 +292,31 @@ public class AIPlayer : MonoBehaviour
                     NotificationCenter.DefaultCenter().PostNotification(this, NotifyEventDefine.EVENT_CB_ROLE_ACTION_TURN, angle);
                 }
                 if (targetAction is JumpAction) {
-                    JumpAction spc = targetAction as JumpAction;
+                    JumpAction jumpAction = targetAction as JumpAction;
                     yield return new WaitUntil(() => targetAction.isCheckTrigger);
                     GameUtil.LogWarning(name, "Click JumpAction:" + target.name);
                     // The key is held for pressTime. ExcuteAction runs on both the press and the
                     // release.
                     FakeMouseDown();
                     targetAction.ExcuteAction();
-                    yield return new WaitForSeconds(spc.pressTime);
+                    yield return new WaitForSeconds(jumpAction.pressTime);
                     FakeMouseUp();
                     targetAction.ExcuteAction();
                 }
                 if (targetAction is QuickPressAction) {
-                    QuickPressAction spc = targetAction as QuickPressAction;
+                    QuickPressAction quickPress = targetAction as QuickPressAction;
                     yield return new WaitUntil(() => targetAction.isCheckTrigger);
                     // One tap for each timeArray entry. After the first tap, waits until
                     // CurWaitTime is positive again, then waits that long. The key stays down for
                     // one frame. Stops early once the runner leaves the trigger.
-                    for (int i = 0; i < spc.timeArray.Count; i++) {
+                    for (int i = 0; i < quickPress.timeArray.Count; i++) {
                         if (i != 0) {
-                            yield return new WaitUntil(() => spc.CurWaitTime > 0);
+                            yield return new WaitUntil(() => quickPress.CurWaitTime > 0);
                         }
-                        yield return new WaitForSeconds(spc.CurWaitTime);
+                        yield return new WaitForSeconds(quickPress.CurWaitTime);
                         FakeMouseDown();
                         yield return 0;
-                        if (!spc.isCheckTrigger) {
+                        if (!quickPress.isCheckTrigger) {
                             Debugger.GetSingleton().ResetFakeKey();
                             break;
                         }

@@ -324,11 +324,11 @@ public class GameManager : MonoBehaviour {
             }
         }
         // Animators with no controller are removed.
-        Animator[] noControllerAn = FindObjectsOfType<Animator>();
-        for (int i = 0; i < noControllerAn.Count(); i++) {
-            Animator temp = noControllerAn[i];
-            if (temp.runtimeAnimatorController == null) {
-                Destroy(temp);
+        Animator[] animators = FindObjectsOfType<Animator>();
+        for (int i = 0; i < animators.Length; i++) {
+            Animator animator = animators[i];
+            if (animator.runtimeAnimatorController == null) {
+                Destroy(animator);
             }
         }
         // TotalNote sums the value of every note pickup in the scene and is reported as the level

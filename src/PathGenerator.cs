@@ -717,25 +717,25 @@ public class PathGenerator : MonoBehaviour
     /// </summary>
     public void ForwardRoad()
     {
-        var newItem = GetRoadItems();
+        var roadItems = GetRoadItems();
 
-        if (lastItem != newItem.Last())
+        if (lastItem != roadItems.Last())
         {
-            var targetItem = newItem.Last();
-            var removeIndex = newItem.IndexOf(lastItem);
-            var targetIndex = newItem.Count - 1;
-            for (var i = removeIndex + 1; i < newItem.Count; i++)
+            var targetItem = roadItems.Last();
+            var removeIndex = roadItems.IndexOf(lastItem);
+            var targetIndex = roadItems.Count - 1;
+            for (var i = removeIndex + 1; i < roadItems.Count; i++)
             {
-                if (newItem[i].GetComponent<PlayerAction>())
+                if (roadItems[i].GetComponent<PlayerAction>())
                 {
                     targetIndex = i;
-                    targetItem = newItem[targetIndex];
+                    targetItem = roadItems[targetIndex];
                     break;
                 }
             }
             if (targetIndex > removeIndex)
             {
-                var addItems = newItem.GetRange(removeIndex, targetIndex - removeIndex);
+                var addItems = roadItems.GetRange(removeIndex, targetIndex - removeIndex);
                 foreach (var remove in addItems)
                 {
                     remove.gameObject.SetActive(true);
@@ -749,8 +749,8 @@ public class PathGenerator : MonoBehaviour
             var info = new PathNodeInfo(RoadItemDic[targetItem]);
             if (targetIndex != 0)
             {
-                LastPos = newItem[targetIndex - 1].position;
-                if (targetItem == newItem.Last())
+                LastPos = roadItems[targetIndex - 1].position;
+                if (targetItem == roadItems.Last())
                 {
                     info = PauseInfo;
                 }
@@ -777,13 +777,13 @@ public class PathGenerator : MonoBehaviour
     /// </summary>
     public void BackwardRoad()
     {
-        var newItem = GetRoadItems();
-        var targetItem = newItem[0];
-        var removeIndex = newItem.IndexOf(lastItem);
+        var roadItems = GetRoadItems();
+        var targetItem = roadItems[0];
+        var removeIndex = roadItems.IndexOf(lastItem);
 
         for (var i = removeIndex - 1; i > 0; i--)
         {
-            var newTarget = newItem[i];
+            var newTarget = roadItems[i];
             if (newTarget.GetComponent<PlayerAction>())
             {
                 targetItem = newTarget;
@@ -792,8 +792,8 @@ public class PathGenerator : MonoBehaviour
         }
         if (targetItem)
         {
-            var removeStartIndex = newItem.IndexOf(targetItem) + 1;
-            var removeItems = newItem.GetRange(removeStartIndex, newItem.Count - removeStartIndex);
+            var removeStartIndex = roadItems.IndexOf(targetItem) + 1;
+            var removeItems = roadItems.GetRange(removeStartIndex, roadItems.Count - removeStartIndex);
             // Only the latest step-back is remembered; earlier hidden pieces stay inactive but
             // untracked.
             RoadItemRemovedDic.Clear();
@@ -807,7 +807,7 @@ public class PathGenerator : MonoBehaviour
         if (targetItem)
         {
             lastItem = targetItem;
-            if (lastItem != newItem[0])
+            if (lastItem != roadItems[0])
             {
                 LastPos = lastItem.position;
             }
@@ -817,7 +817,7 @@ public class PathGenerator : MonoBehaviour
             }
         }
         var info = new PathNodeInfo(RoadItemDic[targetItem]);
-        if (lastItem != newItem[0])
+        if (lastItem != roadItems[0])
         {
             info.position = info.position + lastItem.forward * (lastItem.localScale.z * BaseSize.y - 1);
         }

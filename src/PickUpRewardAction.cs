@@ -107,7 +107,7 @@ public class PickUpRewardAction : PlayerAction
             for (int i = 0; i < effectNodes.Count; i++)
             {
                 float time = 0.5f;
-                float ds = 5;
+                float distance = 5;
                 var tinstance = effectNodes[i];
                 tinstance.gameObject.layer = gameObject.layer;
                 particles.ForEach(c => { c.gameObject.layer = gameObject.layer; c.Play(); });
@@ -117,7 +117,7 @@ public class PickUpRewardAction : PlayerAction
                 var hRotate = Random.Range(0f, 135f);
                 var nDir = GameUtil.V3RotateAround(transform.forward, Vector3.zero, transform.up, posIndex);
                 nDir = GameUtil.V3RotateAround(nDir, Vector3.zero, transform.right, hRotate);
-                var indexPos = targetPos + nDir * ds;
+                var indexPos = targetPos + nDir * distance;
                 iTween.MoveTo(tinstance.gameObject, indexPos, time, iTween.EaseType.easeOutBack);
                 iTween.ScaleTo(tinstance.gameObject, Vector3.one * 0.3F, time);
                 iTween.RotateBy(tinstance.gameObject, new Vector3(Random.Range(0, 360), Random.Range(0, 360), Random.Range(0, 360)), time * 2);

@@ -193,10 +193,10 @@ public class QuickPressAction : BaseControlAction
             if (eff)
             {
                 GameUIUtil.SetTransformsLayer(eff.transform, ResourceDef.Layer_ENUM.Invisible.ToString());
-                var Amt = eff.GetComponent<Animator>();
-                if (Amt)
+                var animator = eff.GetComponent<Animator>();
+                if (animator)
                 {
-                    Amt.SetTrigger(MODEL_ANIMATOR_PARAM);
+                    animator.SetTrigger(MODEL_ANIMATOR_PARAM);
                 }
             }
         }
@@ -518,11 +518,11 @@ public class QuickPressAction : BaseControlAction
                 }
                 // Distance to the next tap point: from the start for the first, otherwise from the
                 // previous point.
-                float tempP = pressCount == 0 ? timeArray[pressCount].z : (timeArray[pressCount].z - timeArray[pressCount - 1].z);
+                float pointDistance = pressCount == 0 ? timeArray[pressCount].z : (timeArray[pressCount].z - timeArray[pressCount - 1].z);
 
                 //固定方向时计算距离使用局部坐标系下的时间
 
-                float waitTime = tempP / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED) - lostTime;
+                float waitTime = pointDistance / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED) - lostTime;
 
                 CurWaitTime = waitTime;
                 if (DT)
