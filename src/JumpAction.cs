@@ -138,7 +138,7 @@ public class JumpAction : BaseControlAction
         // Runs even when the raycast found nothing, so jumpTarget must be set in the inspector or
         // hit by the ray, or this throws.
         TargetPos = jumpTarget.position - (jumpTarget.forward) * (jumpTarget.localScale.z - 1);
-        // Calculated but never read by the code shown.
+        // Calculated but never read.
         MaxJumpDistance = Vector3.Distance(TargetPos, transform.position + transform.forward * transform.localScale.z);
 
     }

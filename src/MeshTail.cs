@@ -40,7 +40,7 @@ public class MeshTail : BaseTail {
             GameUIUtil.SetTransformsLayer(prefab.transform, ResourceDef.Layer_ENUM.Invisible.ToString());
             prefab.name = this.name + TurnRightName + i.ToString();
         }
-        lastPosition = this.transform.transform.position;
+        lastPosition = this.transform.position;
         NotificationCenter.DefaultCenter().AddObserver(this, NotifyEventDefine.EVENT_CB_ROLE_ACTION_TURN);
     }
 
