@@ -187,12 +187,12 @@ public class GameManager : MonoBehaviour {
             UserSettingInfo setting = BaseObserver.GetSingleton<GameUser>().GetGameSetting();
             string pTag = ((ResourceDef.TAG_QUALITY)setting.quality).ToString();
             foreach (Transform trans in waterGroup.transform) {
-                trans.gameObject.SetActive((trans.name == pTag));
+                trans.gameObject.SetActive(trans.name == pTag);
             }
             ReflectionProbe[] reflections = GameObject.FindObjectsOfType<ReflectionProbe>();
             foreach (ReflectionProbe reflection in reflections) {
                 if (reflection) {
-                    reflection.enabled = setting.quality == 2;
+                    reflection.enabled = setting.quality == (int)ResourceDef.TAG_QUALITY.LB_QUATILY_HIGH;
                 }
             }
            
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour {
     public float MusicDelayTime {
         get {
             if (CurrLevelInfo != null) {
-                return Convert.ToSingle(CurrLevelInfo.musicDelay);
+                return CurrLevelInfo.musicDelay;
             } else {
                 return 0;
             }
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour {
         }
         // Registers for the "GameOver" notification; the handler expects notify.data to be a bool
         // win flag.
-        NotificationCenter.DefaultCenter().AddObserver(this, "GameOver");
+        NotificationCenter.DefaultCenter().AddObserver(this, NotifyEventDefine.EVENT_CB_GAME_OVER);
     }
 
     /// <summary>
@@ -270,14 +270,14 @@ public class GameManager : MonoBehaviour {
         checkPoint = LevelManager.GetSingleton().LastCheckPoint;
         // The first Road-tagged object becomes the waypoint parent; this throws if none exists.
         WayPointParent = GameObject.FindGameObjectWithTag(ResourceDef.TAG_ENUM.Road.ToString()).transform;
-        GameObject[] RoadObjects = GameObject.FindGameObjectsWithTag(ResourceDef.TAG_ENUM.Road.ToString()).ToList().ToArray();
+        GameObject[] RoadObjects = GameObject.FindGameObjectsWithTag(ResourceDef.TAG_ENUM.Road.ToString());
         RoadObjects.ToList().ForEach((GameObject wp) => {
             GameUIUtil.SetTransformTag(wp.transform, ResourceDef.TAG_ENUM.WayPoints.ToString());
             int childIndex = 0;
             foreach (Transform child in wp.transform) {
                 // Children on RoadLayer get their sibling index appended, which keeps their names
                 // unique within one road.
-                if (child.gameObject.layer == LayerMask.NameToLayer("RoadLayer")) {
+                if (child.gameObject.layer == LayerMask.NameToLayer(ResourceDef.Layer_ENUM.RoadLayer.ToString())) {
                     child.name += "_" + childIndex;
                 }
 
@@ -306,7 +306,7 @@ public class GameManager : MonoBehaviour {
         // AnimatorGameObject being set at start.
         AnimTriggerPoints.RemoveAll(r => r.AnimatorGameObject == null);
         if (WayPointParent) {
-            GameUIUtil.SetTransformLayer(WayPointParent, "RoadLayer");
+            GameUIUtil.SetTransformLayer(WayPointParent, ResourceDef.Layer_ENUM.RoadLayer.ToString());
         }
         ApplyQualitySetting();
         RoleInit(GetRolePath());
@@ -324,11 +324,11 @@ public class GameManager : MonoBehaviour {
             }
         }
         // Animators with no controller are removed.
-        Animator[] noControllerAn = FindObjectsOfType<Animator>();
-        for (int i = 0; i < noControllerAn.Count(); i++) {
-            Animator temp = noControllerAn[i];
-            if (temp.runtimeAnimatorController == null) {
-                Destroy(temp);
+        Animator[] animators = FindObjectsOfType<Animator>();
+        for (int i = 0; i < animators.Length; i++) {
+            Animator animator = animators[i];
+            if (animator.runtimeAnimatorController == null) {
+                Destroy(animator);
             }
         }
         // TotalNote sums the value of every note pickup in the scene and is reported as the level
@@ -557,7 +557,7 @@ public class GameManager : MonoBehaviour {
 
     #region CallInvok
     public void UIInit() {
-        MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UIGameStart>("UI/UI_GameStart");
+        MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UIGameStart>(ResourceDef.UI_GAME_START);
         SetEnableCameraPathAnim(false);
     }
 
@@ -665,8 +665,7 @@ public class GameManager : MonoBehaviour {
 
     #region Tools Method
     public List<Transform> GetTransformsInChildren<T>(Transform parent) where T : Component {
-        List<T> components = new List<T>();
-        components = GameUtil.GetComponentsInChildren<T>(parent);
+        List<T> components = GameUtil.GetComponentsInChildren<T>(parent);
         List<Transform> trans = new List<Transform>();
         for(int i = 0; i < components.Count; i++) {
             trans.Add(components[i].transform);

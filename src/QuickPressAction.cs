@@ -10,7 +10,7 @@ using DG.Tweening;
 /// </summary>
 public class QuickPressAction : BaseControlAction
 {
-    [HeaderAttribute("快速按")]
+    [Header("快速按")]
     public DIRECTION MoveDirect = QuickPressAction.DIRECTION.NONE;
 
     public float MoveDistance = 0;
@@ -111,7 +111,7 @@ public class QuickPressAction : BaseControlAction
 
         if (!PathGenerator.instance)
         {
-            showUIHint = GameUIUtil.setPrefebOnParent("RoadUtil/RoadQuickPressHint", transform.parent, false);
+            showUIHint = GameUIUtil.setPrefebOnParent(ResourceDef.RES_SHOW_QUICK_PRESS_HINT, transform.parent, false);
             if (GameManager.Instance)
             {
                 // The hint's z scale is the distance the runner covers in showHintTime, e.g. 0.3 s
@@ -120,7 +120,7 @@ public class QuickPressAction : BaseControlAction
             }
             else
             {
-                showUIHint.transform.localScale = new Vector3(showUIHint.transform.localScale.x, showUIHint.transform.localScale.y, showHintTime * 15);
+                showUIHint.transform.localScale = new Vector3(showUIHint.transform.localScale.x, showUIHint.transform.localScale.y, showHintTime * GameManager.DEFAULT_ROLE_SPEED);
             }
             // Places the hint just before the platform's back edge, offset by both z scales plus
             // one unit so the two do not overlap.
@@ -144,7 +144,7 @@ public class QuickPressAction : BaseControlAction
 
         // Positional tolerance scales with speed, so at the fallback speed of 15 it is 0.175 * 15
         // = 2.625 units, the distance covered in the 0.175 s timing window.
-        DEVIATION = 0.175f * (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+        DEVIATION = 0.175f * (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
     }
 
     //加载特效【索引对应】
@@ -152,7 +152,7 @@ public class QuickPressAction : BaseControlAction
     {
         if (RoadHintRoot)
         {
-            GameObject resPrefab = GameUIUtil.getPrefeb("Effects/LianDian");
+            GameObject resPrefab = GameUIUtil.getPrefeb(ResourceDef.RES_PRESS_EFFECT);
             if (resPrefab)
             {
                 // Start of the path line, half the platform length back from its centre; timeArray
@@ -193,10 +193,10 @@ public class QuickPressAction : BaseControlAction
             if (eff)
             {
                 GameUIUtil.SetTransformsLayer(eff.transform, ResourceDef.Layer_ENUM.Invisible.ToString());
-                var Amt = eff.GetComponent<Animator>();
-                if (Amt)
+                var animator = eff.GetComponent<Animator>();
+                if (animator)
                 {
-                    Amt.SetTrigger(MODEL_ANIMATOR_PARAM);
+                    animator.SetTrigger(MODEL_ANIMATOR_PARAM);
                 }
             }
         }
@@ -219,7 +219,7 @@ public class QuickPressAction : BaseControlAction
         timeArray.Add(cursorPos);
 
         //添加一个ui提示 【编辑器始终点亮】
-        GameObject go = GameObject.Instantiate(keyPressHint, RoadHintRoot.transform) as GameObject;
+        GameObject go = GameObject.Instantiate(keyPressHint, RoadHintRoot.transform);
         go.SetActive(true);
         go.transform.position = cursorPos + transform.up * 0.2f;
         hintUIs.Add(go);
@@ -362,10 +362,6 @@ public class QuickPressAction : BaseControlAction
         isKeyPress = false;
         bool isCorrectPress = false;
 
-        float startTime = Time.time;
-        float timeDt = Time.time - startTime;
-        float targetTime = startTime + waitTime;
-
         float leftTime = waitTime;
         bool isPress = false;
         // Keeps listening DEVIATION_TIME (0.35 s) past the target, but only a press within 0.175 s
@@ -456,7 +452,7 @@ public class QuickPressAction : BaseControlAction
         {
             totalLength = transform.localScale.z * ResourceDef.BaseSize.y;
             MoveDistance = Vector3.Distance(InitInfo.position, TargetPos);
-            float spendTime = totalLength / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+            float spendTime = totalLength / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
 
             MOVE_SPEED = Mathf.Abs(MoveDistance / spendTime);
         }
@@ -509,7 +505,7 @@ public class QuickPressAction : BaseControlAction
 
                             tempWaitTime = timeArray[t].z - timeArray[t - 1].z;
                         }
-                        tempTime += tempWaitTime / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15);
+                        tempTime += tempWaitTime / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED);
                     }
                 }
 
@@ -522,11 +518,11 @@ public class QuickPressAction : BaseControlAction
                 }
                 // Distance to the next tap point: from the start for the first, otherwise from the
                 // previous point.
-                float tempP = pressCount == 0 ? timeArray[(pressCount)].z : (timeArray[pressCount].z - timeArray[(pressCount - 1)].z);
+                float pointDistance = pressCount == 0 ? timeArray[pressCount].z : (timeArray[pressCount].z - timeArray[pressCount - 1].z);
 
                 //固定方向时计算距离使用局部坐标系下的时间
 
-                float waitTime = tempP / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : 15) - lostTime;
+                float waitTime = pointDistance / (GameManager.Instance ? GameManager.Instance.DefaultRoleSpeed : GameManager.DEFAULT_ROLE_SPEED) - lostTime;
 
                 CurWaitTime = waitTime;
                 if (DT)
