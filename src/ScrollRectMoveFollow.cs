@@ -1,17 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Token: 0x0200138A RID: 5002
 public class ScrollRectMoveFollow : MonoBehaviour
 {
-	// Token: 0x0600BEF4 RID: 48884 RVA: 0x0007F460 File Offset: 0x0007D660
 	private void Awake()
 	{
 		this.SelfScrollView = base.GetComponent<ScrollRect>();
 		this.SelfScrollView.movementType = ScrollRect.MovementType.Clamped;
 	}
 
-	// Token: 0x0600BEF5 RID: 48885 RVA: 0x0034EB44 File Offset: 0x0034CD44
 	public void Update()
 	{
 		bool flag = this.TargetView == null;
@@ -29,12 +26,9 @@ public class ScrollRectMoveFollow : MonoBehaviour
 		}
 	}
 
-	// Token: 0x04AE71 RID: 44657
 	public ScrollRect TargetView;
 
-	// Token: 0x04AE72 RID: 44658
 	private ScrollRect SelfScrollView;
 
-	// Token: 0x04AE73 RID: 44659
 	public float moveDt;
 }
