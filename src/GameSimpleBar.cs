@@ -15,8 +15,7 @@ public class GameSimpleBar : MonoBehaviour
 		// 1.
 		set
 		{
-			bool flag = value != 0f;
-			if (flag)
+			if (value != 0f)
 			{
 				this._total = value;
 			}
@@ -58,8 +57,7 @@ public class GameSimpleBar : MonoBehaviour
 			yield return 0;
 		}
 		this._current = to;
-		bool flag = FinishCallBack != null;
-		if (flag)
+		if (FinishCallBack != null)
 		{
 			FinishCallBack();
 		}

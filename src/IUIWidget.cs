@@ -47,8 +47,7 @@ public class IUIWidget : MonoBehaviour
     public bool CanShowingBehind
     {
         get {
-            var flag = true;
-            return isShowingTop == flag;
+            return isShowingTop;
         }
     }
 

@@ -11,8 +11,7 @@ public class ScrollRectMoveFollow : MonoBehaviour
 
 	public void Update()
 	{
-		bool flag = this.TargetView == null;
-		if (!flag)
+		if (this.TargetView != null)
 		{
 			// Both ratios are offset by half the viewport. Example: target content 1000 and
 			// viewport 400 give 200/1200 ≈ 0.17 at the top and 1.0 at y = 1000.

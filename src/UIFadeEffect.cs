@@ -21,8 +21,7 @@ public class UIFadeEffect : MonoBehaviour
 	{
 		// A call made while a fade is running is dropped, not queued. isAnimOver tells when a new
 		// one will be accepted.
-		bool flag = this.playThread == null;
-		if (flag)
+		if (this.playThread == null)
 		{
 			this.playThread = base.StartCoroutine(this.SetVisibleAnim(bVisible, time));
 		}
@@ -30,8 +29,7 @@ public class UIFadeEffect : MonoBehaviour
 
 	private IEnumerator SetVisibleAnim(bool bVisible, float time = 0.5f)
 	{
-		bool flag = this.cg;
-		if (flag)
+		if (this.cg)
 		{
 			float alphaFrom = bVisible ? 0f : 1f;
 			float alphaTo = bVisible ? 1f : 0f;
