@@ -61,10 +61,10 @@ public abstract class IUITutorial : IUIWidget
 
 	public void AddClickCheck(Vector3 pos)
 	{
-		Vector3 vector = UISystem.GetSingleton().camera.WorldToScreenPoint(pos);
+		Vector3 screenPos = UISystem.GetSingleton().camera.WorldToScreenPoint(pos);
 		// Integer division halves the size before conversion: 169 / 2 is 84, so the rect spans
 		// x-84 to x+85.
-		this.checkRect = new Rect(vector.x - 169 / 2, vector.y - 224 / 2, 169f, 224f);
+		this.checkRect = new Rect(screenPos.x - 169 / 2, screenPos.y - 224 / 2, 169f, 224f);
 	}
 
 	protected abstract void CustomUpdate();

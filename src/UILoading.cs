@@ -112,8 +112,8 @@ public class UILoading : IUIWidget
 			}
 			if (isNeedUpdate)
 			{
-				string text = baseUrl + BaseObserver.GetSingleton<GameUser>().DataVersion + "/data";
-				www = WWW.LoadFromCacheOrDownload(text, BaseObserver.GetSingleton<GameUser>().DataVersion);
+				string dataUrl = baseUrl + BaseObserver.GetSingleton<GameUser>().DataVersion + "/data";
+				www = WWW.LoadFromCacheOrDownload(dataUrl, BaseObserver.GetSingleton<GameUser>().DataVersion);
 				float startTime = Time.realtimeSinceStartup;
 				// Download is abandoned after 8 real seconds; www becomes null and the bundle step
 				// is skipped.
@@ -139,22 +139,22 @@ public class UILoading : IUIWidget
 						try
 						{
 							AssetBundle assetBundle = www.assetBundle;
-							if ((bool)assetBundle)
+							if (assetBundle)
 							{
-								TextAsset textAsset = assetBundle.LoadAsset<TextAsset>("GameConfig");
-								if ((bool)textAsset)
+								TextAsset configAsset = assetBundle.LoadAsset<TextAsset>("GameConfig");
+								if (configAsset)
 								{
-									MonoBehaviourSingleton<GameConfig>.GetSingleton().LoadData(textAsset);
+									MonoBehaviourSingleton<GameConfig>.GetSingleton().LoadData(configAsset);
 								}
-								TextAsset textAsset2 = assetBundle.LoadAsset<TextAsset>("Lang");
-								if ((bool)textAsset2)
+								TextAsset langAsset = assetBundle.LoadAsset<TextAsset>("Lang");
+								if (langAsset)
 								{
-									MonoBehaviourSingleton<LangProxy>.GetSingleton().LoadText(textAsset2);
+									MonoBehaviourSingleton<LangProxy>.GetSingleton().LoadText(langAsset);
 								}
-								TextAsset textAsset3 = assetBundle.LoadAsset<TextAsset>("keyWords");
-								if ((bool)textAsset3)
+								TextAsset keyWordsAsset = assetBundle.LoadAsset<TextAsset>("keyWords");
+								if (keyWordsAsset)
 								{
-									MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton().LoadText(textAsset3.text);
+									MonoBehaviourSingleton<SensitiveWordFilter>.GetSingleton().LoadText(keyWordsAsset.text);
 								}
 								// Unloading with true frees the bundle's assets, so loaders must
 								// copy what they need before this point.
@@ -233,14 +233,14 @@ public class UILoading : IUIWidget
 		{
 			// Caps width at 720 while keeping aspect ratio, e.g. 1080x1920 becomes 720x1280;
 			// smaller screens are left alone.
-			float num = Screen.width;
-			float num2 = Screen.height;
-			float num3 = num2 / num;
-			int num4 = 720;
-			int num5 = (int)((float)num4 * num3);
-			if (num > (float)num4 && num2 > (float)num5)
+			float width = Screen.width;
+			float height = Screen.height;
+			float aspect = height / width;
+			int maxWidth = 720;
+			int scaledHeight = (int)(maxWidth * aspect);
+			if (width > maxWidth && height > scaledHeight)
 			{
-				Screen.SetResolution(num4, num5, fullscreen: true);
+				Screen.SetResolution(maxWidth, scaledHeight, fullscreen: true);
 			}
 			MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UIMain>("UI/UI_Main", string.Empty);
 			MonoBehaviourSingleton<ADManager>.GetSingleton().ShowADByEnv(AD_ENV.firstPage, delegate(bool isSuccess)

@@ -158,15 +158,15 @@ public class UIObserver : IEventObserver {
 			if(arg.isFinish)
 			{
 				//Analytics
-				int tmp =0;
+				int totalCurrency =0;
 				// Sums every currency value for analytics, e.g. values 10 and 25 report 35 under
 				// TYPE_NOTE.
 				for(int i=0;i < arg.CurrencyGetList.Count() ;i++)
 				{
-					tmp += arg.CurrencyGetList[i].value;
+					totalCurrency += arg.CurrencyGetList[i].value;
 				}
 				AnalyticsObserver.SendLevelInfo(true,arg.info.sceneName,string.Empty);
-				AnalyticsObserver.SendRewardInfo(GameConfig.getConfig().constants.TYPE_NOTE,tmp,string.Format("In Level :{0} Got",arg.info.sceneName));
+				AnalyticsObserver.SendRewardInfo(GameConfig.getConfig().constants.TYPE_NOTE,totalCurrency,string.Format("In Level :{0} Got",arg.info.sceneName));
 
 				MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidgetAsync<UIGameFinish>("UI/UI_GameFinish",string.Empty,delegate(UIGameFinish ui) {
 					if(ui)
@@ -205,8 +205,8 @@ public class UIObserver : IEventObserver {
 			UITutorialFirstEnter tutorialFirstEnter = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UITutorialFirstEnter>();
 			if(arg.action is ShowUIHintAction)
 			{
-				PlayerAction temp = (arg.action as ShowUIHintAction).pressObject;
-				if(temp is QuickPressAction)
+				PlayerAction pressAction = (arg.action as ShowUIHintAction).pressObject;
+				if(pressAction is QuickPressAction)
 				{
 					UI_ActionQuickPress quickPress = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UI_ActionQuickPress>();
 					// Reuses an existing hint widget and loads one synchronously only when none
@@ -217,10 +217,10 @@ public class UIObserver : IEventObserver {
 					}
 					if(quickPress)
 					{
-						quickPress.SetInfo(temp as QuickPressAction);
+						quickPress.SetInfo(pressAction as QuickPressAction);
 						quickPress.SetVisible(true);
 					}
-				}else if(temp is JumpAction){
+				}else if(pressAction is JumpAction){
 					UI_ActionLongPress longPress = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UI_ActionLongPress>();
 					if(!longPress)
 					{
@@ -228,7 +228,7 @@ public class UIObserver : IEventObserver {
 					}
 					if(longPress)
 					{
-						longPress.SetInfo(temp as JumpAction);
+						longPress.SetInfo(pressAction as JumpAction);
 						longPress.SetVisible(true);
 					}
 				}

@@ -153,18 +153,18 @@ public partial class UIScrollRectCenter : MonoBehaviour, IDragHandler, IBeginDra
 	/// </summary>
 	public void ResizeItems () {
 		 
-        RectTransform pRect2 = _scrollView.GetComponent<RectTransform>();
-		Vector3 pos = pRect2.position;
+        RectTransform viewRect = _scrollView.GetComponent<RectTransform>();
+		Vector3 viewPos = viewRect.position;
 		for (int i = 0; i < _content.childCount; i++) {
 			RectTransform item = _content.GetChild (i) as RectTransform;
-			Vector3 pos2 = item.position;
+			Vector3 itemPos = item.position;
 			// Distance is a full 3D distance in world space, so any offset on the other axis also
 			// adds to the factor.
-			float distance = Vector3.Distance (pos2, pos);
+			float distance = Vector3.Distance (itemPos, viewPos);
 			if (Dir == ScrollDir.Horizontal) {
-				scaleFactorImg = (float)distance / ((float)pRect2.rect.width / 2f);
+				scaleFactorImg = distance / (viewRect.rect.width / 2f);
 			} else {
-				scaleFactorImg = (float)distance / ((float)pRect2.rect.height / 2f);
+				scaleFactorImg = distance / (viewRect.rect.height / 2f);
 			}
 			IUIScrollRectItem scrollViewItem = item.GetComponent<IUIScrollRectItem> ();
 			if (scrollViewItem != null) {

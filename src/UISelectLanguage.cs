@@ -49,15 +49,15 @@ public class UISelectLanguage : IUIWidget
 
 	private void InitList()
 	{
-		if ((bool)textTemp && (bool)listView)
+		if (textTemp && listView)
 		{
 			for (int i = 0; i < langs.Count; i++)
 			{
-				GameObject gameObject = GameUIUtil.AddObjToParent(textTemp.gameObject, listView.content);
-				if ((bool)gameObject)
+				GameObject item = GameUIUtil.AddObjToParent(textTemp.gameObject, listView.content);
+				if (item)
 				{
-					Text component = gameObject.GetComponent<Text>();
-					SetText(component, langs[i]);
+					Text label = item.GetComponent<Text>();
+					SetText(label, langs[i]);
 				}
 			}
 		}

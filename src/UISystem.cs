@@ -569,7 +569,7 @@ public class UISystem : MonoBehaviourSingleton<UISystem>
                 // conversion is false), stay in the list untouched.
                 if (temp.Widget != null && temp.Widget.gameObject)
                 {
-                    bool flag = true;
+                    bool isUnload = true;
                     // Exceptions are matched against the widget's class name, not its key.
                     if (exceptUI != null && exceptUI.Length > 0)
                     {
@@ -578,12 +578,12 @@ public class UISystem : MonoBehaviourSingleton<UISystem>
                         {
                             if (str.Equals(szUIKey))
                             {
-                                flag = false;
+                                isUnload = false;
                                 break;
                             }
                         }
                     }
-                    if (flag)
+                    if (isUnload)
                     {
                         foreach (int itr in WidgetList[i].Widget.Events)
                         {

@@ -51,17 +51,17 @@ public class UITutorialFirstEnter : IUIWidget
 		{
 			while (enumerator.MoveNext())
 			{
-				int num = (int)enumerator.Current;
-				PreviewManager childComponent = GetChildComponent<PreviewManager>(((TAG_PAGE)num).ToString());
-				childComponent.Init();
-				Show(((TAG_PAGE)num).ToString(), bVisible: false);
-				Transform childComponent2 = GetChildComponent<Transform>(((TAG_HINT_MODEL)num).ToString());
+				int page = (int)enumerator.Current;
+				PreviewManager preview = GetChildComponent<PreviewManager>(((TAG_PAGE)page).ToString());
+				preview.Init();
+				Show(((TAG_PAGE)page).ToString(), bVisible: false);
+				Transform hintModel = GetChildComponent<Transform>(((TAG_HINT_MODEL)page).ToString());
 				// Hint models are detached into world space, so they must be destroyed by hand in
 				// CloseSelf or OnDestroy.
-				childComponent2.SetParent(null);
-				childComponent2.localScale = Vector3.one;
-				hintModels.Add(childComponent2);
-				SetText(TAG_LIST.HintText.ToString(), HintTexts[num]);
+				hintModel.SetParent(null);
+				hintModel.localScale = Vector3.one;
+				hintModels.Add(hintModel);
+				SetText(TAG_LIST.HintText.ToString(), HintTexts[page]);
 			}
 		}
 		finally
@@ -72,12 +72,12 @@ public class UITutorialFirstEnter : IUIWidget
 				disposable.Dispose();
 			}
 		}
-		AnimateEvent component = GetComponent<AnimateEvent>();
-		if ((bool)component)
+		AnimateEvent animEvent = GetComponent<AnimateEvent>();
+		if (animEvent)
 		{
 			// Page navigation is wired up only after the intro animation ends, so clicks during it
 			// do nothing.
-			component.onAnimateFinish = delegate
+			animEvent.onAnimateFinish = delegate
 			{
 				ShowPage();
 				AddButtonOnClick(TAG_LIST.NextBtn.ToString(), delegate
@@ -102,11 +102,11 @@ public class UITutorialFirstEnter : IUIWidget
 	{
 		// Toggling the page object off and on restarts its Animator so the current demo replays
 		// after a game over.
-		Animator childComponent = GetChildComponent<Animator>(((TAG_PAGE)curPage).ToString());
-		if ((bool)childComponent)
+		Animator pageAnim = GetChildComponent<Animator>(((TAG_PAGE)curPage).ToString());
+		if (pageAnim)
 		{
-			childComponent.gameObject.SetActive(value: false);
-			childComponent.gameObject.SetActive(value: true);
+			pageAnim.gameObject.SetActive(value: false);
+			pageAnim.gameObject.SetActive(value: true);
 		}
 	}
 
@@ -121,15 +121,15 @@ public class UITutorialFirstEnter : IUIWidget
 
 	private void CloseHintUI()
 	{
-		UI_ActionLongPress widgetByClass = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UI_ActionLongPress>();
-		UI_ActionQuickPress widgetByClass2 = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UI_ActionQuickPress>();
-		if ((bool)widgetByClass)
+		UI_ActionLongPress longPress = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UI_ActionLongPress>();
+		UI_ActionQuickPress quickPress = MonoBehaviourSingleton<UISystem>.GetSingleton().getWidgetByClass<UI_ActionQuickPress>();
+		if (longPress)
 		{
-			widgetByClass.CloseSelf();
+			longPress.CloseSelf();
 		}
-		if ((bool)widgetByClass2)
+		if (quickPress)
 		{
-			widgetByClass2.CloseSelf();
+			quickPress.CloseSelf();
 		}
 	}
 
@@ -140,11 +140,11 @@ public class UITutorialFirstEnter : IUIWidget
 		{
 			while (enumerator.MoveNext())
 			{
-				int num = (int)enumerator.Current;
-				Show(((TAG_PAGE)num).ToString(), num == curPage);
-				Show(((TAG_HINT_MODEL)num).ToString(), num == curPage);
-				PreviewManager childComponent = GetChildComponent<PreviewManager>(((TAG_PAGE)num).ToString());
-				childComponent.enabled = num == curPage;
+				int page = (int)enumerator.Current;
+				Show(((TAG_PAGE)page).ToString(), page == curPage);
+				Show(((TAG_HINT_MODEL)page).ToString(), page == curPage);
+				PreviewManager preview = GetChildComponent<PreviewManager>(((TAG_PAGE)page).ToString());
+				preview.enabled = page == curPage;
 			}
 		}
 		finally
