@@ -46,31 +46,18 @@ public class UITutorialFirstEnter : IUIWidget
 		Install(typeof(TAG_LIST));
 		Install(typeof(TAG_PAGE));
 		Install(typeof(TAG_HINT_MODEL));
-		IEnumerator enumerator = Enum.GetValues(typeof(TAG_PAGE)).GetEnumerator();
-		try
+		foreach (int page in Enum.GetValues(typeof(TAG_PAGE)))
 		{
-			while (enumerator.MoveNext())
-			{
-				int page = (int)enumerator.Current;
-				PreviewManager preview = GetChildComponent<PreviewManager>(((TAG_PAGE)page).ToString());
-				preview.Init();
-				Show(((TAG_PAGE)page).ToString(), bVisible: false);
-				Transform hintModel = GetChildComponent<Transform>(((TAG_HINT_MODEL)page).ToString());
-				// Hint models are detached into world space, so they must be destroyed by hand in
-				// CloseSelf or OnDestroy.
-				hintModel.SetParent(null);
-				hintModel.localScale = Vector3.one;
-				hintModels.Add(hintModel);
-				SetText(TAG_LIST.HintText.ToString(), HintTexts[page]);
-			}
-		}
-		finally
-		{
-			IDisposable disposable;
-			if ((disposable = enumerator as IDisposable) != null)
-			{
-				disposable.Dispose();
-			}
+			PreviewManager preview = GetChildComponent<PreviewManager>(((TAG_PAGE)page).ToString());
+			preview.Init();
+			Show(((TAG_PAGE)page).ToString(), bVisible: false);
+			Transform hintModel = GetChildComponent<Transform>(((TAG_HINT_MODEL)page).ToString());
+			// Hint models are detached into world space, so they must be destroyed by hand in
+			// CloseSelf or OnDestroy.
+			hintModel.SetParent(null);
+			hintModel.localScale = Vector3.one;
+			hintModels.Add(hintModel);
+			SetText(TAG_LIST.HintText.ToString(), HintTexts[page]);
 		}
 		AnimateEvent animEvent = GetComponent<AnimateEvent>();
 		if (animEvent)
@@ -135,25 +122,12 @@ public class UITutorialFirstEnter : IUIWidget
 
 	private void ShowPage()
 	{
-		IEnumerator enumerator = Enum.GetValues(typeof(TAG_PAGE)).GetEnumerator();
-		try
+		foreach (int page in Enum.GetValues(typeof(TAG_PAGE)))
 		{
-			while (enumerator.MoveNext())
-			{
-				int page = (int)enumerator.Current;
-				Show(((TAG_PAGE)page).ToString(), page == curPage);
-				Show(((TAG_HINT_MODEL)page).ToString(), page == curPage);
-				PreviewManager preview = GetChildComponent<PreviewManager>(((TAG_PAGE)page).ToString());
-				preview.enabled = page == curPage;
-			}
-		}
-		finally
-		{
-			IDisposable disposable;
-			if ((disposable = enumerator as IDisposable) != null)
-			{
-				disposable.Dispose();
-			}
+			Show(((TAG_PAGE)page).ToString(), page == curPage);
+			Show(((TAG_HINT_MODEL)page).ToString(), page == curPage);
+			PreviewManager preview = GetChildComponent<PreviewManager>(((TAG_PAGE)page).ToString());
+			preview.enabled = page == curPage;
 		}
 		CloseHintUI();
 		SetText(TAG_LIST.HintText.ToString(), HintTexts[curPage]);
