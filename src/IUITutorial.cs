@@ -64,7 +64,7 @@ public abstract class IUITutorial : IUIWidget
 		Vector3 screenPos = UISystem.GetSingleton().camera.WorldToScreenPoint(pos);
 		// Integer division halves the size before conversion: 169 / 2 is 84, so the rect spans
 		// x-84 to x+85.
-		this.checkRect = new Rect(screenPos.x - 169 / 2, screenPos.y - 224 / 2, 169f, 224f);
+		this.checkRect = new Rect(screenPos.x - CHECK_RECT_WIDTH / 2, screenPos.y - CHECK_RECT_HEIGHT / 2, CHECK_RECT_WIDTH, CHECK_RECT_HEIGHT);
 	}
 
 	protected abstract void CustomUpdate();

@@ -60,7 +60,7 @@ public class UILoading : IUIWidget
 			MonoBehaviourSingleton<ADManager>.GetSingleton().Init();
 			yield return new WaitUntil(() => MonoBehaviourSingleton<ADManager>.GetSingleton().isInitd);
 		}
-		ScriptableSingleton<GameEngine>.GetSingleton().SendEvent(new IEvent(10015));
+		ScriptableSingleton<GameEngine>.GetSingleton().SendEvent(new IEvent(ActionEventDefine.CMD_INIT_PURCHASE));
 		// Purchases get up to 10 seconds to initialise; loading continues even if they never do.
 		float time = 10f;
 		yield return new WaitUntil(delegate
@@ -224,7 +224,7 @@ public class UILoading : IUIWidget
 	{
 		// Proceeds once, when the scene is ready and at least three seconds have passed since
 		// Start.
-		if (async == null || async.progress < 0.9f || isLoadingFinish || !(Time.time - loadingTime >= 3f))
+		if (async == null || async.progress < 0.9f || isLoadingFinish || !(Time.time - loadingTime >= FIX_LOADING_TIME))
 		{
 			return;
 		}

@@ -67,7 +67,7 @@ public class UIObserver : IEventObserver {
 			// Shop type 4 slides in from the left and closes left, 5 from the right; any other
 			// type loads the widget without initialising it.
 			switch (shopType) {
-			case 4:
+			case PayType.VITALITY:
 				if (ui) {
 					ui.InitShoppingList (shopType, UIPaying.CLOSEANIM_PARAM.closeLeft);
 				}

@@ -103,7 +103,7 @@ public class UITutorialFirstEnter : IUIWidget
 		CloseHintUI();
 		base.CloseSelf();
 		// The guide is marked passed only after the tutorial has been closed.
-		BaseObserver.GetSingleton<GameUser>().SetPassedGuideId(2);
+		BaseObserver.GetSingleton<GameUser>().SetPassedGuideId(GuideManager.GUIDE_FIRST_HINT);
 	}
 
 	private void CloseHintUI()

@@ -84,9 +84,9 @@ public class UI_ActionLongPress : IUIWidget {
         action.holdDelegate = HandleHold;
 
         if (GameManager.Instance)
-            Speed = GameManager.Instance.DefaultRoleSpeed * 50;//找到角色通过初始跑速度计算速度
+            Speed = GameManager.Instance.DefaultRoleSpeed * WORLD_TO_SCREEN_DT;//找到角色通过初始跑速度计算速度
         else {
-            Speed = 15 * 50;
+            Speed = GameManager.DEFAULT_ROLE_SPEED * WORLD_TO_SCREEN_DT;
         }
         _totalPressTime = action.pressTime + 0.1f; //长按时间加上玩家反应时间
 
@@ -101,7 +101,7 @@ public class UI_ActionLongPress : IUIWidget {
 
         // Both parts start offset by this distance and travel back in delayDistance / Speed
         // seconds. For example, 375 at a speed of 750 takes 0.5 s.
-        var delayDistance = (action.showUIHint.transform.localScale.z * ResourceDef.BaseSize.y + 0.75f) * 50;
+        var delayDistance = (action.showUIHint.transform.localScale.z * ResourceDef.BaseSize.y + 0.75f) * WORLD_TO_SCREEN_DT;
         //选择栏移动的距离
         selectorNode.Translate(-delayDistance, 0, 0);
 

@@ -103,15 +103,15 @@ public class UI_ActionQuickPress : IUIWidget {
             var node = GameUIUtil.AddObjToParent(itemPrefeb.gameObject, nodeGroup, true);
             // Nodes are spaced by z difference × 50. For example, z 2.0 against a first z of 1.5
             // sits 25 units to the right.
-            node.transform.Translate((item.z - first.z) * 50, 0, 0);
+            node.transform.Translate((item.z - first.z) * WORLD_TO_SCREEN_DT, 0, 0);
             nodeList.Add(node);
         }
-        var distance = (action.showUIHint.transform.localScale.z * ResourceDef.BaseSize.y + 1.5f + first.z) * 50;
+        var distance = (action.showUIHint.transform.localScale.z * ResourceDef.BaseSize.y + 1.5f + first.z) * WORLD_TO_SCREEN_DT;
         nodeGroup.Translate(distance, 0, 0);
         if (GameManager.Instance)
-            Speed = GameManager.Instance.DefaultRoleSpeed * 50;  //找到角色 通过自身速度计算     
+            Speed = GameManager.Instance.DefaultRoleSpeed * WORLD_TO_SCREEN_DT;  //找到角色 通过自身速度计算     
         else {
-            Speed = 15 * 50;
+            Speed = GameManager.DEFAULT_ROLE_SPEED * WORLD_TO_SCREEN_DT;
         }
         // The selector starts distance − 61 units to the left and returns in distance / Speed
         // seconds.
