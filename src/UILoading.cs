@@ -195,8 +195,7 @@ public class UILoading : IUIWidget
 		}
 		// Cached prefabs are only added if no earlier entry has the same path, avoiding duplicate
 		// loads.
-		string[] cachePrefabs = ResourceDef.CACHE_PREFAB;
-		foreach (string path in cachePrefabs)
+		foreach (string path in ResourceDef.CACHE_PREFAB)
 		{
 			if (assets.Count((PrefabPoolManager.PrefabLoadInfo a) => a.path.Equals(path)) == 0)
 			{

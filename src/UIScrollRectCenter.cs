@@ -95,15 +95,13 @@ public partial class UIScrollRectCenter : MonoBehaviour, IDragHandler, IBeginDra
        Vector3 v = _content.localPosition;
 		switch (Dir) {
 		case ScrollDir.Horizontal:
-			Vector3 pos = _content.localPosition;
 			// Lerp by speed*deltaTime is an exponential ease: at 10 and 60 fps each frame covers
 			// about a sixth of the remaining gap.
-			v.x = Mathf.Lerp (pos.x, _targetPos, MoveToCenterSpeed * Time.deltaTime);
+			v.x = Mathf.Lerp (_content.localPosition.x, _targetPos, MoveToCenterSpeed * Time.deltaTime);
 			_content.localPosition = v;
-			Vector3 pos2 = _content.localPosition;
 			// Done once within 0.01 units; the lerp alone only approaches the target and would
 			// keep centering forever.
-			if (Math.Abs (pos2.x - _targetPos) < 0.01f) {
+			if (Math.Abs (_content.localPosition.x - _targetPos) < 0.01f) {
 				_isCentering = false;
                     MoveFinish ();	
 			}
@@ -112,8 +110,7 @@ public partial class UIScrollRectCenter : MonoBehaviour, IDragHandler, IBeginDra
 		case ScrollDir.Vertical:
             
             v = _content.localPosition;
-            Vector3 pos3 = _content.localPosition;
-            v.y = Mathf.Lerp(pos3.y, _targetPos, MoveToCenterSpeed * Time.deltaTime);
+            v.y = Mathf.Lerp(_content.localPosition.y, _targetPos, MoveToCenterSpeed * Time.deltaTime);
 			_content.localPosition = v;
 			if (Math.Abs (_content.localPosition.y - _targetPos) < 0.01f) {
 				_isCentering = false;
@@ -225,8 +222,7 @@ public partial class UIScrollRectCenter : MonoBehaviour, IDragHandler, IBeginDra
 		// direction.
 		if (Dir == ScrollDir.Horizontal)
         {
-            Vector3 localPosition = _content.localPosition;
-            FindClosestChildPos(localPosition.x, out _preCenterIndex);
+            FindClosestChildPos(_content.localPosition.x, out _preCenterIndex);
 		} else if (Dir == ScrollDir.Vertical) {
 			FindClosestChildPos (_content.localPosition.y, out _preCenterIndex);
 		}
