@@ -1,10 +1,8 @@
 using Spine;
 using Spine.Unity;
 
-// Token: 0x0200155C RID: 5468
 public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 {
-	// Token: 0x0600CC4D RID: 52301 RVA: 0x003830A0 File Offset: 0x003812A0
 	private void Awake()
 	{
 		// The first skeleton animation is the entry clip and the second is the loop. With only one
@@ -33,7 +31,6 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 		}
 	}
 
-	// Token: 0x0600CC4E RID: 52302 RVA: 0x0038313C File Offset: 0x0038133C
 	public void Update()
 	{
 		// Until the entry clip is triggered, the current track is pinned to time zero every frame,
@@ -60,7 +57,6 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 		}
 	}
 
-	// Token: 0x0600CC50 RID: 52304 RVA: 0x003831F8 File Offset: 0x003813F8
 	public override void OnResizeItem(UIScrollRectCenter scrollView, float scaleFactor)
 	{
 		this.isDrag = scrollView.isDraging;
@@ -106,7 +102,6 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 		}
 	}
 
-	// Token: 0x0600CC51 RID: 52305 RVA: 0x003832F8 File Offset: 0x003814F8
 	private void AnimComplete(TrackEntry trackEntry)
 	{
 		bool flag = this.spinAnim;
@@ -133,32 +128,23 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 		}
 	}
 
-	// Token: 0x0600CC52 RID: 52306 RVA: 0x000023F4 File Offset: 0x000005F4
 	public override void OnMoveToCenter(UIScrollRectCenter scrollView)
 	{
 	}
 
-	// Token: 0x0400B46A RID: 46186
 	public SkeletonGraphic spinAnim;
 
-	// Token: 0x0400B46B RID: 46187
 	public bool IsHideInInitState = false;
 
-	// Token: 0x0400B46C RID: 46188
 	private bool isVisible = false;
 
-	// Token: 0x0400B46D RID: 46189
 	private float scaleFactor;
 
-	// Token: 0x0400B46E RID: 46190
 	private bool isDrag;
 
-	// Token: 0x0400B46F RID: 46191
 	private bool isShowAnim;
 
-	// Token: 0x0400B470 RID: 46192
 	private string COMMIN_ANIM = "feiru 1";
 
-	// Token: 0x0400B471 RID: 46193
 	private string LOOP_ANIM = "feiru xunhuan";
 }

@@ -2,16 +2,13 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-// Token: 0x02001589 RID: 5513
 public class UIUnlockLevel : IUIWidget
 {
-	// Token: 0x0600CD29 RID: 52521 RVA: 0x000044B7 File Offset: 0x000026B7
 	public override bool IsDialogPanel()
 	{
 		return true;
 	}
 
-	// Token: 0x0600CD2A RID: 52522 RVA: 0x00386CA4 File Offset: 0x00384EA4
 	private void Awake()
 	{
 		// Children are found by the TAG_LIST member names, so each member must match a child
@@ -22,7 +19,6 @@ public class UIUnlockLevel : IUIWidget
 		this.unlockText = this.GetChildComponent<Text>(UIUnlockLevel.TAG_LIST.Text_Unlock.ToString());
 	}
 
-	// Token: 0x0600CD2B RID: 52523 RVA: 0x00386D28 File Offset: 0x00384F28
 	public void Init(LevelInfo levelInfo)
 	{
 		this.SetText(UIUnlockLevel.TAG_LIST.Text_Title.ToString(), levelInfo.title);
@@ -90,31 +86,20 @@ public class UIUnlockLevel : IUIWidget
 		});
 	}
 
-	// Token: 0x0400B531 RID: 46385
 	private Text titleText;
 
-	// Token: 0x0400B532 RID: 46386
 	private RectTransform titleImg;
 
-	// Token: 0x0400B533 RID: 46387
 	private Text unlockText;
 
-	// Token: 0x0200158A RID: 5514
 	private enum TAG_LIST
 	{
-		// Token: 0x0400B535 RID: 46389
 		image_Title,
-		// Token: 0x0400B536 RID: 46390
 		Text_Title,
-		// Token: 0x0400B537 RID: 46391
 		Button_Close,
-		// Token: 0x0400B538 RID: 46392
 		Text_Unlock,
-		// Token: 0x0400B539 RID: 46393
 		Button_Left,
-		// Token: 0x0400B53A RID: 46394
 		Button_Right,
-		// Token: 0x0400B53B RID: 46395
 		Text_LevelPrice
 	}
 }
