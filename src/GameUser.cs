@@ -9,10 +9,10 @@ public class GameUser : BaseObserver
 	private void Awake()
 	{
 		// Each handler ignores arguments of another type and returns false.
-		this.SubscribeEvent(10003, new EventCallback(this.OnGameOver));
-		this.SubscribeEvent(10007, new EventCallback(this.OnBuyGoods));
-		this.SubscribeEvent(10008, new EventCallback(this.OnUnlockLevel));
-		this.SubscribeEvent(10013, new EventCallback(this.OnBuyVitalityInfinity));
+		this.SubscribeEvent(ActionEventDefine.EVENT_ID_GAME_FINISH, this.OnGameOver);
+		this.SubscribeEvent(ActionEventDefine.EVENT_ID_BUY_GOODS, this.OnBuyGoods);
+		this.SubscribeEvent(ActionEventDefine.EVENT_ID_UNLOCK_LEVEL, this.OnUnlockLevel);
+		this.SubscribeEvent(ActionEventDefine.EVENT_ID_BUY_VITALITY_INFINITY, this.OnBuyVitalityInfinity);
 	}
 
 	private bool OnBuyVitalityInfinity(IEvent evt)
@@ -153,8 +153,7 @@ public class GameUser : BaseObserver
 	private bool OnGameOver(IEvent evt)
 	{
 		GameFinishArg gameFinishArg = evt.Args as GameFinishArg;
-		bool flag = gameFinishArg != null;
-		if (flag)
+		if (gameFinishArg != null)
 		{
 			this.HandleGameOver(gameFinishArg);
 		}
@@ -168,32 +167,25 @@ public class GameUser : BaseObserver
 
 	private void HandleGameOver(GameFinishArg info)
 	{
-		LevelInfo info2 = info.info;
+		LevelInfo levelInfo = info.info;
 		// Progress is recorded whether or not the level was finished. Rewards come only on finish,
 		// and a perfect run adds the level's own rewards on top.
-		UserLevel level = this.UserInfo.GetLevel(info2.TypeId, (int)info2.curDifficulty);
-		bool flag = level != null;
-		if (flag)
+		UserLevel level = this.UserInfo.GetLevel(levelInfo.TypeId, (int)levelInfo.curDifficulty);
+		if (level != null)
 		{
-			level.UpdateInfo(info2.TypeId, info.process, (int)info2.curDifficulty);
+			level.UpdateInfo(levelInfo.TypeId, info.process, (int)levelInfo.curDifficulty);
 		}
-		bool isFinish = info.isFinish;
-		if (isFinish)
+		if (info.isFinish)
 		{
 			this.ClaimReward(info.CurrencyGetList.ToArray());
-			bool flag2 = info2.isPerfectComplete();
-			if (flag2)
+			if (levelInfo.isPerfectComplete())
 			{
-				List<GameConfigReward> rewards = info2.rewards;
-				this.ClaimReward(rewards.ToArray());
+				this.ClaimReward(levelInfo.rewards.ToArray());
 			}
 		}
-		bool flag3 = MonoBehaviourSingleton<GuideManager>.GetSingleton().IsPassOperationGuide();
-		if (flag3)
+		if (MonoBehaviourSingleton<GuideManager>.GetSingleton().IsPassOperationGuide())
 		{
-			// A new int[1] holds the single guide id 0.
-			int[] passedIds = new int[1];
-			this.SetPassedGuideId(passedIds);
+			this.SetPassedGuideId(GuideManager.GUIDE_OPERATION_ID);
 		}
 	}
 
@@ -250,8 +242,7 @@ public class GameUser : BaseObserver
 		this.lastLoginId = Convert.ToInt64(PlayerPrefs.GetString(GameUser.USER_SAVE_DATA_LAST_LOGIN_ID, "0"));
 		this.loginTime = GameUtil.currentMilliseconds();
 		// An id of 0, the default, means no saved user.
-		bool flag = this.lastLoginId == 0L;
-		if (flag)
+		if (this.lastLoginId == 0L)
 		{
 			this.CreateNewUser();
 		}
@@ -265,19 +256,13 @@ public class GameUser : BaseObserver
 	public bool SetDataVersion(int version)
 	{
 		// Returns true and persists only when the version actually changed.
-		bool flag = this.DataVersion != version;
-		bool result;
-		if (flag)
+		if (this.DataVersion != version)
 		{
 			this.DataVersion = version;
 			PlayerPrefs.SetInt(GameUser.DATA_VERSION, version);
-			result = true;
+			return true;
 		}
-		else
-		{
-			result = false;
-		}
-		return result;
+		return false;
 	}
 
 	public void HandleAfterLogin()
@@ -286,20 +271,18 @@ public class GameUser : BaseObserver
 		// AMOUNT_PER_RECOVERY 1 and 1000 s away give 3 points, with 100 s carried into
 		// vitalityTime.
 		long num = (GameUtil.currentMilliseconds() - this.UserInfo.lastExitTime) / 1000L;
-		long num2 = num / GameConfig.getConfig().constants.RECOVERY_TIME * GameConfig.getConfig().constants.AMOUNT_PER_RECOVERY;
+		long recovered = num / GameConfig.getConfig().constants.RECOVERY_TIME * GameConfig.getConfig().constants.AMOUNT_PER_RECOVERY;
 		this.vitalityTime = (float)(num % GameConfig.getConfig().constants.RECOVERY_TIME);
-		bool flag = !this.IsVitalityFull();
-		if (flag)
+		if (!this.IsVitalityFull())
 		{
 			// The gain is capped at the maximum.
-			bool flag2 = num2 >= (long)(this.UserInfo.MaxVitality - this.UserInfo.vitality);
-			if (flag2)
+			if (recovered >= (long)(this.UserInfo.MaxVitality - this.UserInfo.vitality))
 			{
 				this.UserInfo.vitality = this.UserInfo.MaxVitality;
 			}
 			else
 			{
-				this.UserInfo.RecoveryVitality((int)num2, false);
+				this.UserInfo.RecoveryVitality((int)recovered, false);
 			}
 		}
 		bool flag3 = this.HaveInfinityVitality();
@@ -321,18 +304,12 @@ public class GameUser : BaseObserver
 
 	public long getVitalityTime()
 	{
-		bool flag = !this.IsVitalityFull();
-		long result;
-		if (flag)
+		if (!this.IsVitalityFull())
 		{
 			// This is the number of seconds until the next recovery.
-			result = GameConfig.getConfig().constants.RECOVERY_TIME - (long)this.vitalityTime;
+			return GameConfig.getConfig().constants.RECOVERY_TIME - (long)this.vitalityTime;
 		}
-		else
-		{
-			result = 0L;
-		}
-		return result;
+		return 0L;
 	}
 
 	public long getInfinityTime()
@@ -355,11 +332,9 @@ public class GameUser : BaseObserver
 	{
 		// Recovery advances on fixedDeltaTime. Reaching RECOVERY_TIME adds one batch and resets to
 		// 0, dropping any overshoot.
-		bool flag = this.isLogin && !this.IsVitalityFull();
-		if (flag)
+		if (this.isLogin && !this.IsVitalityFull())
 		{
-			bool flag2 = this.vitalityTime >= (float)GameConfig.getConfig().constants.RECOVERY_TIME;
-			if (flag2)
+			if (this.vitalityTime >= (float)GameConfig.getConfig().constants.RECOVERY_TIME)
 			{
 				this.UserInfo.RecoveryVitality(GameConfig.getConfig().constants.AMOUNT_PER_RECOVERY, false);
 				this.vitalityTime = 0f;
@@ -383,25 +358,23 @@ public class GameUser : BaseObserver
 
 	public void ClaimReward(params GameConfigReward[] rewards)
 	{
-		foreach (GameConfigReward gameConfigReward in rewards)
+		foreach (GameConfigReward reward in rewards)
 		{
 			// Vitality rewards go to RecoveryVitality, the note type goes to currency, and every
 			// other type becomes an item. The data is saved once after the whole batch.
-			bool flag = gameConfigReward.typeId == GameConfig.getConfig().constants.TYPE_VITALITY;
-			if (flag)
+			if (reward.typeId == GameConfig.getConfig().constants.TYPE_VITALITY)
 			{
-				this.UserInfo.RecoveryVitality(gameConfigReward.value, false);
+				this.UserInfo.RecoveryVitality(reward.value, false);
 			}
 			else
 			{
-				bool flag2 = gameConfigReward.typeId == GameConfig.getConfig().constants.TYPE_NOTE;
-				if (flag2)
+				if (reward.typeId == GameConfig.getConfig().constants.TYPE_NOTE)
 				{
-					this.UserInfo.AddCurrency(gameConfigReward.typeId, gameConfigReward.value);
+					this.UserInfo.AddCurrency(reward.typeId, reward.value);
 				}
 				else
 				{
-					this.UserInfo.AddItem(gameConfigReward.typeId, gameConfigReward.value);
+					this.UserInfo.AddItem(reward.typeId, reward.value);
 				}
 			}
 		}
@@ -425,13 +398,11 @@ public class GameUser : BaseObserver
 	public UserSettingInfo GetGameSetting()
 	{
 		// A placeholder user with id 0 lets settings be read before login.
-		bool flag = this.UserInfo == null;
-		if (flag)
+		if (this.UserInfo == null)
 		{
 			this.UserInfo = new UserInfo(0L);
 		}
-		bool flag2 = this.UserInfo.setting == null;
-		if (flag2)
+		if (this.UserInfo.setting == null)
 		{
 			this.UserInfo.setting = new UserSettingInfo();
 		}
@@ -478,8 +449,7 @@ public class GameUser : BaseObserver
 
 	public void SetPassedGuideId(params int[] passedIds)
 	{
-		List<int> list = passedIds.ToList<int>();
-		list.ForEach(delegate(int c)
+		passedIds.ToList().ForEach(delegate(int c)
 		{
 			this.UserInfo.passedGuideIds.Add(c);
 		});
@@ -496,18 +466,15 @@ public class GameUser : BaseObserver
 		// Quality 0 and 1 run at 30 fps and 2 at 60. Any other value leaves the frame rate as it
 		// is.
 		QualitySettings.SetQualityLevel(this.UserInfo.setting.quality);
-		bool flag = this.UserInfo.setting.quality == 0;
-		if (flag)
+		if (this.UserInfo.setting.quality == 0)
 		{
 			Application.targetFrameRate = 30;
 		}
-		bool flag2 = this.UserInfo.setting.quality == 1;
-		if (flag2)
+		if (this.UserInfo.setting.quality == 1)
 		{
 			Application.targetFrameRate = 30;
 		}
-		bool flag3 = this.UserInfo.setting.quality == 2;
-		if (flag3)
+		if (this.UserInfo.setting.quality == 2)
 		{
 			Application.targetFrameRate = 60;
 		}
@@ -517,8 +484,7 @@ public class GameUser : BaseObserver
 	{
 		// The value cycles through 0, 1 and 2.
 		this.UserInfo.setting.quality++;
-		bool flag = this.UserInfo.setting.quality >= 3;
-		if (flag)
+		if (this.UserInfo.setting.quality >= 3)
 		{
 			this.UserInfo.setting.quality = 0;
 		}
