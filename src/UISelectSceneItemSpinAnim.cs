@@ -10,12 +10,10 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 		// defaults stay.
 		this.spinAnim = base.GetComponent<SkeletonGraphic>();
 		ExposedList<Spine.Animation> animations = this.spinAnim.SkeletonData.Animations;
-		bool flag = animations.Items.Length > 0;
-		if (flag)
+		if (animations.Items.Length > 0)
 		{
 			this.COMMIN_ANIM = animations.Items[0].Name;
-			bool flag2 = animations.Items.Length > 1;
-			if (flag2)
+			if (animations.Items.Length > 1)
 			{
 				this.LOOP_ANIM = animations.Items[1].Name;
 			}
@@ -24,8 +22,7 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 				this.LOOP_ANIM = string.Empty;
 			}
 		}
-		bool isHideInInitState = this.IsHideInInitState;
-		if (isHideInInitState)
+		if (this.IsHideInInitState)
 		{
 			this.AddCanvasGroup();
 		}
@@ -36,19 +33,15 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 		// Until the entry clip is triggered, the current track is pinned to time zero every frame,
 		// which holds the first frame. Items flagged to hide start hidden, and this is applied
 		// only once.
-		bool flag = this.spinAnim && !this.isShowAnim;
-		if (flag)
+		if (this.spinAnim && !this.isShowAnim)
 		{
-			bool flag2 = this.spinAnim.AnimationState.GetCurrent(0) != null;
-			if (flag2)
+			if (this.spinAnim.AnimationState.GetCurrent(0) != null)
 			{
 				this.spinAnim.AnimationState.GetCurrent(0).TrackTime = 0f;
 			}
-			bool isHideInInitState = this.IsHideInInitState;
-			if (isHideInInitState)
+			if (this.IsHideInInitState)
 			{
-				bool flag3 = this.isVisible;
-				if (flag3)
+				if (this.isVisible)
 				{
 					this.isVisible = false;
 					this.SetVisible(false);
@@ -61,17 +54,14 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 	{
 		this.isDrag = scrollView.isDraging;
 		// Nothing runs unless scaleFactor changed since the last call.
-		bool flag = this.scaleFactor == scaleFactor;
-		if (!flag)
+		if (this.scaleFactor != scaleFactor)
 		{
 			this.scaleFactor = scaleFactor;
 			// Below 0.25 the entry clip plays once from frame zero and AnimComplete chains the
 			// loop. Removing the handler before adding it keeps exactly one subscription.
-			bool flag2 = scaleFactor < 0.25f;
-			if (flag2)
+			if (scaleFactor < 0.25f)
 			{
-				bool flag3 = !this.isShowAnim;
-				if (flag3)
+				if (!this.isShowAnim)
 				{
 					this.isShowAnim = true;
 					Spine.AnimationState animationState = this.spinAnim.AnimationState;
@@ -88,14 +78,13 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 			{
 				// Leaving that range rewinds to the entry clip without the completion handler, and
 				// Update then holds it at time zero.
-				bool flag5 = this.isShowAnim;
-				if (flag5)
+				if (this.isShowAnim)
 				{
 					this.isShowAnim = false;
-					Spine.AnimationState animationState2 = this.spinAnim.AnimationState;
-					animationState2.ClearTracks();
-					animationState2.SetAnimation(0, this.COMMIN_ANIM, false);
-					animationState2.Complete -= this.AnimComplete;
+					Spine.AnimationState animationState = this.spinAnim.AnimationState;
+					animationState.ClearTracks();
+					animationState.SetAnimation(0, this.COMMIN_ANIM, false);
+					animationState.Complete -= this.AnimComplete;
 					this.spinAnim.AnimationState.GetCurrent(0).TrackTime = 0f;
 				}
 			}
@@ -104,18 +93,15 @@ public class UISelectSceneItemSpinAnim : IUIScrollRectItem
 
 	private void AnimComplete(TrackEntry trackEntry)
 	{
-		bool flag = this.spinAnim;
-		if (flag)
+		if (this.spinAnim)
 		{
 			Spine.AnimationState animationState = this.spinAnim.AnimationState;
-			bool flag2 = animationState != null;
-			if (flag2)
+			if (animationState != null)
 			{
 				// The loop is also stored as startingAnimation, so a reinitialised skeleton starts
 				// on it.
 				this.spinAnim.startingAnimation = this.LOOP_ANIM;
-				bool flag3 = string.IsNullOrEmpty(this.LOOP_ANIM);
-				if (flag3)
+				if (string.IsNullOrEmpty(this.LOOP_ANIM))
 				{
 					// With no loop clip, the track mixes out to empty over 0.1 s.
 					animationState.SetEmptyAnimation(0, 0.1f);

@@ -18,8 +18,7 @@ public class UserCurrency : InfoBase
 		// Negative values are stored as 0.
 		value = Math.Max(0, value);
 		// The config is looked up again only when the type changes or none is cached yet.
-		bool flag = this.typeId != typeId || this.config == null;
-		if (flag)
+		if (this.typeId != typeId || this.config == null)
 		{
 			this.config = MonoBehaviourSingleton<GameConfig>.GetSingleton().getCurrency(typeId);
 		}
