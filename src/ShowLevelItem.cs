@@ -43,21 +43,21 @@ public class ShowLevelItem : IUIWidget
 		// explicitly because it is no longer a child.
 		cameraNode.SetParent(null, worldPositionStays: true);
 		cameraNode.localScale = Vector3.one;
-		int num = (int)GetChildComponent<RawImage>(TAG_LIST.RawImage.ToString()).rectTransform.rect.width;
+		int width = (int)GetChildComponent<RawImage>(TAG_LIST.RawImage.ToString()).rectTransform.rect.width;
 		Rect rect = GetChildComponent<RawImage>(TAG_LIST.RawImage.ToString()).rectTransform.rect;
 		// Texture size follows the RawImage rect in whole pixels, e.g. a 300.6 x 200.2 rect gives
 		// 300 x 200, with a 16-bit depth buffer.
-		RenderTexture temporary = RenderTexture.GetTemporary(num, (int)rect.height, 16);
+		RenderTexture temporary = RenderTexture.GetTemporary(width, (int)rect.height, 16);
 		// Released in OnDestroy.
 		renderTexture = temporary;
 		GetChildComponent<RawImage>(TAG_LIST.RawImage.ToString()).texture = temporary;
-		Camera component = cameraNode.GetComponent<Camera>();
-		if ((bool)component)
+		Camera camera = cameraNode.GetComponent<Camera>();
+		if (camera)
 		{
-			component.targetTexture = temporary;
+			camera.targetTexture = temporary;
 			// Only the UIModel layer is drawn, so item prefabs must be moved onto that layer (see
 			// SetItemInfo) to appear.
-			component.cullingMask = 1 << LayerMask.NameToLayer(ResourceDef.Layer_ENUM.UIModel.ToString());
+			camera.cullingMask = 1 << LayerMask.NameToLayer(ResourceDef.Layer_ENUM.UIModel.ToString());
 		}
 	}
 
@@ -68,22 +68,22 @@ public class ShowLevelItem : IUIWidget
 
 	private void OnEnable()
 	{
-		Camera component = cameraNode.GetComponent<Camera>();
-		if ((bool)component)
+		Camera camera = cameraNode.GetComponent<Camera>();
+		if (camera)
 		{
-			component.enabled = true;
+			camera.enabled = true;
 		}
 	}
 
 	private void OnDisable()
 	{
-		Camera component = cameraNode.GetComponent<Camera>();
-		if ((bool)component && component.isActiveAndEnabled)
+		Camera camera = cameraNode.GetComponent<Camera>();
+		if (camera && camera.isActiveAndEnabled)
 		{
 			// One last render before disabling keeps the texture showing the current frame instead
 			// of stale content when re-enabled.
-			component.Render();
-			component.enabled = false;
+			camera.Render();
+			camera.enabled = false;
 		}
 	}
 
@@ -98,24 +98,24 @@ public class ShowLevelItem : IUIWidget
 		// contain every item's typeId or the lookup throws.
 		for (int i = 0; i < 3; i++)
 		{
-			Transform childComponent = GetChildComponent<Transform>(((TAG_LEVEL_ITEM)i).ToString());
+			Transform slot = GetChildComponent<Transform>(((TAG_LEVEL_ITEM)i).ToString());
 			if (i < info.LevelItems.Count)
 			{
-				GameConfigLevelItem gameConfigLevelItem = info.LevelItems[i];
-				bool isUnlock = itemUnlocks[gameConfigLevelItem.typeId];
-				Show(childComponent.gameObject, bVisible: true);
-				SetItemInfo(childComponent, gameConfigLevelItem, isUnlock);
+				GameConfigLevelItem item = info.LevelItems[i];
+				bool isUnlock = itemUnlocks[item.typeId];
+				Show(slot.gameObject, bVisible: true);
+				SetItemInfo(slot, item, isUnlock);
 			}
 			else
 			{
-				Show(childComponent.gameObject, bVisible: false);
+				Show(slot.gameObject, bVisible: false);
 			}
 		}
 	}
 
 	private void OnDestroy()
 	{
-		if ((bool)cameraNode)
+		if (cameraNode)
 		{
 			Object.Destroy(cameraNode.gameObject);
 		}
@@ -128,13 +128,13 @@ public class ShowLevelItem : IUIWidget
 		{
 			return;
 		}
-		GameObject gameObject = GameUIUtil.setPrefebOnParent(info.prefab, itemRoot, ClearPrefabParam: true);
-		if ((bool)gameObject)
+		GameObject itemObj = GameUIUtil.setPrefebOnParent(info.prefab, itemRoot, ClearPrefabParam: true);
+		if (itemObj)
 		{
-			GameUIUtil.SetTransformsLayer(gameObject.transform, ResourceDef.Layer_ENUM.UIModel.ToString());
+			GameUIUtil.SetTransformsLayer(itemObj.transform, ResourceDef.Layer_ENUM.UIModel.ToString());
 			// Only a child named "Model" spins, at 100 degrees per second around the up axis.
-			Transform child = GameUIUtil.GetChild(gameObject.transform, "Model");
-			if ((bool)child)
+			Transform child = GameUIUtil.GetChild(itemObj.transform, TagModel);
+			if (child)
 			{
 				AutoMoveAndRotate autoMoveAndRotate = child.GetComponent<AutoMoveAndRotate>();
 				if (!autoMoveAndRotate)
@@ -142,17 +142,16 @@ public class ShowLevelItem : IUIWidget
 					autoMoveAndRotate = child.gameObject.AddComponent<AutoMoveAndRotate>();
 				}
 				autoMoveAndRotate.rotateDegreesPerSecond = new AutoMoveAndRotate.Vector3andSpace();
-				autoMoveAndRotate.rotateDegreesPerSecond.value = Vector3.up * 100f;
+				autoMoveAndRotate.rotateDegreesPerSecond.value = Vector3.up * ITEM_ROTATE_SPEED;
 			}
 			// Locked items are drawn black per material; unlocked items keep their prefab
 			// materials.
 			if (!isUnlock)
 			{
-				List<MeshRenderer> componentsInChildren = GameUtil.GetComponentsInChildren<MeshRenderer>(gameObject.transform);
-				componentsInChildren.ForEach(delegate(MeshRenderer r)
+				List<MeshRenderer> renderers = GameUtil.GetComponentsInChildren<MeshRenderer>(itemObj.transform);
+				renderers.ForEach(delegate(MeshRenderer r)
 				{
-					Material[] materials = r.materials;
-					foreach (Material material in materials)
+					foreach (Material material in r.materials)
 					{
 						GameUIUtil.setMashRendererBlack(r.transform, !isUnlock, material);
 					}

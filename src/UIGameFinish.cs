@@ -59,10 +59,10 @@ public class UIGameFinish : IUIWidget {
 			Show(((TAG_CROWN_LIGTH)i).ToString(), false);
 		}
 		lightUI = GameUIUtil.setPrefebOnParent("UI/UILight", MonoBehaviourSingleton<UISystem>.GetSingleton().transform, true);
-		Light componentInChildren = GameUtil.GetComponentInChildren<Light>(lightUI.transform);
+		Light light = GameUtil.GetComponentInChildren<Light>(lightUI.transform);
 		// The light affects only the UIModel layer, so it lights the 3D item models without
 		// touching the game scene.
-		componentInChildren.cullingMask = 1 << LayerMask.NameToLayer(ResourceDef.Layer_ENUM.UIModel.ToString());
+		light.cullingMask = 1 << LayerMask.NameToLayer(ResourceDef.Layer_ENUM.UIModel.ToString());
 		levels = MonoBehaviourSingleton<LevelManager>.GetSingleton().Levels;
 	}
 
@@ -91,7 +91,7 @@ public class UIGameFinish : IUIWidget {
 		base.Anim.SetTrigger(AnimParam.showItem.ToString());
 		// Without an AnimateEvent nothing would ever set isAnimOver, so the sequence stops here
 		// instead of waiting forever.
-		if (!(animEvent != null))
+		if (animEvent == null)
 		{
 			yield break;
 		}
@@ -106,25 +106,24 @@ public class UIGameFinish : IUIWidget {
 			Transform levelItem = uiLevelItem.GetLevelItem(i);
 			Show(levelItem.gameObject, true);
 			// Only the level's own slots (at most three) are shown.
-			bool itemUnlockInfo = itemUnlockInfos[i];
-			if (itemUnlockInfo)
+			if (itemUnlockInfos[i])
 			{
 				StartCoroutine(ShowItemEffect(i, i));
 				// Only unlocked items add the delay, so with two unlocked items the crowns start 0
 				// s and 0.5 s in.
-				yield return new WaitForSeconds(0.5f);
+				yield return new WaitForSeconds(SHOW_LEVEL_ITEM_EFFECT_DT);
 			}
 		}
-		yield return new WaitForSeconds(1.5f);
+		yield return new WaitForSeconds(SHOW_LEVEL_ITEM_EFFECT_WAIT_TIME);
 		if (isPerfectComplete)
 		{
 			Show(TAG_LIST.perfactCrown.ToString(), true);
-			UIFadeEffect uIFadeEffect = AddChildComponent<UIFadeEffect>(TAG_LIST.perfactCrown.ToString());
-			uIFadeEffect.PlayAnim(true, 2f);
+			UIFadeEffect crownFade = AddChildComponent<UIFadeEffect>(TAG_LIST.perfactCrown.ToString());
+			crownFade.PlayAnim(true, 2f);
 			yield return StartCoroutine(ShowExtraRewardEffect());
 		}
-		UIFadeEffect uIFadeEffect2 = uiLevelItem.gameObject.AddComponent<UIFadeEffect>();
-		uIFadeEffect2.PlayAnim(false, 0.5f);
+		UIFadeEffect itemGroupFade = uiLevelItem.gameObject.AddComponent<UIFadeEffect>();
+		itemGroupFade.PlayAnim(false, 0.5f);
 		base.Anim.SetTrigger(AnimParam.nextmusic.ToString());
 	}
 
@@ -136,7 +135,7 @@ public class UIGameFinish : IUIWidget {
 	{
 		Transform flyObj = GetChildComponent<Transform>(((TAG_ITEM_GET_EFFECT)itemIndex).ToString());
 		Transform targetItem = GetChildComponent<Transform>(((TAG_CROWN_LIGTH)crownIndex).ToString());
-		return ShowItemEffect(flyObj, targetItem, 1.5f);
+		return ShowItemEffect(flyObj, targetItem, FLY_TO_TARGET_TIME);
 	}
 
 	public IEnumerator MoveItemToTarget(Transform flyObj, Transform targetItem, float time)
@@ -144,14 +143,13 @@ public class UIGameFinish : IUIWidget {
 		// Path to the target in three legs: two randomly offset waypoints at one third and two
 		// thirds of the vertical distance, then the target itself. Example: from y 0 to y 300 the
 		// waypoints sit near y 100 and y 200, each within ±50.
-		float num = targetItem.position.y - flyObj.position.y;
+		float distanceY = targetItem.position.y - flyObj.position.y;
 		List<Vector3> pathObjs = new List<Vector3>();
-		pathObjs.Add(new Vector3(flyObj.position.x + (float)Random.Range(-100, 100), flyObj.position.y + num / 3f + (float)Random.Range(-50, 50), flyObj.position.z));
-		pathObjs.Add(new Vector3(flyObj.position.x + (float)Random.Range(-200, 200), flyObj.position.y + num * 2f / 3f + (float)Random.Range(-50, 50), flyObj.position.z));
+		pathObjs.Add(new Vector3(flyObj.position.x + (float)Random.Range(-100, 100), flyObj.position.y + distanceY / 3f + (float)Random.Range(-50, 50), flyObj.position.z));
+		pathObjs.Add(new Vector3(flyObj.position.x + (float)Random.Range(-200, 200), flyObj.position.y + distanceY * 2f / 3f + (float)Random.Range(-50, 50), flyObj.position.z));
 		// The flying object keeps its own z so it stays on its canvas depth.
 		pathObjs.Add(new Vector3(targetItem.position.x, targetItem.position.y, flyObj.position.z));
-		List<Vector3> path = pathObjs;
-		iTween.MoveTo(flyObj.gameObject, time, path.ToArray(), iTween.EaseType.linear);
+		iTween.MoveTo(flyObj.gameObject, time, pathObjs.ToArray(), iTween.EaseType.linear);
 		// The wait matches the tween length, so callers can yield on this coroutine to know when
 		// the object has arrived.
 		yield return new WaitForSeconds(time);
@@ -162,7 +160,7 @@ public class UIGameFinish : IUIWidget {
 		Transform flyObj = GetChildComponent<Transform>(TAG_LIST.ExtraRewardEffect.ToString());
 		Transform targetItem = GetChildComponent<Transform>(TAG_LIST.image_NoteBg.ToString());
 		Show(TAG_LIST.ExtraRewardEffect.ToString(), true);
-		yield return StartCoroutine(ShowItemEffect(flyObj, targetItem, 1.5f));
+		yield return StartCoroutine(ShowItemEffect(flyObj, targetItem, FLY_TO_TARGET_TIME));
 		// Counts the note text up from getNote to getNote plus every note reward of the level over
 		// 1 s. Example: 40 collected with a 10-note reward shows 40 up to 50.
 		int fromValue = getNote;
@@ -176,7 +174,7 @@ public class UIGameFinish : IUIWidget {
 		});
 		int finishValue = getNote + extraReward;
 		float curValue = fromValue;
-		float totalTime = 1f;
+		float totalTime = SHOW_EXTRA_REWARD_TIME;
 		float time = 0f;
 		while (time <= totalTime)
 		{
@@ -202,7 +200,7 @@ public class UIGameFinish : IUIWidget {
 		AnimateEvent animEvent = effExplode.GetComponent<AnimateEvent>();
 		// With no AnimateEvent on the explode effect there is nothing to wait for, so the target
 		// is revealed at once.
-		if ((bool)animEvent)
+		if (animEvent)
 		{
 			bool isAnimOver = false;
 			animEvent.onAnimateFinish = delegate
@@ -237,14 +235,14 @@ public class UIGameFinish : IUIWidget {
 		totalNote = gameOverArg.totalNote;
 		SetText(TAG_LIST.Text_Title.ToString(), levelInfo.title);
 		SetText(TAG_LIST.Text_Note.ToString(), $"{getNote}/{totalNote}");
-		GameObject gameObject = Object.Instantiate(GameUIUtil.getPrefeb<GameObject>(levelInfo.coverImgPath), Child[TAG_LIST.ImgCover.ToString()].transform);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.GetComponentInChildren<Text>().text = levelInfo.title;
+		GameObject cover = Object.Instantiate(GameUIUtil.getPrefeb<GameObject>(levelInfo.coverImgPath), Child[TAG_LIST.ImgCover.ToString()].transform);
+		cover.transform.localPosition = Vector3.zero;
+		cover.transform.localScale = Vector3.one;
+		cover.GetComponentInChildren<Text>().text = levelInfo.title;
 		// The intro animation first fires onAnimateFinish, which starts cdmove; that animation
 		// then fires onAnimateSpecial, which removes the cover and either plays the item sequence
 		// or goes straight to nextmusic.
-		if ((bool)animEvent)
+		if (animEvent)
 		{
 			animEvent.onAnimateFinish = delegate
 			{
@@ -252,7 +250,7 @@ public class UIGameFinish : IUIWidget {
 			};
 			animEvent.onAnimateSpecial = delegate
 			{
-				Destroy(gameObject);
+				Destroy(cover);
 				// Items already perfected or with no unlock info skip the fly-in; the crowns are
 				// then lit only when the level was already perfect.
 				if (!gameOverArg.AlreadyPerfectCompleteLevel && gameOverArg.LevelItemUnlockinfo.Count > 0)
