@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,45 +40,30 @@ public class UISetting : IUIWidget
 	{
 		Anim = GetComponent<Animator>();
 		setting = BaseObserver.GetSingleton<GameUser>().GetGameSetting();
-		List<string> list = new List<string>();
-		string[] names = Enum.GetNames(typeof(TAG_LIST));
-		foreach (string text in names)
+		List<string> childNames = new List<string>();
+		foreach (string tagName in Enum.GetNames(typeof(TAG_LIST)))
 		{
 			// Every tag must have all four children in the prefab because they are installed by
 			// name.
-			list.Add(text + "Group");
-			list.Add(text + "Btn");
-			list.Add(text + "BtnLabel");
-			list.Add(text + "Title");
+			childNames.Add(tagName + GROUP_AFFIX);
+			childNames.Add(tagName + BTN_AFFIX);
+			childNames.Add(tagName + BTN_LB_AFFIX);
+			childNames.Add(tagName + TITLE_AFFIX);
 		}
-		Install(list.ToArray());
+		Install(childNames.ToArray());
 		RefreshSetting();
-		gameHelper = Child[TAG_LIST.GameHelper.ToString() + "Group"];
-		AnimateEvent component = GetComponent<AnimateEvent>();
-		component.onAnimateFinish = delegate
+		gameHelper = Child[TAG_LIST.GameHelper.ToString() + GROUP_AFFIX];
+		AnimateEvent animEvent = GetComponent<AnimateEvent>();
+		animEvent.onAnimateFinish = delegate
 		{
 		};
 	}
 
 	private void RefreshSetting()
 	{
-		Array values = Enum.GetValues(typeof(TAG_LIST));
-		IEnumerator enumerator = values.GetEnumerator();
-		try
+		foreach (TAG_LIST tag in Enum.GetValues(typeof(TAG_LIST)))
 		{
-			while (enumerator.MoveNext())
-			{
-				TAG_LIST tag = (TAG_LIST)enumerator.Current;
-				InitSettingItem(tag);
-			}
-		}
-		finally
-		{
-			IDisposable disposable;
-			if ((disposable = enumerator as IDisposable) != null)
-			{
-				disposable.Dispose();
-			}
+			InitSettingItem(tag);
 		}
 	}
 
@@ -89,40 +73,40 @@ public class UISetting : IUIWidget
 	/// </summary>
 	private void InitSettingItem(TAG_LIST tag)
 	{
-		string tag2 = tag + "Group";
-		string text = tag + "Btn";
-		string key = tag + "BtnLabel";
-		string text2 = string.Empty;
+		string groupName = tag + GROUP_AFFIX;
+		string btnName = tag + BTN_AFFIX;
+		string labelName = tag + BTN_LB_AFFIX;
+		string label = string.Empty;
 		Action action = null;
 		// Every TAG_LIST name needs a config entry, since config is dereferenced without a null
 		// check.
 		GameConfigSetting config = MonoBehaviourSingleton<GameConfig>.GetSingleton().getSetting(tag.ToString());
-		bool flag = true;
+		bool isEnabled = true;
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			flag = config.enableAndroid;
+			isEnabled = config.enableAndroid;
 		}
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			flag = config.enableIos;
+			isEnabled = config.enableIos;
 		}
 		if (config.onlyDebug)
 		{
-			flag = GameUtil.isDebugBuild();
+			isEnabled = GameUtil.isDebugBuild();
 		}
-		if (!flag)
+		if (!isEnabled)
 		{
-			Show(tag2, bVisible: false);
+			Show(groupName, bVisible: false);
 			return;
 		}
 		switch (tag)
 		{
 		case TAG_LIST.Quality:
-			text2 = ((ResourceDef.TAG_QUALITY)setting.quality).ToString();
+			label = ((ResourceDef.TAG_QUALITY)setting.quality).ToString();
 			action = BaseObserver.GetSingleton<GameUser>().ChangeQuality;
 			break;
 		case TAG_LIST.GameHelper:
-			text2 = ((!setting.enableActionHint) ? "LB_CLOSE" : "LB_OPEN");
+			label = ((!setting.enableActionHint) ? "LB_CLOSE" : "LB_OPEN");
 			action = BaseObserver.GetSingleton<GameUser>().ToggleActionHint;
 			break;
 		case TAG_LIST.Language:
@@ -142,7 +126,7 @@ public class UISetting : IUIWidget
 		case TAG_LIST.About:
 			break;
 		case TAG_LIST.AI:
-			text2 = ((!MonoBehaviourSingleton<hawk.Debugger>.GetSingleton().DebugOpenAI) ? "LB_CLOSE" : "LB_OPEN");
+			label = ((!MonoBehaviourSingleton<hawk.Debugger>.GetSingleton().DebugOpenAI) ? "LB_CLOSE" : "LB_OPEN");
 			action = delegate
 			{
 				MonoBehaviourSingleton<hawk.Debugger>.GetSingleton().ToggleOpenAI();
@@ -155,14 +139,14 @@ public class UISetting : IUIWidget
 			};
 			break;
 		}
-		if (!string.IsNullOrEmpty(text2))
+		if (!string.IsNullOrEmpty(label))
 		{
-			SetText(key, text2);
+			SetText(labelName, label);
 		}
 		// The old listener is removed first because RefreshSetting runs again after every click
 		// and would otherwise stack handlers.
-		RemoveButtonOnClick(text);
-		AddButtonOnClick(text, delegate
+		RemoveButtonOnClick(btnName);
+		AddButtonOnClick(btnName, delegate
 		{
 			if (action != null)
 			{
