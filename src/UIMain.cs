@@ -209,7 +209,7 @@ public class UIMain : IUIWidget
 
             // This check runs on every open of the selection page, so the tutorial video can load
             // more than once.
-            if (MonoBehaviourSingleton<GuideManager>.GetSingleton().IsStartGuide(2))
+            if (MonoBehaviourSingleton<GuideManager>.GetSingleton().IsStartGuide(GuideManager.GUIDE_FIRST_HINT))
             {
                 MonoBehaviourSingleton<UISystem>.GetSingleton().LoadWidget<UITutorialFirstEnter>("UI/UI_TutorialVideo", string.Empty, false);
             }

@@ -100,7 +100,7 @@ public class UISelectScene : IUIWidget
                     // Unlocked but out of energy opens the purchase dialog instead of starting.
                     if (BaseObserver.GetSingleton<GameUser>().IsVitalityEmpty())
                     {
-                        OpenPayListArg arg = new OpenPayListArg(4);
+                        OpenPayListArg arg = new OpenPayListArg(PayType.VITALITY);
                         arg.SendEvent(0);
                     }
                     else

@@ -115,7 +115,7 @@ public class UIShopSkin : UIShopBase
         if (skinItems != null)
         {
             // Event 10012 refreshes every item and the price mask after a purchase or equip.
-            SubscribeEvent(10012, OnUpdateSkininfo);
+            SubscribeEvent(ActionEventDefine.EVENT_ID_UPDATE_SKININFO, OnUpdateSkininfo);
         }
 
         UpdateShowInfo(InitGoodsIndex);

@@ -73,10 +73,10 @@ public class UIShopping : IUIWidget
         // 10001 slides left and 2000 slides right. Any other id fires no trigger.
         switch (goodsId)
         {
-            case 10001:
+            case ResourceDef.VATILITY_ID:
                 Anim.SetTrigger(CLOSEANIM_PARAM.closeLeft.ToString());
                 break;
-            case 2000:
+            case ResourceDef.NOTE_ID:
                 Anim.SetTrigger(CLOSEANIM_PARAM.closeRight.ToString());
                 break;
         }
