@@ -24,8 +24,8 @@ public class UISelectLevel : IUIWidget
 	{
 		Install(typeof(TAG_LIST));
 		Levels = MonoBehaviourSingleton<LevelManager>.GetSingleton().Levels;
-		DynamicScrollView childComponent = GetChildComponent<DynamicScrollView>(TAG_LIST.LevelList.ToString());
-		childComponent.totalItemCount = Levels.Count;
+		DynamicScrollView levelList = GetChildComponent<DynamicScrollView>(TAG_LIST.LevelList.ToString());
+		levelList.totalItemCount = Levels.Count;
 		AddButtonOnClick(TAG_LIST.btnTest.ToString(), delegate
 		{
 			new SceneLoadArg("MRTest").SendEvent(0);
