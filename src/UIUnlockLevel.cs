@@ -2,44 +2,40 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-// Token: 0x02001589 RID: 5513
 public class UIUnlockLevel : IUIWidget
 {
-	// Token: 0x0600CD29 RID: 52521 RVA: 0x000044B7 File Offset: 0x000026B7
 	public override bool IsDialogPanel()
 	{
 		return true;
 	}
 
-	// Token: 0x0600CD2A RID: 52522 RVA: 0x00386CA4 File Offset: 0x00384EA4
 	private void Awake()
 	{
 		// Children are found by the TAG_LIST member names, so each member must match a child
 		// object's name.
-		this.Install(typeof(UIUnlockLevel.TAG_LIST));
-		this.titleText = this.GetChildComponent<Text>(UIUnlockLevel.TAG_LIST.Text_Title.ToString());
-		this.titleImg = this.GetChildComponent<RectTransform>(UIUnlockLevel.TAG_LIST.image_Title.ToString());
-		this.unlockText = this.GetChildComponent<Text>(UIUnlockLevel.TAG_LIST.Text_Unlock.ToString());
+		this.Install(typeof(TAG_LIST));
+		this.titleText = this.GetChildComponent<Text>(TAG_LIST.Text_Title.ToString());
+		this.titleImg = this.GetChildComponent<RectTransform>(TAG_LIST.image_Title.ToString());
+		this.unlockText = this.GetChildComponent<Text>(TAG_LIST.Text_Unlock.ToString());
 	}
 
-	// Token: 0x0600CD2B RID: 52523 RVA: 0x00386D28 File Offset: 0x00384F28
 	public void Init(LevelInfo levelInfo)
 	{
-		this.SetText(UIUnlockLevel.TAG_LIST.Text_Title.ToString(), levelInfo.title);
+		this.SetText(TAG_LIST.Text_Title.ToString(), levelInfo.title);
 		// The title text and its background image are both sized from the same text. The image
 		// uses 50 instead of 20 as its first margin.
 		GameUIUtil.autoFitTextBg(this.titleText, this.titleText.rectTransform, 20f, 24f, 0f, 0f);
 		GameUIUtil.autoFitTextBg(this.titleText, this.titleImg, 50f, 24f, 0f, 0f);
 		GameUIUtil.autoFitTextBg(this.unlockText, this.unlockText.rectTransform, 20f, 24f, 0f, 0f);
-		this.SetText(UIUnlockLevel.TAG_LIST.Text_LevelPrice.ToString(), levelInfo.levelPrice.ToString());
-		this.AddButtonOnClick(UIUnlockLevel.TAG_LIST.Button_Close.ToString(), delegate()
+		this.SetText(TAG_LIST.Text_LevelPrice.ToString(), levelInfo.levelPrice.ToString());
+		this.AddButtonOnClick(TAG_LIST.Button_Close.ToString(), delegate()
 		{
 			this.CloseSelf();
 		});
 		// The level is tried through an ad without unlocking it. With no vitality, the pay list
 		// opens instead of the ad. A failed ad shows a dialog, and this dialog stays open either
 		// way.
-		this.AddButtonOnClick(UIUnlockLevel.TAG_LIST.Button_Left.ToString(), delegate()
+		this.AddButtonOnClick(TAG_LIST.Button_Left.ToString(), delegate()
 		{
 			bool flag = BaseObserver.GetSingleton<GameUser>().IsVitalityEmpty();
 			if (flag)
@@ -65,7 +61,7 @@ public class UIUnlockLevel : IUIWidget
 		// The unlock for notes is requested before vitality is checked. An empty vitality
 		// therefore still unlocks and spends, then opens the pay list. Too few notes opens the pay
 		// list with a different argument and closes.
-		this.AddButtonOnClick(UIUnlockLevel.TAG_LIST.Button_Right.ToString(), delegate()
+		this.AddButtonOnClick(TAG_LIST.Button_Right.ToString(), delegate()
 		{
 			bool flag = BaseObserver.GetSingleton<GameUser>().IsNoteEnough(levelInfo.levelPrice);
 			if (flag)
@@ -90,31 +86,20 @@ public class UIUnlockLevel : IUIWidget
 		});
 	}
 
-	// Token: 0x0400B531 RID: 46385
 	private Text titleText;
 
-	// Token: 0x0400B532 RID: 46386
 	private RectTransform titleImg;
 
-	// Token: 0x0400B533 RID: 46387
 	private Text unlockText;
 
-	// Token: 0x0200158A RID: 5514
 	private enum TAG_LIST
 	{
-		// Token: 0x0400B535 RID: 46389
 		image_Title,
-		// Token: 0x0400B536 RID: 46390
 		Text_Title,
-		// Token: 0x0400B537 RID: 46391
 		Button_Close,
-		// Token: 0x0400B538 RID: 46392
 		Text_Unlock,
-		// Token: 0x0400B539 RID: 46393
 		Button_Left,
-		// Token: 0x0400B53A RID: 46394
 		Button_Right,
-		// Token: 0x0400B53B RID: 46395
 		Text_LevelPrice
 	}
 }
