@@ -1,6 +1,6 @@
 /// <summary>
 /// Purchase event ids. PURCHASE_INIT is the "store initialised" message that carries the products,
-/// not the bare init command 10015 that UILoading sends.
+/// not the init command CMD_INIT_PURCHASE that UILoading sends.
 /// </summary>
 public static class EVENTTYPE
 {
