@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using System.Linq;
-using System;
 using UnityEngine.SceneManagement;
 using hawk;
 using UnityStandardAssets.ImageEffects;
